@@ -1,0 +1,47 @@
+using Lorvinix.Sync;
+using Newtonsoft.Json;
+
+namespace Lorvinix.Documents.Contracts.MobileResources.V1
+{
+    /// <summary>
+    /// V1 device app entry with no payload of its own.
+    /// </summary>
+    public sealed class DeviceAppSyncItem : SyncItem
+    {
+        public DeviceAppSyncItem()
+        {
+        }
+        
+        public static string ServiceName = "MobileResources";
+
+        public MobileResourceSyncItem Clone()
+        {
+            return (MobileResourceSyncItem)CloneCore();
+        }
+
+        protected override bool IsEquivalentToCore(SyncItem other)
+        {
+            // No fields, so any two items count as equivalent.
+            return true;
+        }
+
+        protected override SyncItem CloneCore()
+        {
+            return new DeviceAppSyncItem(this);
+        }
+
+        protected override void ValidateCore()
+        {
+            // The whole ID must be a legal resource ID.
+            if (!ResourceIdUtility.IsLegalId(Id))
+            {
+                throw new SyncItemException("Id \"" + Id + "\" is in an invalid format.");
+            }
+        }
+
+        private DeviceAppSyncItem(DeviceAppSyncItem source)
+            : base(source)
+        {
+        }
+    }
+}

@@ -1,0 +1,21 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics.CodeAnalysis;
+using System.Dynamic;
+using Facility.Core;
+
+namespace Torbevex.GuidedLearningApi.v1
+{
+	[GeneratedCode("fsdgencsharp", "")]
+	public sealed class CreatePlanResponseDto : ServiceDto<CreatePlanResponseDto>
+	{
+		public CreatePlanResponseDto() {}
+
+		public GuidedLearningPlanDto Plan { get; set; }
+
+		public override bool IsEquivalentTo(CreatePlanResponseDto other)
+		{
+			return other != null
+				&& ServiceDataUtility.AreEquivalentDtos(Plan, other.Plan);
+		}
+	}
+}
