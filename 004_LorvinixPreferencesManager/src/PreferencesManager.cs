@@ -1,5 +1,5 @@
-using Sytato.Utility.Data;
-using Sytato.Utility.Preferences;
+using Libronix.Utility.Data;
+using Libronix.Utility.Preferences;
 
 
 namespace Lorvinix.Preferences.Manager

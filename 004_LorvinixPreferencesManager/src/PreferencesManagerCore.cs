@@ -1,8 +1,8 @@
-using Sytato.Utility;
-using Sytato.Utility.Data;
-using Sytato.Utility.Json;
-using Sytato.Utility.Logging;
-using Sytato.Utility.Preferences;
+using Libronix.Utility;
+using Libronix.Utility.Data;
+using Libronix.Utility.Json;
+using Libronix.Utility.Logging;
+using Libronix.Utility.Preferences;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -8,7 +8,7 @@ using Torbevex.FacilitySync;
 using Torbevex.NotesApi.ClientCore;
 using Torbevex.NotesApi.Core;
 using Torbevex.NotesApi.v1;
-using Sytato.Utility;
+using Libronix.Utility;
 
 namespace Torbevex.NotesApi.ClientData
 {

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 using Torbevex.NotesApi.v1;
 using Torbevex.Services.MelvaRix.Models;
-using Sytato.Utility;
+using Libronix.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

@@ -2,8 +2,8 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Linq;
-using Sytato.Utility;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility;
+using Libronix.Utility.Json.Converters;
 using Lorvinix.Documents.Contracts.ItemRevisions;
 using Newtonsoft.Json;
 

@@ -1,6 +1,6 @@
 using System;
 using Lorvinix.Documents.Contracts.ItemRevisions;
-using Sytato.Utility.Json.Web;
+using Libronix.Utility.Json.Web;
 
 namespace Lorvinix.Documents.Contracts.Bibliography
 {

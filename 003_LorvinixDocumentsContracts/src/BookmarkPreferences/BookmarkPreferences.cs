@@ -1,5 +1,5 @@
 using System.Globalization;
-using Sytato.Utility.Preferences;
+using Libronix.Utility.Preferences;
 
 namespace Lorvinix.Documents.Contracts.BookmarkPreferences
 {

@@ -1,5 +1,5 @@
 using System;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

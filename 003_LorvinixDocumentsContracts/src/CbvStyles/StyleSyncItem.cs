@@ -1,5 +1,5 @@
 using System;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Sync;
 
 namespace Lorvinix.Documents.Contracts.CbvStyles

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.Utility;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility;
+using Libronix.Utility.Json.Converters;
 using Newtonsoft.Json;
 
 namespace Lorvinix.Documents.Contracts.ClippingsDocs

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Sytato.Utility;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility;
+using Libronix.Utility.Json.Converters;
 using Newtonsoft.Json;
 
 namespace Lorvinix.Documents.Contracts.ClippingsDocs

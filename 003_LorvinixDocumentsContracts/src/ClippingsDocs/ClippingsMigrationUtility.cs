@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Xml;
 using System.Xml.Linq;
-using Sytato.Utility;
-using Sytato.Utility.IfNotNull;
+using Libronix.Utility;
+using Libronix.Utility.IfNotNull;
 
 namespace Lorvinix.Documents.Contracts.ClippingsDocs
 {

@@ -1,6 +1,6 @@
-using Sytato.Utility.Json.Web;
-using Sytato.Utility.Net;
-using Sytato.Utility.Threading;
+using Libronix.Utility.Json.Web;
+using Libronix.Utility.Net;
+using Libronix.Utility.Threading;
 
 namespace Lorvinix.Documents.Contracts.ClippingsDocs
 {

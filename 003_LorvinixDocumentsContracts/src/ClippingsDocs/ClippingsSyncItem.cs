@@ -1,8 +1,8 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.Utility;
-using Sytato.Utility.IfNotNull;
+using Libronix.Utility;
+using Libronix.Utility.IfNotNull;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Patch;
 using Newtonsoft.Json;

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Patch;
 using Newtonsoft.Json;

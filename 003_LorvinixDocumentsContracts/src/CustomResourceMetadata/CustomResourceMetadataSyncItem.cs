@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 

@@ -1,6 +1,6 @@
 using System;
 using System.Collections.ObjectModel;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility.Json.Converters;
 using Lorvinix.Documents.Contracts.Favorites;
 using Newtonsoft.Json;
 

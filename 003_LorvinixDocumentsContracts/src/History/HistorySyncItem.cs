@@ -1,6 +1,6 @@
 namespace Lorvinix.Documents.Contracts.History
 {
-    using Sytato.Utility;
+    using Libronix.Utility;
     using Lorvinix.Sync;
     using Newtonsoft.Json;
     using System;

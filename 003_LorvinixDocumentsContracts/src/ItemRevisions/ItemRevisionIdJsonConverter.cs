@@ -1,6 +1,6 @@
 namespace Lorvinix.Documents.Contracts.ItemRevisions
 {
-    using Sytato.Utility;
+    using Libronix.Utility;
     using Newtonsoft.Json;
     using System;
 

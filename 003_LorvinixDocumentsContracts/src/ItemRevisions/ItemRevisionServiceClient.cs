@@ -1,9 +1,9 @@
 namespace Lorvinix.Documents.Contracts.ItemRevisions
 {
-    using Sytato.Utility;
-    using Sytato.Utility.Json.Web;
-    using Sytato.Utility.Net;
-    using Sytato.Utility.Threading;
+    using Libronix.Utility;
+    using Libronix.Utility.Json.Web;
+    using Libronix.Utility.Net;
+    using Libronix.Utility.Threading;
     using System;
 
     /// <summary>

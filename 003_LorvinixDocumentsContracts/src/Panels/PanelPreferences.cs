@@ -1,5 +1,5 @@
-using Sytato.Utility;
-using Sytato.Utility.Preferences;
+using Libronix.Utility;
+using Libronix.Utility.Preferences;
 
 namespace Lorvinix.Documents.Contracts.Panels
 {

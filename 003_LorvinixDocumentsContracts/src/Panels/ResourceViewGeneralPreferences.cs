@@ -1,4 +1,4 @@
-using Sytato.Utility.Preferences;
+using Libronix.Utility.Preferences;
 
 namespace Lorvinix.Documents.Contracts.Panels
 {

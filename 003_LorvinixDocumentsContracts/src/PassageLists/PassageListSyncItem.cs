@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Documents.Contracts.ResourceLists;
 using Lorvinix.Sync;
 using Newtonsoft.Json;

@@ -3,7 +3,7 @@ using System;
 using System.Collections.ObjectModel;
 using System.Linq;
 using System.Collections.Generic;
-using Sytato.Utility;
+using Libronix.Utility;
 using System.Runtime.CompilerServices;
 using Newtonsoft.Json;
 

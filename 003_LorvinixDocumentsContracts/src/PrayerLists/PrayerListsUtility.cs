@@ -5,8 +5,8 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
-using Sytato.Utility;
-using Sytato.Utility.IfNotNull;
+using Libronix.Utility;
+using Libronix.Utility.IfNotNull;
 
 namespace Lorvinix.Documents.Contracts.PrayerLists
 {

@@ -1,4 +1,4 @@
-using Sytato.Utility;
+using Libronix.Utility;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using Lorvinix.Sync;

@@ -1,4 +1,4 @@
-using Sytato.Utility.Preferences;
+using Libronix.Utility.Preferences;
 using Newtonsoft.Json;
 using System.Collections.ObjectModel;
 

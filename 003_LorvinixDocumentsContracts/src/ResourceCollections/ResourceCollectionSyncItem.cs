@@ -1,4 +1,4 @@
-using Sytato.Utility;
+using Libronix.Utility;
 using Newtonsoft.Json;
 using System;
 using System.Collections.ObjectModel;

@@ -1,4 +1,4 @@
-using Sytato.Utility;
+using Libronix.Utility;
 using System.IO;
 using Lorvinix.Sync;
 using Newtonsoft.Json;

@@ -1,5 +1,5 @@
-using Sytato.Utility;
-using Sytato.Utility.IfNotNull;
+using Libronix.Utility;
+using Libronix.Utility.IfNotNull;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;

@@ -1,6 +1,6 @@
 using System;
-using Sytato.Utility;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility;
+using Libronix.Utility.Json.Converters;
 using Newtonsoft.Json;
 
 namespace Lorvinix.Documents.Contracts.Resources

@@ -1,4 +1,4 @@
-using Sytato.Utility;
+using Libronix.Utility;
 using Newtonsoft.Json;
 
 namespace Lorvinix.Documents.Contracts.Resources

@@ -1,8 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Sytato.Utility;
-using Sytato.Utility.Preferences;
+using Libronix.Utility;
+using Libronix.Utility.Preferences;
 
 namespace Lorvinix.Documents.Contracts.Resources
 {

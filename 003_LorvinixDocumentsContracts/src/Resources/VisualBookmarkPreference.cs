@@ -1,5 +1,5 @@
 using System;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility.Json.Converters;
 using Newtonsoft.Json;
 
 namespace Lorvinix.Documents.Contracts.Resources

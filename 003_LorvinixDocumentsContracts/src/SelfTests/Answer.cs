@@ -1,7 +1,7 @@
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using Sytato.Utility;
+using Libronix.Utility;
 
 namespace Lorvinix.Documents.Contracts.SelfTests
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Converters;

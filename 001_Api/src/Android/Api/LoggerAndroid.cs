@@ -1,6 +1,6 @@
 using System;
-using Sytato.Utility;
-using Sytato.Utility.Logging;
+using Libronix.Utility;
+using Libronix.Utility.Logging;
 using Shared.Api;
 
 namespace Android.Api

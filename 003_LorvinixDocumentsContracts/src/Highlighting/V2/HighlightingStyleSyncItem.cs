@@ -1,8 +1,8 @@
 namespace Lorvinix.Documents.Contracts.Highlighting.V2
 {
-    using Sytato.Utility;
-    using Sytato.Utility.Json;
-    using Sytato.Utility.Json.Converters;
+    using Libronix.Utility;
+    using Libronix.Utility.Json;
+    using Libronix.Utility.Json.Converters;
     using Lorvinix.Sync;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;

@@ -1,7 +1,7 @@
 namespace Lorvinix.Documents.Contracts.Highlighting.V2
 {
-    using Sytato.Utility.Json.Web;
-    using Sytato.Utility.Net;
+    using Libronix.Utility.Json.Web;
+    using Libronix.Utility.Net;
     using System;
 
     /// <summary>

@@ -1,6 +1,6 @@
 namespace Lorvinix.Documents.Contracts.Highlighting.V3
 {
-    using Sytato.Utility;
+    using Libronix.Utility;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics.CodeAnalysis;

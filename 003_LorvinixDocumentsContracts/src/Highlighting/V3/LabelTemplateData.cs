@@ -1,6 +1,6 @@
 namespace Lorvinix.Documents.Contracts.Highlighting.V3
 {
-    using Sytato.Utility;
+    using Libronix.Utility;
     using Lorvinix.Documents.Contracts.Labels.V1;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;

@@ -1,6 +1,6 @@
-using Sytato.Utility;
-using Sytato.Utility.IfNotNull;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility;
+using Libronix.Utility.IfNotNull;
+using Libronix.Utility.Json.Converters;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Patch;
 using Newtonsoft.Json;

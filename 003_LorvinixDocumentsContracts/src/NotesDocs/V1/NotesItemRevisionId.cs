@@ -1,5 +1,5 @@
-using Sytato.Utility;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility;
+using Libronix.Utility.Json.Converters;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 using System;

@@ -1,8 +1,8 @@
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;
-using Sytato.Utility;
-using Sytato.Utility.Json;
+using Libronix.Utility;
+using Libronix.Utility.Json;
 using Lorvinix.Documents.Contracts.NotesDocs.V4;
 using Lorvinix.Sync;
 using Newtonsoft.Json;

@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Documents.Contracts.Labels.V1;
 using Newtonsoft.Json;
 

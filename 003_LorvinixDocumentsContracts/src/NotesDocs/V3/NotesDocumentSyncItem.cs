@@ -2,13 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.Utility.IfNotNull;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility.IfNotNull;
+using Libronix.Utility.Json.Converters;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Patch;
 using Lorvinix.Utility;
 using Newtonsoft.Json;
-using Sytato.Utility;
+using Libronix.Utility;
 
 namespace Lorvinix.Documents.Contracts.NotesDocs.V3
 {

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.Utility;
+using Libronix.Utility;
 using System.ComponentModel;
-using Sytato.Utility.Converters;
-using Sytato.Utility.Json.Converters;
-using Sytato.Utility.Json;
+using Libronix.Utility.Converters;
+using Libronix.Utility.Json.Converters;
+using Libronix.Utility.Json;
 using Lorvinix.Documents.Contracts.Labels.V1;
 using Lorvinix.Sync;
 using Lorvinix.Utility;

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using Sytato.Utility;
-using Sytato.Utility.Json.Converters;
+using Libronix.Utility;
+using Libronix.Utility.Json.Converters;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
-using Sytato.Utility.Converters;
+using Libronix.Utility.Converters;
 
 namespace Lorvinix.Documents.Contracts.NotesDocs.V3
 {

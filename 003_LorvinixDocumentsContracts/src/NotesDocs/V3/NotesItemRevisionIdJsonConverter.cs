@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using Sytato.Utility;
-using Sytato.Utility.Converters;
+using Libronix.Utility;
+using Libronix.Utility.Converters;
 using Newtonsoft.Json;
 
 namespace Lorvinix.Documents.Contracts.NotesDocs.V3

@@ -1,8 +1,8 @@
 #region using
 
 using System;
-using Sytato.Utility.Json.Web;
-using Sytato.Utility.Net;
+using Libronix.Utility.Json.Web;
+using Libronix.Utility.Net;
 
 #endregion
 
@@ -33,7 +33,7 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V3
         /// </summary>
         /// <param name="getItemsRequest">The request.</param>
         /// <param name="state">The work state.</param>
-        public GetNotesItemsResponse GetNotesItems(GetNotesItemsRequest getItemsRequest, Sytato.Utility.Threading.IWorkState state)
+        public GetNotesItemsResponse GetNotesItems(GetNotesItemsRequest getItemsRequest, Libronix.Utility.Threading.IWorkState state)
         {
             // Fetching items uses POST with a JSON body rather than a GET with query parameters.
             return CreateRequest<GetNotesItemsResponse>("items/get").WithPostMethod().WithJsonContent(getItemsRequest).GetResponse(state);
@@ -58,7 +58,7 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V3
         /// </summary>
         /// <param name="createNotesItemsRequest">The request.</param>
         /// <param name="state">The work state.</param>
-        public CreateNotesItemsResponse CreateNotesItems(CreateNotesItemsRequest createNotesItemsRequest, Sytato.Utility.Threading.IWorkState state)
+        public CreateNotesItemsResponse CreateNotesItems(CreateNotesItemsRequest createNotesItemsRequest, Libronix.Utility.Threading.IWorkState state)
         {
             // Only item creation asks for content compression, since its request body carries full
             // item data and can be large.
@@ -88,7 +88,7 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V3
         /// </summary>
         /// <param name="milestone">Try to get all data since this milestone ID, or <c>null</c> to get data if any.</param>
         /// <param name="state">The work state.</param>
-        public GetUpgradeDataResponse GetUpgradeData(String milestone, Sytato.Utility.Threading.IWorkState state)
+        public GetUpgradeDataResponse GetUpgradeData(String milestone, Libronix.Utility.Threading.IWorkState state)
         {
             // The milestone is sent as a query value; when it is null, the call asks for upgrade
             // data without a starting point. The request uses the default method, since no POST

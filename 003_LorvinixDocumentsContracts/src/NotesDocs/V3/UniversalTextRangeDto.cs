@@ -1,4 +1,4 @@
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Documents.Contracts.NotesDocs.V1;
 using Lorvinix.Sync;
 

@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
-using Sytato.Utility;
-using Sytato.Utility.Json;
+using Libronix.Utility;
+using Libronix.Utility.Json;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 

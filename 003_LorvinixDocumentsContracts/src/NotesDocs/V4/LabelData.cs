@@ -1,7 +1,7 @@
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Documents.Contracts.Labels.V1;
 using Lorvinix.Sync;
 using Newtonsoft.Json;

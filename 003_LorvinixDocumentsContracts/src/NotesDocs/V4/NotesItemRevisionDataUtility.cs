@@ -1,5 +1,5 @@
 using System.Linq;
-using Sytato.Utility;
+using Libronix.Utility;
 using Lorvinix.Documents.Contracts.NotesDocs.V3;
 
 namespace Lorvinix.Documents.Contracts.NotesDocs.V4

@@ -1,5 +1,5 @@
 using System;
-using Sytato.Utility;
+using Libronix.Utility;
 using Newtonsoft.Json;
 
 namespace Lorvinix.Documents.Contracts.NotesDocs.V4

@@ -1,7 +1,7 @@
 using System;
-using Sytato.Utility.Json.Web;
-using Sytato.Utility.Net;
-using Sytato.Utility.Threading;
+using Libronix.Utility.Json.Web;
+using Libronix.Utility.Net;
+using Libronix.Utility.Threading;
 using Lorvinix.Documents.Contracts.NotesDocs.V3;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
