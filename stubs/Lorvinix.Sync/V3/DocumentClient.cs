@@ -70,12 +70,5 @@ namespace Lorvinix.Sync.V3
 		protected abstract Task<LatestItemsResponse> GetLatestItemsAsyncCore(string serverId, string clientId, string milestone);
 
 		protected abstract Task<UploadItemsResponse> SubmitItemsAsyncCore(string serverId, string clientId, IEnumerable<SyncItem> items);
-
-		/// <summary>
-		/// Lets a derived client change the address of a request it sends over HTTP.
-		/// </summary>
-		protected virtual void OnGetRequestUri(ref Uri uri)
-		{
-		}
 	}
 }

@@ -279,8 +279,8 @@ namespace Lorvinix.Sync.V3
 						repository.IntegrateItems(items);
 					}
 
-					foreach (UploadResult upload in latest.Uploads ?? new ReadOnlyCollection<UploadResult>(new UploadResult[0]))
-						ApplyUploadResult(repository, upload);
+					foreach (UploadResult uploadResult in latest.Uploads ?? new ReadOnlyCollection<UploadResult>(new UploadResult[0]))
+						ApplyUploadResult(repository, uploadResult);
 
 					if (latest.Requests != null && latest.Requests.Count != 0)
 					{
