@@ -33,6 +33,7 @@ using Libronix.Utility.Preferences;
 using Libronix.Utility.Threading;
 using Lorvinix.Preferences;
 using Lorvinix.Preferences.Manager;
+using LorvinixPreferencesManager = Lorvinix.Preferences.Manager.PreferencesManager;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.V3;
