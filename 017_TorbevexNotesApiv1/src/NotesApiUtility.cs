@@ -198,8 +198,7 @@ namespace Torbevex.NotesApi.v1
 			// Kind at Utc. That lets the value go back through RenderDateTime without throwing.
 			// The trailing 'Z' is a quoted literal, so a string with an offset such as +02:00 does
 			// not match and yields null.
-			var success = text != null && DateTime.TryParseExact(text, c_dateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var dateTime);
-			return success ? (DateTime?) dateTime : null;
+			return text != null && DateTime.TryParseExact(text, c_dateTimeFormat, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal | DateTimeStyles.AssumeUniversal, out var dateTime) ? (DateTime?) dateTime : null;
 		}
 
 		/// <summary>
@@ -575,7 +574,7 @@ namespace Torbevex.NotesApi.v1
 				// The kind is replaced by NoteKindFallback, so the flag in Extra is the only
 				// record of the Response kind. Promote restores Response only if the kind is still
 				// the fallback.
-				if (syncItem.NoteHeading?.NoteKind is NoteKind.Response)
+				if (syncItem.NoteHeading?.NoteKind == NoteKind.Response)
 				{
 					syncItem.Sync.Extra ??= new JObject();
 					// JObject.Add throws if the key already exists, so an item that already
