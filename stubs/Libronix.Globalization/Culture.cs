@@ -1,27 +1,37 @@
-// Stands in for Libronix.Globalization (outside library): a culture named by its language.
+// Stands in for Libronix.Globalization.Culture (outside globalization library): the culture of a language.
+using System;
 using System.Globalization;
+using Libronix.Utility;
 
 namespace Libronix.Globalization
 {
 	/// <summary>
-	/// A culture for formatting, identified by its language name.
+	/// The culture of one language; cultures of equal language names are equal.
 	/// </summary>
-	public sealed class Culture
+	public sealed class Culture : IEquatable<Culture>
 	{
-		private Culture(LanguageName languageName)
+		public static Culture Create(LanguageName languageName) => new Culture(languageName);
+
+		/// <summary>
+		/// The culture of the current UI language ("en-US" when the process has none).
+		/// </summary>
+		public static Culture Current => Create(LanguageName.TryCreate(CultureInfo.CurrentUICulture.Name) ?? new LanguageName(c_defaultLanguage));
+
+		public LanguageName LanguageName { get; }
+
+		public bool Equals(Culture other) => other != null && LanguageName == other.LanguageName;
+
+		public override bool Equals(object obj) => Equals(obj as Culture);
+
+		public override int GetHashCode() => LanguageName.GetHashCode();
+
+		public override string ToString() => LanguageName.FullName;
+
+		Culture(LanguageName languageName)
 		{
 			LanguageName = languageName;
 		}
 
-		/// <summary>
-		/// The culture of the current thread.
-		/// </summary>
-		public static Culture Current => Create(LanguageName.TryCreate(CultureInfo.CurrentCulture.Name) ?? new LanguageName("en-US"));
-
-		public static Culture Create(LanguageName languageName) => new Culture(languageName);
-
-		public LanguageName LanguageName { get; }
-
-		public override string ToString() => LanguageName.ToString();
+		const string c_defaultLanguage = "en-US";
 	}
 }
