@@ -28,7 +28,7 @@ namespace Lorvinix.Documents.Contracts.ResourceLists
 		[JsonProperty("resourceType", NullValueHandling = NullValueHandling.Ignore)]
 		public string ResourceType { get; set; }
 
-		public AllResourceList Clone()
+		public new AllResourceList Clone()
 		{
 			return (AllResourceList)CloneCore();
 		}

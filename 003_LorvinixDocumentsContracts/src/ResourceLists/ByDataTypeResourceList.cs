@@ -27,7 +27,7 @@ namespace Lorvinix.Documents.Contracts.ResourceLists
 		[JsonProperty("dataType", NullValueHandling = NullValueHandling.Ignore)]
 		public string DataType { get; set; }
 
-		public ByDataTypeResourceList Clone()
+		public new ByDataTypeResourceList Clone()
 		{
 			return (ByDataTypeResourceList)CloneCore();
 		}

@@ -28,7 +28,7 @@ namespace Lorvinix.Documents.Contracts.ResourceLists
 		[JsonProperty("resourceType", NullValueHandling = NullValueHandling.Ignore)]
 		public string ResourceType { get; set; }
 
-		public CollectionResourceList Clone()
+		public new CollectionResourceList Clone()
 		{
 			return (CollectionResourceList)CloneCore();
 		}

@@ -33,7 +33,7 @@ namespace Lorvinix.Documents.Contracts.ResourceLists
 		[JsonProperty("providers", NullValueHandling = NullValueHandling.Ignore)]
 		public ReadOnlyCollection<ResourceList> Providers { get; set; }
 
-		public CompositeResourceList Clone()
+		public new CompositeResourceList Clone()
 		{
 			return (CompositeResourceList)CloneCore();
 		}

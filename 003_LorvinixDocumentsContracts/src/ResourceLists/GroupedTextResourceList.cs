@@ -32,7 +32,7 @@ namespace Lorvinix.Documents.Contracts.ResourceLists
 		[JsonProperty("resourceIds", NullValueHandling = NullValueHandling.Ignore)]
 		public ReadOnlyCollection<string> ResourceIds { get; set; }
 
-		public GroupedTextResourceList Clone()
+		public new GroupedTextResourceList Clone()
 		{
 			return (GroupedTextResourceList)CloneCore();
 		}

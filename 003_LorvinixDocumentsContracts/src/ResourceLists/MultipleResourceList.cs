@@ -28,7 +28,7 @@ namespace Lorvinix.Documents.Contracts.ResourceLists
 		[JsonProperty("resourceIds", NullValueHandling = NullValueHandling.Ignore)]
 		public ReadOnlyCollection<string> ResourceIds { get; set; }
 
-		public MultipleResourceList Clone()
+		public new MultipleResourceList Clone()
 		{
 			return (MultipleResourceList)CloneCore();
 		}

@@ -23,7 +23,7 @@ namespace Lorvinix.Documents.Contracts.ResourceLists
 		[JsonProperty("title", NullValueHandling = NullValueHandling.Ignore)]
 		public string Title { get; set; }
 
-		public MyContentResourceList Clone()
+		public new MyContentResourceList Clone()
 		{
 			return (MyContentResourceList)CloneCore();
 		}

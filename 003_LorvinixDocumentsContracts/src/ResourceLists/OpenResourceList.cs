@@ -28,7 +28,7 @@ namespace Lorvinix.Documents.Contracts.ResourceLists
 		[JsonProperty("resourceType", NullValueHandling = NullValueHandling.Ignore)]
 		public string ResourceType { get; set; }
 
-		public OpenResourceList Clone()
+		public new OpenResourceList Clone()
 		{
 			return (OpenResourceList)CloneCore();
 		}

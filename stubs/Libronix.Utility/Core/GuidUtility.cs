@@ -48,7 +48,7 @@ namespace Libronix.Utility
 		/// </summary>
 		public static string ToLowerNoDashString(this Guid guid) => guid.ToString("N");
 
-		public static Guid FromLowerNoDashString(string value) => TryFromLowerNoDashString(value) ?? throw new FormatException("Not a lowercase no-dash GUID: " + value);
+		public static Guid FromLowerNoDashString(this string value) => TryFromLowerNoDashString(value) ?? throw new FormatException("Not a lowercase no-dash GUID: " + value);
 
 		/// <summary>
 		/// Parses 32 lowercase hex digits; null (also for null) when the text is not in exactly that form.

@@ -1,3 +1,4 @@
+using Libronix.Utility;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 

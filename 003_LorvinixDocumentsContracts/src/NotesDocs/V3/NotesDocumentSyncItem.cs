@@ -6,7 +6,6 @@ using Libronix.Utility.IfNotNull;
 using Libronix.Utility.Json.Converters;
 using Lorvinix.Sync;
 using Lorvinix.Sync.Patch;
-using Lorvinix.Utility;
 using Newtonsoft.Json;
 using Libronix.Utility;
 

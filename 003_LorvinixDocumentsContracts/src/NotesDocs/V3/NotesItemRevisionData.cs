@@ -8,7 +8,6 @@ using Libronix.Utility.Json.Converters;
 using Libronix.Utility.Json;
 using Lorvinix.Documents.Contracts.Labels.V1;
 using Lorvinix.Sync;
-using Lorvinix.Utility;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 

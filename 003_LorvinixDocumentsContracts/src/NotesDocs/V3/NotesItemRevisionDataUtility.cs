@@ -1,6 +1,5 @@
 using System.Linq;
 using Libronix.Utility;
-using Lorvinix.Utility;
 
 namespace Lorvinix.Documents.Contracts.NotesDocs.V3
 {
