@@ -23,7 +23,7 @@ namespace Lorvinix.Documents.Contracts.HiddenResources
         /// </summary>
         /// <remarks>Must be set if <see cref="Hidden"/> is <c>true</c>.</remarks>
         [JsonProperty("title", DefaultValueHandling = DefaultValueHandling.Populate)]
-        [DefaultValue(false)]
+        [DefaultValue(null)]
         public string Title { get; set; }
 
         /// <summary>

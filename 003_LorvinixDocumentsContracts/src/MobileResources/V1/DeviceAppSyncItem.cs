@@ -15,9 +15,9 @@ namespace Lorvinix.Documents.Contracts.MobileResources.V1
         
         public static string ServiceName = "MobileResources";
 
-        public MobileResourceSyncItem Clone()
+        public DeviceAppSyncItem Clone()
         {
-            return (MobileResourceSyncItem)CloneCore();
+            return (DeviceAppSyncItem)CloneCore();
         }
 
         protected override bool IsEquivalentToCore(SyncItem other)

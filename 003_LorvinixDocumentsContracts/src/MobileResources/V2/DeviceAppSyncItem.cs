@@ -21,11 +21,11 @@ namespace Lorvinix.Documents.Contracts.MobileResources.V2
         public static string ServiceName = "MobileResources";
 
         /// <summary>
-        /// The cast targets MobileResourceSyncItem while CloneCore returns a DeviceAppSyncItem.
+        /// Returns a copy of this item.
         /// </summary>
-        public MobileResourceSyncItem Clone()
+        public DeviceAppSyncItem Clone()
         {
-            return (MobileResourceSyncItem)CloneCore();
+            return (DeviceAppSyncItem)CloneCore();
         }
 
         protected override bool IsEquivalentToCore(SyncItem other)
