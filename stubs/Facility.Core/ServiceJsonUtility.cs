@@ -43,6 +43,8 @@ namespace Facility.Core
 
 		public static T FromJToken<T>(JToken token) => token == null ? default(T) : token.ToObject<T>(s_serializer);
 
+		public static object FromJToken(JToken token, Type type) => token?.ToObject(type, s_serializer);
+
 		public static JToken ToJToken(object value) => value == null ? null : JToken.FromObject(value, s_serializer);
 
 		private static readonly JsonSerializerSettings s_settings = CreateJsonSerializerSettings();

@@ -7,7 +7,8 @@ using Newtonsoft.Json.Linq;
 namespace Facility.Core
 {
 	/// <summary>
-	/// Reads and writes a <see cref="ServiceResult"/> as <c>{"value":...}</c> or <c>{"error":{...}}</c>.
+	/// Reads and writes a <see cref="ServiceResult"/> as <c>{"value":...}</c> or <c>{"error":{...}}</c>; the value and
+	/// error are always in the service JSON form, whatever serializer writes the result.
 	/// </summary>
 	public sealed class ServiceResultJsonConverter : JsonConverter
 	{
@@ -20,7 +21,7 @@ namespace Facility.Core
 			if (result.IsFailure)
 			{
 				writer.WritePropertyName("error");
-				serializer.Serialize(writer, result.Error);
+				ServiceJsonUtility.ToJsonWriter(result.Error, writer);
 			}
 			else
 			{
@@ -31,7 +32,7 @@ namespace Facility.Core
 					if (resultValue != null)
 					{
 						writer.WritePropertyName("value");
-						serializer.Serialize(writer, resultValue);
+						ServiceJsonUtility.ToJsonWriter(resultValue, writer);
 					}
 				}
 			}
@@ -43,9 +44,20 @@ namespace Facility.Core
 			if (reader.TokenType == JsonToken.Null)
 				return null;
 
-			var jObject = JObject.Load(reader);
+			// Date-like strings stay strings, as in the service JSON form.
+			var dateParseHandling = reader.DateParseHandling;
+			reader.DateParseHandling = DateParseHandling.None;
+			JObject jObject;
+			try
+			{
+				jObject = JObject.Load(reader);
+			}
+			finally
+			{
+				reader.DateParseHandling = dateParseHandling;
+			}
 			var errorToken = jObject["error"];
-			ServiceErrorDto error = errorToken == null || errorToken.Type == JTokenType.Null ? null : errorToken.ToObject<ServiceErrorDto>(serializer);
+			ServiceErrorDto error = errorToken == null || errorToken.Type == JTokenType.Null ? null : ServiceJsonUtility.FromJToken<ServiceErrorDto>(errorToken);
 
 			if (!objectType.IsGenericType)
 				return error != null ? ServiceResult.Failure(error) : objectType == typeof(ServiceResultFailure) ? throw new JsonSerializationException("A failure needs an error.") : ServiceResult.Success();
@@ -55,7 +67,7 @@ namespace Facility.Core
 			if (error != null)
 				return factory.Invoke(null, new object[] { null, error });
 			var valueToken = jObject["value"];
-			var resultValue = valueToken == null || valueToken.Type == JTokenType.Null ? null : valueToken.ToObject(valueType, serializer);
+			var resultValue = valueToken == null || valueToken.Type == JTokenType.Null ? null : ServiceJsonUtility.FromJToken(valueToken, valueType);
 			return factory.Invoke(null, new[] { resultValue, null });
 		}
 
