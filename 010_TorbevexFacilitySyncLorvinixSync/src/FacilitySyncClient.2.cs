@@ -12,6 +12,7 @@ using Lorvinix.Sync;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.V3;
 using Lorvinix.Sync.V3.Responses;
+using SyncItem = Lorvinix.Sync.V3.SyncItem;
 using Facility.Core;
 
 namespace Torbevex.FacilitySync.LorvinixSync
@@ -79,7 +80,7 @@ namespace Torbevex.FacilitySync.LorvinixSync
 				Log.Info($"Gathered {itemsToSubmit.Count} sync items to submit ({(includeErrorItems ? "incl. errors" : "not incl. errors")}): {itemsToSubmit.Select(x => x.Id).Take(10).Join(", ")}");
 
 			return itemsToSubmit
-				.Select(x => FacilitySyncItem.Create(x))
+				.Select<T, SyncItem>(x => FacilitySyncItem.Create(x))
 				.EnumerateBatches(maxItems ?? 100);
 		}
 

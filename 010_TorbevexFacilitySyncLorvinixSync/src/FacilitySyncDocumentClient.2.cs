@@ -100,7 +100,7 @@ namespace Torbevex.FacilitySync.LorvinixSync
 				Milestone = responseDto.Milestone,
 				Partial = responseDto.Partial.GetValueOrDefault(),
 				Items = responseDto.Items
-					?.Select(x => FacilitySyncItem.Create<T>((T) x))
+					?.Select<IFacilitySyncItemDto, SyncItem>(x => FacilitySyncItem.Create<T>((T) x))
 					.ToReadOnlyCollection(),
 				Uploads = responseDto.Uploads
 					?.Select(upload => new UploadResult

@@ -1,7 +1,7 @@
 using Facility.Core;
 using Libronix.Utility;
 using Lorvinix.Sync.V3;
-using Lorvinix.Sync.V3.DocumentClient;
+using static Lorvinix.Sync.V3.DocumentClient;
 using Lorvinix.Sync.V3.Responses;
 
 namespace Torbevex.FacilitySync.LorvinixSync

@@ -13,6 +13,7 @@ using Lorvinix.Sync.Client;
 using Lorvinix.Sync.V3;
 using Lorvinix.Sync.V3.Responses;
 using static Lorvinix.Sync.V3.DocumentClient;
+using SyncItem = Lorvinix.Sync.V3.SyncItem;
 
 namespace Torbevex.GuidedLearningApi.Sync.v1.Client
 {
@@ -126,7 +127,7 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Client
 
 			// Nothing is needed for a document itself, a deleted item, or an item whose document
 			// is already stored locally.
-			if (parsedSyncId.Kind == GuidedLearningSyncKind.Document || syncItem.IsDeleted || clientRepo.HasDocument(parsedSyncId.DocId))
+			if (parsedSyncId.Kind == SyncItemKind.Heading || syncItem.IsDeleted || clientRepo.HasDocument(parsedSyncId.DocId))
 				return SyncStatus.Success;
 
 			// Fetching the document's heading item and integrating it supplies the missing parent.

@@ -64,7 +64,7 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Client
 		/// </summary>
 		/// <param name="syncItem">The DTO to map. Can be null; if so, null is returned.</param>
 		/// <returns>A <c>SyncItem</c> that can be used to sync a <c>SyncItemGroup</c> to and from the Torbevex Guided Learning Service.</returns>
-		public static SyncItem MapForDownload(SyncItemDto syncItem)
+		public static SyncItem MapForDownload(this SyncItemDto syncItem)
 		{
 			if (syncItem == null)
 				return null;
