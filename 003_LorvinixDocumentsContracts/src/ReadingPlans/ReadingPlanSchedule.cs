@@ -45,13 +45,12 @@ namespace Lorvinix.Documents.Contracts.ReadingPlans
 
 			// Two sessions on the same calendar date would be ambiguous, so any repeated Date
 			// rejects the whole schedule.
-			if (Sessions.DistinctBy(x => x.Date).Count() < Sessions.Count)
+			if (Sessions.DistinctBy(x => x?.Date).Count() < Sessions.Count)
 			{
 				throw new SyncItemException("Reading plan sessions must have unique dates.");
 			}
 
-			// The null check runs after the duplicate-date check, so a null session reaches x.Date
-			// there first.
+			// A null session has no date in the duplicate-date check above; it is reported here.
 			Sessions.ForEach(x =>
 			{
 				if (x == null)

@@ -1,4 +1,7 @@
+using System;
+using System.Collections.ObjectModel;
 using Lorvinix.Documents.Contracts.HiddenResources;
+using Lorvinix.Documents.Contracts.ReadingPlans;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 using Xunit;
@@ -23,6 +26,15 @@ namespace Backend.Tests.Documents
 		{
 			Assert.Equal("LLS:ESV", new V1.DeviceAppSyncItem { Id = "LLS:ESV" }.Clone().Id);
 			Assert.Equal("LLS:ESV", new V2.DeviceAppSyncItem { Id = "LLS:ESV" }.Clone().Id);
+		}
+
+		[Fact]
+		public void ReadingPlanScheduleWithNullSessionFailsValidation()
+		{
+			var session = new ReadingPlanSession { Date = new DateTime(2026, 1, 1), Readings = new ReadOnlyCollection<ReadOnlyCollection<ReadingPlanSessionReading>>(new ReadOnlyCollection<ReadingPlanSessionReading>[0]) };
+			var schedule = new ReadingPlanSchedule { Sessions = new ReadOnlyCollection<ReadingPlanSession>(new[] { session, null }) };
+
+			Assert.Throws<SyncItemException>(() => schedule.Validate());
 		}
 	}
 }
