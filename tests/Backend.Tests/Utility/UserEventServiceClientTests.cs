@@ -42,5 +42,19 @@ namespace Backend.Tests.Utility
 
 			Assert.Equal(new[] { ("/events", (string) null, "1.0", "OAuth x=\"y\""), ("/events", "\"rev-1\"", "1.0", "OAuth x=\"y\"") }, requests);
 		}
+
+		[Fact]
+		public void UnauthorizedIsAFlagAndAnUnmappedStatusThrows()
+		{
+			int status = 401;
+			using var server = new LoopbackServer(context => context.Response.StatusCode = status);
+			var client = new UserEventServiceClient(server.BaseUri, new UserEventServiceClientSettings());
+
+			Assert.True(client.GetEvents().Unauthorized);
+
+			status = 500;
+			var ex = Assert.Throws<WebServiceException>(() => client.GetEvents());
+			Assert.Equal(System.Net.HttpStatusCode.InternalServerError, ex.StatusCode);
+		}
 	}
 }
