@@ -1,0 +1,28 @@
+// Stand-in for Torbevex.Reflection's DtoInfo (outside reflection library): the public read-write properties of a DTO, in declaration order.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace Torbevex.Reflection
+{
+	public sealed class DtoInfo
+	{
+		public static DtoInfo GetInfo<T>() => GetInfo(typeof(T));
+
+		public static DtoInfo GetInfo(Type type) => new DtoInfo(type);
+
+		public Type Type { get; }
+
+		public IReadOnlyList<PropertyInfo> Properties { get; }
+
+		private DtoInfo(Type type)
+		{
+			Type = type;
+			Properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
+				.Where(x => x.CanRead && x.CanWrite && x.GetIndexParameters().Length == 0)
+				.OrderBy(x => x.MetadataToken)
+				.ToList();
+		}
+	}
+}
