@@ -1,0 +1,11 @@
+namespace Torbevex.NotesApi.Core
+{
+	/// <summary>
+	/// Where a Notes API runs: on a client over its local store, or on the sync server.
+	/// </summary>
+	public enum NotesApiKind
+	{
+		Client,
+		Server,
+	}
+}
