@@ -16,8 +16,8 @@ namespace Torbevex.NotesApi.Core
 		public int? Total { get; set; }
 
 		/// <summary>
-		/// Per requested facet field, the values with their note counts (most used first) and whether more were left out.
+		/// Per requested facet field, the values with their labels (when the store knows them) and note counts (most used first) and whether more were left out.
 		/// </summary>
-		public IReadOnlyList<(NoteFacetField Field, IReadOnlyList<(string Value, int Count)> Terms, bool More)> Facets { get; set; }
+		public IReadOnlyList<(NoteFacetField Field, IReadOnlyList<(string Value, string Label, int Count)> Terms, bool More)> Facets { get; set; }
 	}
 }

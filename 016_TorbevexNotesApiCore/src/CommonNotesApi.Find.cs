@@ -1,0 +1,113 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Facility.Core;
+using Libronix.Utility;
+using Torbevex.NotesApi.Core.LocalizedResources;
+using Torbevex.NotesApi.v1;
+
+namespace Torbevex.NotesApi.Core
+{
+	public sealed partial class CommonNotesApi
+	{
+		public async Task<ServiceResult<FindNotesResponseDto>> FindNotesAsync(FindNotesRequestDto request, CancellationToken cancellationToken)
+		{
+			if (request is null)
+				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("Missing request."));
+			var sort = request.Sort ?? NoteSort.ModifiedDesc;
+			if (!sort.IsDefined() || sort == NoteSort.Reference || sort == NoteSort.TextRange)
+				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest($"Unsupported sort '{sort}'."));
+			if (request.NoteLimit < 1 || request.NoteLimit > c_maxNoteLimit)
+				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest($"Note limit must be from 1 to {c_maxNoteLimit}."));
+			if (request.FilterNoteIds is { } filterNoteIds && filterNoteIds.Any(x => !NotesApiUtility.IsValidExternalId(x)))
+				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("Invalid note id in the filter."));
+			foreach (var filter in request.Filters.EmptyIfNull())
+			{
+				if (filter?.Field is not { } field || !s_filterFields.Contains(field) || (filter.Value is null && filter.Values is null))
+					return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("Each filter needs a supported field and a value."));
+			}
+			foreach (var facet in request.Facets.EmptyIfNull())
+			{
+				if (facet?.Field is not { } field || !s_facetFields.Contains(field) || facet.TermLimit < 1)
+					return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("Each facet needs a supported field."));
+			}
+			NoteKey nextKey = null;
+			if (request.Start is { } start)
+			{
+				nextKey = NoteKey.TryParse(start.NoteKey);
+				if (nextKey is null || nextKey.Kind != sort.ToString())
+					return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("Invalid start note key."));
+			}
+
+			var locale = m_localeManager.GetLocale(request.UserLanguage);
+			var fields = GetNoteFields(request.NoteFields);
+			var response = await m_repository.FindNotesAsync(new FindNotesRequest
+			{
+				IsTrashed = request.IsTrashed ?? false,
+				FoldedQuery = string.IsNullOrWhiteSpace(request.Query) ? null : StringUtility.FoldCase(request.Query.Trim()),
+				FilterNoteIds = request.FilterNoteIds,
+				Filters = request.Filters,
+				Sort = sort,
+				Limit = request.NoteLimit ?? c_defaultNoteLimit,
+				NextKey = nextKey,
+				IncludeTotal = request.NoteTotalField ?? false,
+				Facets = request.Facets,
+				Fields = fields,
+				AnchorSettings = NoteAnchorSettings.FromDto(request.AnchorSettings),
+				Locale = locale,
+			}, cancellationToken).ConfigureAwait(false);
+
+			return ServiceResult.Success(new FindNotesResponseDto
+			{
+				Notes = response.Notes,
+				MoreNotes = response.Partial,
+				FirstNoteKey = response.FirstKey?.ToString(),
+				NextNoteKey = response.Partial ? response.NextKey?.ToString() : null,
+				NoteTotal = response.Total,
+				Facets = response.Facets?.Select(x => new NoteFacetResponseDto
+				{
+					Field = x.Field,
+					Label = GetFacetFieldLabel(x.Field, locale),
+					Terms = x.Terms.Select(t => new NoteFacetTermDto { Value = t.Value, Label = t.Label ?? GetFacetTermLabel(x.Field, t.Value, locale), Count = t.Count }).ToList(),
+					More = x.More,
+				}).ToList(),
+				UserLanguage = locale.Language,
+			});
+		}
+
+		private static string GetFacetFieldLabel(NoteFacetField field, NotesApiLocale locale) =>
+			field == NoteFacetField.Notebook ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_notebook)) :
+			field == NoteFacetField.Tag ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_tag)) :
+			field == NoteFacetField.NoteKind ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_noteKind)) :
+			field == NoteFacetField.Author ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_author)) :
+			field.ToString();
+
+		/// <summary>
+		/// Notebook terms carry the notebook title (the values are ids); note kinds and authors get their names.
+		/// </summary>
+		private static string GetFacetTermLabel(NoteFacetField field, string value, NotesApiLocale locale)
+		{
+			if (field == NoteFacetField.Notebook && value == "")
+				return locale.GetString(nameof(Resources.NoNotebookFacetLabel));
+			if (field == NoteFacetField.NoteKind)
+			{
+				if (value == NoteKind.Highlight.ToString())
+					return locale.GetString(nameof(Resources.NoteKindLabel_highlight));
+				if (value == NoteKind.Response.ToString())
+					return locale.GetString(nameof(Resources.NoteKindLabel_response));
+				return locale.GetString(nameof(Resources.NoteKindLabel_note));
+			}
+			if (field == NoteFacetField.Author)
+				return locale.GetString(value == AuthorFacet.User.ToString() ? nameof(Resources.AuthorFacetLabel_user) : nameof(Resources.AuthorFacetLabel_notUser));
+			return null;
+		}
+
+		private const int c_defaultNoteLimit = 30;
+		private const int c_maxNoteLimit = 1000;
+
+		private static readonly NoteFacetField[] s_filterFields = { NoteFacetField.Notebook, NoteFacetField.Tag, NoteFacetField.NoteKind, NoteFacetField.Author };
+		private static readonly NoteFacetField[] s_facetFields = { NoteFacetField.Notebook, NoteFacetField.Tag, NoteFacetField.NoteKind, NoteFacetField.Author };
+	}
+}
