@@ -167,6 +167,31 @@ namespace Torbevex.NotesApi.ClientCore
 			return await m_commonNotesApi.AutocompleteTagsAsync(request, cancellationToken).ConfigureAwait(false);
 		}
 
+		public async Task<ServiceResult<GetSyncServerInfoResponseDto>> GetSyncServerInfoAsync(GetSyncServerInfoRequestDto request, CancellationToken cancellationToken)
+		{
+			return await m_commonNotesApi.GetSyncServerInfoAsync(request, cancellationToken).ConfigureAwait(false);
+		}
+
+		public async Task<ServiceResult<CreateSyncItemsResponseDto>> CreateSyncItemsAsync(CreateSyncItemsRequestDto request, CancellationToken cancellationToken)
+		{
+			return await m_commonNotesApi.CreateSyncItemsAsync(request, cancellationToken).ConfigureAwait(false);
+		}
+
+		public async Task<ServiceResult<GetSyncItemsResponseDto>> GetSyncItemsAsync(GetSyncItemsRequestDto request, CancellationToken cancellationToken)
+		{
+			return await m_commonNotesApi.GetSyncItemsAsync(request, cancellationToken).ConfigureAwait(false);
+		}
+
+		public async Task<ServiceResult<SyncUpResponseDto>> SyncUpAsync(SyncUpRequestDto request, CancellationToken cancellationToken)
+		{
+			return await m_commonNotesApi.SyncUpAsync(request, cancellationToken).ConfigureAwait(false);
+		}
+
+		public async Task<ServiceResult<SyncDownResponseDto>> SyncDownAsync(SyncDownRequestDto request, CancellationToken cancellationToken)
+		{
+			return await m_commonNotesApi.SyncDownAsync(request, cancellationToken).ConfigureAwait(false);
+		}
+
 		public async Task<int> UpdateCurrentResourcesAsync(CancellationToken cancellationToken)
 		{
 			return await m_commonNotesApi.UpdateCurrentResourcesAsync(cancellationToken).ConfigureAwait(false);

@@ -36,10 +36,10 @@ namespace Torbevex.NotesApi.ClientData
 		static readonly ReadOnlyDictionary<int, NoteKindId> s_mappings =
 			new Dictionary<int, NoteKindId>
 			{
-				{ 0, NoteKindId.Biblical },
-				{ 1, NoteKindId.Study },
-				{ 2, NoteKindId.Quote },
-				{ 3, NoteKindId.Collection },
+				{ 0, NoteKindId.Note },
+				{ 1, NoteKindId.Highlight },
+				{ 2, NoteKindId.Clipping },
+				{ 3, NoteKindId.Response },
 			}.AsReadOnly();
 
 		/// <summary>

@@ -225,7 +225,7 @@ namespace Torbevex.NotesApi.ClientData
 				m_connector.Execute($@"
 					insert into SyncItems (Kind, NoteId, ModifiedUtc, SyncState, IsDeleted)
 					values (@Kind, @NoteId, @ModifiedUtc, @SyncState, @IsDeleted);",
-					("Kind", SyncItemKindMapper.Map(SyncItemKind.Heading)),  ("NoteId", noteRecord.NoteId), ("ModifiedUtc", heading.Created),
+					("Kind", SyncItemKindMapper.Map(SyncItemKind.NoteHeading)),  ("NoteId", noteRecord.NoteId), ("ModifiedUtc", heading.Created),
 					("SyncState", 1), ("IsDeleted", true));
 				// This read is also by last_insert_rowid(), so it has to come directly after the
 				// SyncItems insert.
@@ -254,7 +254,7 @@ namespace Torbevex.NotesApi.ClientData
 				if (syncItemRecord is null)
 				{
 					// if we receive a non-heading on a new record, it is not a sync related error, it is a protocol error
-					if (kind == SyncItemKind.Heading)
+					if (kind == SyncItemKind.NoteHeading)
 						throw new InvalidOperationException($"Missing note heading for '{item.Id}'.");
 
 					// A new non-heading item takes its SyncDocId from the heading item of the same
@@ -263,7 +263,7 @@ namespace Torbevex.NotesApi.ClientData
 						select SyncDocId
 						from SyncItems
 						where NoteId = @NoteId and Kind = @Kind;",
-						("NoteId", docId), ("Kind", SyncItemKindMapper.Map(SyncItemKind.Heading)));
+						("NoteId", docId), ("Kind", SyncItemKindMapper.Map(SyncItemKind.NoteHeading)));
 					syncItemRecord = new SyncItemRecord
 					{
 						Kind = kind,

@@ -21,7 +21,7 @@ namespace Torbevex.NotesApi.ClientData
 	/// </summary>
 	public sealed partial class SqliteNotesClientRepository : INotesClientRepository, IFacilitySyncClientRepository3<SyncItemDto>, IFacilitySyncClientRepository2<SyncItemDto>, IFacilitySyncClientRepository<SyncItemDto>, INotesCommonRepository, IDisposable
 	{
-		public async Task<GetNotesMarkupResponse> GetNotesMarkupAsync(string resourceId, string resourceVersion, IReadOnlyList<NotesMarkupSource> sources, IReadOnlyList<(int Offset, int Length)> ranges, int? next, int limit, IReadOnlyList<string>? noteFields, NoteAnchorSettingsDto? anchorSettings, CancellationToken cancellationToken)
+		public async Task<GetNotesMarkupResponse> GetNotesMarkupAsync(string resourceId, string resourceVersion, ICollection<NotesMarkupSource> sources, IReadOnlyList<(int Offset, int Length)> ranges, int? next, int limit, ICollection<NoteField> noteFields, NoteAnchorSettings anchorSettings, CancellationToken cancellationToken)
 		{
 			bool addAnchorNoteMarkup = sources.Contains(NotesMarkupSource.TextRange);
 			bool addReferenceNoteMarkup = sources.Contains(NotesMarkupSource.Reference);
@@ -68,6 +68,7 @@ namespace Torbevex.NotesApi.ClientData
 						// milestones.
 						bool shouldUseCache = range.Offset == 0 && range.Length == int.MaxValue;
 
+						Task<MilestonesData> GetMilestonesAsync(CancellationToken ct) => m_digitalLibraryService.GetMilestonesAsync(resourceId, resourceVersion, range.Offset, range.Length, ct);
 						MilestonesData milestones;
 						if (shouldUseCache)
 						{
@@ -103,7 +104,7 @@ namespace Torbevex.NotesApi.ClientData
 								// Parallel generation is requested only when there are more than
 								// 500 grouped notes and more than 5000 milestones. Otherwise the
 								// threshold is 1.
-								markups.AddRange(NotesMarkupUtility.GenerateMarkup(referenceRows, range, r => ParseAlignmentTranslation(DataRecord.DecodeMilestoneBytes(r.StartSortKey), DataRecord.DecodeMilestoneBytes(r.PastEndSortKey), dataTypeNames[r.DataTypeId], milestones.BookVersificationSystems), cancellationToken, referenceCountThreshold: referenceRows.Count > 500 && milestones.ReferenceMilestoneCount > 5000 ? processorCount : 1));
+								markups.AddRange(NotesMarkupUtility.GenerateMarkup(referenceRows, range, r => milestones.GetReferenceRanges(dataTypeNames[r.DataTypeId], r.StartSortKey, r.PastEndSortKey), cancellationToken, referenceCountThreshold: referenceRows.Count > 500 && milestones.ReferenceMilestoneCount > 5000 ? processorCount : 1));
 							}
 						}
 
@@ -128,7 +129,7 @@ namespace Torbevex.NotesApi.ClientData
 										inner join Notes n on hr.NoteId = n.NoteId
 										where hr.LanguageId in ({StringUtility.Join(languageNames.Keys.Select(x => InvariantConvert.ToInvariantString(x)), ", ")})
 											and n.IsDeleted = 0 and n.IsTrashed = 0 and n.NotebookExternalId in (select '' union all select ExternalId from Notebooks where IsDeleted = 0 and IsTrashed = 0);").GroupBy(r => r.Item2.NoteId).ToList();
-								markups.AddRange(NotesMarkupUtility.GenerateMarkup(headwordRows, range, r => new[] { (0, r.FoldedHeadword.Length) }, cancellationToken, referenceCountThreshold: headwordRows.Count > 500 && milestones.HeadwordMilestoneCount > 5000 ? processorCount : 1));
+								markups.AddRange(NotesMarkupUtility.GenerateMarkup(headwordRows, range, r => milestones.GetHeadwordRanges(languageNames[r.LanguageId], r.FoldedHeadword), cancellationToken, referenceCountThreshold: headwordRows.Count > 500 && milestones.HeadwordMilestoneCount > 5000 ? processorCount : 1));
 							}
 						}
 					}
@@ -159,6 +160,7 @@ namespace Torbevex.NotesApi.ClientData
 							// are searched.
 							wordNumberCorpora = await m_digitalLibraryService.GetWordNumberCorporaAsync(versionToResourceVersionIdDictionary.Select(x => x.Key).ToList(), cancellationToken).ConfigureAwait(false);
 							Log.Info("Found {0} corpora sets for {1} resources. ({2}ms)", wordNumberCorpora.Count, versionToResourceVersionIdDictionary.Count, sw.ElapsedMilliseconds);
+							m_versionsWithoutAnchors.UnionWith(versionToResourceVersionIdDictionary.Keys.Where(x => !wordNumberCorpora.ContainsKey(x)));
 							var intersectingResourceIds = new List<long>();
 							foreach (var corpus in wordNumberCorpora)
 							{

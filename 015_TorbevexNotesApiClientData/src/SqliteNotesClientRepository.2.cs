@@ -78,7 +78,7 @@ namespace Torbevex.NotesApi.ClientData
 				// Only changes made by the repository's own user may be written through this path.
 				Verify.IsTrue(item.Sync.User == m_userIdAsString);
 				syncItemRecord.LastEditorId = null;
-				syncItemRecord.SyncState = SyncState.WriteSuccess;
+				syncItemRecord.SyncState = SyncItemState.Modified;
 				// A positive id means the row already exists. Otherwise a new sync item row is
 				// inserted for this notebook and kind.
 				if (syncItemRecord.SyncItemId > 0)

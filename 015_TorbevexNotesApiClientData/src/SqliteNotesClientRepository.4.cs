@@ -109,7 +109,7 @@ namespace Torbevex.NotesApi.ClientData
 				connector.Execute(@"
 					insert into SyncItems (Kind, NotebookId, ModifiedUtc, SyncState, IsDeleted)
 					values (@Kind, @NotebookId, @ModifiedUtc, @SyncState, @IsDeleted);",
-					("Kind", SyncItemKindMapper.Map(SyncItemKind.Notebook)),
+					("Kind", SyncItemKindMapper.Map(SyncItemKind.NotebookHeading)),
 					("NotebookId", notebookRecord.NotebookId),
 					("ModifiedUtc", heading.Created),
 					("SyncState", 1),
@@ -141,7 +141,7 @@ namespace Torbevex.NotesApi.ClientData
 		{
 			var childSyncId = SyncId.Parse(childItemId);
 			// Notebooks and documents are top-level items and have no parent.
-			if (childSyncId.Kind == SyncItemKind.Notebook || childSyncId.Kind == SyncItemKind.Document)
+			if (childSyncId.Kind == SyncItemKind.NotebookHeading || childSyncId.Kind == SyncItemKind.NoteHeading)
 				return null;
 
 			SyncId parentSyncId;
@@ -149,12 +149,12 @@ namespace Torbevex.NotesApi.ClientData
 			// using the same doc id with a different kind.
 			switch (childSyncId.DocKind)
 			{
-				case SyncDocKind.Common:
-					parentSyncId = childSyncId.WithKind(SyncItemKind.Notebook);
+				case SyncDocKind.Notebook:
+					parentSyncId = childSyncId.WithKind(SyncItemKind.NotebookHeading);
 					break;
 
-				case SyncDocKind.Private:
-					parentSyncId = childSyncId.WithKind(SyncItemKind.Document);
+				case SyncDocKind.Note:
+					parentSyncId = childSyncId.WithKind(SyncItemKind.NoteHeading);
 					break;
 
 				default:
@@ -179,7 +179,7 @@ namespace Torbevex.NotesApi.ClientData
 					from Notes n
 					inner join SyncItems s on n.NoteId = s.NoteId
 					where s.Kind = @Kind and s.SyncDocId is null and s.IsDeleted = 0;",
-					("Kind", SyncItemKindMapper.Map(SyncItemKind.Document)));
+					("Kind", SyncItemKindMapper.Map(SyncItemKind.NoteHeading)));
 
 				foreach (var item in noteRecordItems)
 				{
@@ -188,7 +188,7 @@ namespace Torbevex.NotesApi.ClientData
 					// The key is the prefix plus the invariant-culture id.
 					// UpdateNeededSyncItemsAsync parses these keys back, so the two formats must
 					// match.
-					syncItems.Add(c_noteSyncIdPrefix + noteRecord.NoteId.ToString(CultureInfo.InvariantCulture), NotesDataUtility.CreateNoteSyncItem(syncRecord, noteRecord, m_userId, SyncItemPurpose.New, notesDataMapper));
+					syncItems.Add(c_noteSyncIdPrefix + noteRecord.NoteId.ToString(CultureInfo.InvariantCulture), NotesDataUtility.CreateNoteSyncItem(syncRecord, noteRecord, m_userId, SyncItemPurpose.CreateNew, notesDataMapper));
 				}
 				cancellationToken.ThrowIfCancellationRequested();
 
@@ -198,7 +198,7 @@ namespace Torbevex.NotesApi.ClientData
 					from Notebooks nb
 					inner join SyncItems s on nb.NotebookId = s.NotebookId
 					where s.Kind = @Kind and s.SyncDocId is null and s.IsDeleted = 0;",
-					("Kind", SyncItemKindMapper.Map(SyncItemKind.Notebook)));
+					("Kind", SyncItemKindMapper.Map(SyncItemKind.NotebookHeading)));
 
 				foreach (var item in notebookRecordItems)
 				{
@@ -206,7 +206,7 @@ namespace Torbevex.NotesApi.ClientData
 					var syncRecord = item.Item2;
 					// Notebook keys use their own prefix, so a note and a notebook with the same
 					// numeric id do not collide in one dictionary.
-					syncItems.Add(c_notebookSyncIdPrefix + notebookRecord.NotebookId.ToString(CultureInfo.InvariantCulture), NotesDataUtility.CreateNotebookSyncItem(syncRecord, notebookRecord, m_userId, SyncItemPurpose.New));
+					syncItems.Add(c_notebookSyncIdPrefix + notebookRecord.NotebookId.ToString(CultureInfo.InvariantCulture), NotesDataUtility.CreateNotebookSyncItem(syncRecord, notebookRecord, m_userId, SyncItemPurpose.CreateNew));
 				}
 			}
 
@@ -246,7 +246,7 @@ namespace Torbevex.NotesApi.ClientData
 					var syncItem = syncItems[c_noteSyncIdPrefix + noteIdSyncItemIdKind.NoteId.ToInvariantString()];
 					// Only Document-kind rows take the server's revision number and epoch. Other
 					// kinds joined to the same note only take the document id.
-					if (noteIdSyncItemIdKind.SyncItemKind == SyncItemKind.Document)
+					if (noteIdSyncItemIdKind.SyncItemKind == SyncItemKind.NoteHeading)
 					{
 						connector.Execute(@"
 							update SyncItems
@@ -273,7 +273,7 @@ namespace Torbevex.NotesApi.ClientData
 					select notebook.NotebookId, syncItem.SyncItemId
 					from SyncItems syncItem
 					inner join Notebooks notebook on notebook.NotebookId = syncItem.NotebookId
-					where syncItem.Kind = {SyncItemKindMapper.Map(SyncItemKind.Notebook)} and syncItem.SyncDocId is null
+					where syncItem.Kind = {SyncItemKindMapper.Map(SyncItemKind.NotebookHeading)} and syncItem.SyncDocId is null
 					and notebook.NotebookId in ({syncItems.Keys.Where(x => x.StartsWith(c_notebookSyncIdPrefix, StringComparison.Ordinal)).Select(x => x.Substring(c_notebookSyncIdPrefix.Length)).Where(x => long.TryParse(x, NumberStyles.None, CultureInfo.InvariantCulture, out _)).Join(", ")});");
 
 				foreach (var notebookIdSyncItemId in notebookIdSyncItemIds)
@@ -408,8 +408,8 @@ namespace Torbevex.NotesApi.ClientData
 				var parsedSyncIds = syncIds.Select(SyncId.Parse).ToList();
 				// Ids whose DocKind is neither Private nor Common match neither list and are left
 				// out of the result.
-				var noteSyncIds = parsedSyncIds.Where(x => x.DocKind == SyncDocKind.Private).ToList();
-				var notebookSyncIds = parsedSyncIds.Where(x => x.DocKind == SyncDocKind.Common).ToList();
+				var noteSyncIds = parsedSyncIds.Where(x => x.DocKind == SyncDocKind.Note).ToList();
+				var notebookSyncIds = parsedSyncIds.Where(x => x.DocKind == SyncDocKind.Notebook).ToList();
 				var syncItems = new List<SyncItemDto>();
 
 				// notes

@@ -67,9 +67,9 @@ namespace Torbevex.NotesApi.ClientData
 					cn.Execute(@"
 							update SyncItems set SyncState = @SyncStateSubmitError
 							where LastUploadId = @UploadId and SyncState in (@SyncStateSubmitting, @SyncStateSubmitted) and SyncDocId = @SyncDocId and Kind = @Kind;",
-						(nameof(SyncItemState.SyncStateSubmitError), (int) SyncItemState.SyncStateSubmitError),
-						(nameof(SyncItemState.SyncStateSubmitting), (int) SyncItemState.SyncStateSubmitting),
-						(nameof(SyncItemState.SyncStateSubmitted), (int) SyncItemState.SyncStateSubmitted),
+						("SyncStateSubmitError", (int) SyncItemState.SubmitError),
+						("SyncStateSubmitting", (int) SyncItemState.Submitting),
+						("SyncStateSubmitted", (int) SyncItemState.Submitted),
 						("UploadId", uploadId), ("SyncDocId", syncId.DocId), (nameof(SyncId.Kind), syncId.Kind));
 				}
 
@@ -88,7 +88,7 @@ namespace Torbevex.NotesApi.ClientData
 
 					update SyncItems set SyncState = @SyncStateModified
 					where {(epoch == null ? "" : "Epoch > @Epoch and")} (SyncState = @SyncStateSubmitted or SyncState = @SyncStateSynced);",
-					("Epoch", epoch), (nameof(SyncItemState.SyncStateModified), (int) SyncItemState.SyncStateModified), (nameof(SyncItemState.SyncStateSubmitted), (int) SyncItemState.SyncStateSubmitted), (nameof(SyncItemState.SyncStateSynced), (int) SyncItemState.SyncStateSynced));
+					("Epoch", epoch), ("SyncStateModified", (int) SyncItemState.Modified), ("SyncStateSubmitted", (int) SyncItemState.Submitted), ("SyncStateSynced", (int) SyncItemState.Synced));
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace Torbevex.NotesApi.ClientData
 					select count(1)
 					from SyncItems
 					where SyncState = @SyncState;",
-					("SyncState", (int) SyncItemState.SyncStateSubmitError)) > 0;
+					("SyncState", (int) SyncItemState.SubmitError)) > 0;
 			}
 		}
 
@@ -114,7 +114,7 @@ namespace Torbevex.NotesApi.ClientData
 					select count(1)
 					from SyncItems
 					where SyncState = @SyncState;",
-					("SyncState", (int) SyncItemState.SyncStateDownloadError)) > 0;
+					("SyncState", (int) SyncItemState.DownloadError)) > 0;
 			}
 		}
 

@@ -50,8 +50,8 @@ namespace Torbevex.NotesApi.ClientData
 					// Local edits win. Items that are Modified or UploadError are never
 					// overwritten, and an Uploading item is overwritten only when its upload is
 					// the conflicting one. A missing local item is always integrated.
-					if (item == null || (item.SyncState != SyncItemState.UploadError && item.SyncState != SyncItemState.Modified &&
-						(item.SyncState != SyncItemState.Uploading || item.LastUploadId == conflictUploadId)))
+					if (item == null || (item.SyncState != SyncItemState.SubmitError && item.SyncState != SyncItemState.Modified &&
+						(item.SyncState != SyncItemState.Submitted || item.LastUploadId == conflictUploadId)))
 					{
 						var syncDocKind = syncId.DocKind;
 
@@ -60,7 +60,7 @@ namespace Torbevex.NotesApi.ClientData
 						// A deleted heading removes the whole document only when this branch is
 						// taken; other kinds of deletion fall through and drop just their own sync
 						// item.
-						if (isDeleted && item != null && (item.Kind == SyncItemKind.Heading || item.Kind == SyncItemKind.NotebookHeading))
+						if (isDeleted && item != null && (item.Kind == SyncItemKind.NoteHeading || item.Kind == SyncItemKind.NotebookHeading))
 						{
 							var items = connector.Query<SyncItemRecord>($@"
 								select {s_syncItemColumnsSql}
@@ -69,7 +69,7 @@ namespace Torbevex.NotesApi.ClientData
 							// The whole document is removed only if every other item for it is a
 							// heading or UpToDate. Otherwise pending local changes on a sibling
 							// item block the delete.
-							if (items.All(x => x.Kind == SyncItemKind.Heading || x.Kind == SyncItemKind.NotebookHeading || x.SyncState == SyncItemState.UpToDate))
+							if (items.All(x => x.Kind == SyncItemKind.NoteHeading || x.Kind == SyncItemKind.NotebookHeading || x.SyncState == SyncItemState.Synced))
 							{
 								// The IDs come from integer columns formatted invariantly, so the
 								// inlined list is only digits and commas. For example, IDs 4 and 9
@@ -140,7 +140,7 @@ namespace Torbevex.NotesApi.ClientData
 									if (!isDeleted)
 									{
 										// Insert a new note.
-										if (note is null && syncId.Kind == SyncItemKind.Heading && syncItem.NoteHeading.ExternalId != null)
+										if (note is null && syncId.Kind == SyncItemKind.NoteHeading && syncItem.NoteHeading.ExternalId != null)
 										{
 											// A CreatedBy equal to the current user is stored as
 											// null, so the local user is implied. Kind 0 and an
@@ -195,7 +195,7 @@ namespace Torbevex.NotesApi.ClientData
 												LastEditorId = @LastEditorId,
 												ExtraJson = @ExtraJson
 											where SyncItemId = @SyncItemId;",
-											("NoteId", note?.NoteId), ("RevisionNumber", syncItem.Sync.RevisionNumber), ("IsDeleted", isDeleted), ("Epoch", syncItem.Sync.Epoch), ("SyncState", note == null ? SyncItemState.DownloadError : conflictUploadId == null ? SyncItemState.UpToDate : SyncItemState.UploadError), ("ModifiedUtc", syncItem.Sync.Modified), ("LastEditorId", syncItem.Sync.User == m_userIdAsString ? (int?) null : InvariantConvert.ParseInt32(syncItem.Sync.User)), ("ExtraJson", syncItem.Sync.Extra is null ? null : ServiceJsonUtility.ToJson(syncItem.Sync.Extra)), ("SyncItemId", item.SyncItemId));
+											("NoteId", note?.NoteId), ("RevisionNumber", syncItem.Sync.RevisionNumber), ("IsDeleted", isDeleted), ("Epoch", syncItem.Sync.Epoch), ("SyncState", note == null ? SyncItemState.DownloadError : conflictUploadId == null ? SyncItemState.Synced : SyncItemState.SubmitError), ("ModifiedUtc", syncItem.Sync.Modified), ("LastEditorId", syncItem.Sync.User == m_userIdAsString ? (int?) null : InvariantConvert.ParseInt32(syncItem.Sync.User)), ("ExtraJson", syncItem.Sync.Extra is null ? null : ServiceJsonUtility.ToJson(syncItem.Sync.Extra)), ("SyncItemId", item.SyncItemId));
 									}
 								
 									if (note != null)
@@ -209,7 +209,7 @@ namespace Torbevex.NotesApi.ClientData
 										// Only NoteText items can move anchors. They are refreshed
 										// after the commit because UpdateAnchorsAsync opens its
 										// own work outside this transaction.
-										if (syncId.Kind == SyncItemKind.NoteText)
+										if (syncId.Kind == SyncItemKind.NoteAnchors)
 											noteIdsToUpdateAnchors.Add(note.NoteId);
 									}
 								}
@@ -273,7 +273,7 @@ namespace Torbevex.NotesApi.ClientData
 												LastEditorId = @LastEditorId,
 												ExtraJson = @ExtraJson
 											where SyncItemId = @SyncItemId;",
-											("NotebookId", notebook?.NotebookId), ("RevisionNumber", syncItem.Sync.RevisionNumber), ("IsDeleted", isDeleted), ("Epoch", syncItem.Sync.Epoch), ("SyncState", notebook == null ? SyncItemState.DownloadError : conflictUploadId == null ? SyncItemState.UpToDate : SyncItemState.UploadError), ("ModifiedUtc", syncItem.Sync.Modified), ("LastEditorId", syncItem.Sync.User == m_userIdAsString ? (int?) null : InvariantConvert.ParseInt32(syncItem.Sync.User)), ("ExtraJson", syncItem.Sync.Extra is null ? null : ServiceJsonUtility.ToJson(syncItem.Sync.Extra)), ("SyncItemId", item.SyncItemId));
+											("NotebookId", notebook?.NotebookId), ("RevisionNumber", syncItem.Sync.RevisionNumber), ("IsDeleted", isDeleted), ("Epoch", syncItem.Sync.Epoch), ("SyncState", notebook == null ? SyncItemState.DownloadError : conflictUploadId == null ? SyncItemState.Synced : SyncItemState.SubmitError), ("ModifiedUtc", syncItem.Sync.Modified), ("LastEditorId", syncItem.Sync.User == m_userIdAsString ? (int?) null : InvariantConvert.ParseInt32(syncItem.Sync.User)), ("ExtraJson", syncItem.Sync.Extra is null ? null : ServiceJsonUtility.ToJson(syncItem.Sync.Extra)), ("SyncItemId", item.SyncItemId));
 									}
 								
 									if (notebook != null)

@@ -38,7 +38,7 @@ namespace Torbevex.NotesApi.ClientData
 					("Kind", syncInfo.Kind));
 
 				// if the item has already been modified since it was submitted, don't do anything to it
-				if (syncItem == null || syncItem.SyncState != SyncItemRecord.SyncStateSubmitted || syncItem.LastUploadId != successUploadId)
+				if (syncItem == null || syncItem.SyncState != SyncItemState.Submitted || syncItem.LastUploadId != successUploadId)
 					return false;
 
 				connector.Execute(@"
@@ -50,7 +50,7 @@ namespace Torbevex.NotesApi.ClientData
 					where SyncItemId = @SyncItemId;",
 					("RevisionNumber", revisionNumber),
 					("Epoch", epoch),
-					("SyncState", SyncItemRecord.SyncStateSynced),
+					("SyncState", SyncItemState.Synced),
 					("SyncItemId", syncItem.SyncItemId));
 
 				long? noteId = null;
@@ -81,8 +81,8 @@ namespace Torbevex.NotesApi.ClientData
 				// The note or notebook is purged only when its main row (SyncDoc or Note kind) is
 				// deleted and every item belonging to it is synced. Otherwise only this one item
 				// row can be dropped. SingleOrDefault throws if more than one main row exists.
-				if (syncDocItems.SingleOrDefault(x => x.Kind == SyncItemKind.SyncDoc || x.Kind == SyncItemKind.Note)?.IsDeleted == true &&
-					syncDocItems.All(item => item.SyncState == SyncItemRecord.SyncStateSynced))
+				if (syncDocItems.SingleOrDefault(x => x.Kind == SyncItemKind.NoteHeading || x.Kind == SyncItemKind.NoteHeading)?.IsDeleted == true &&
+					syncDocItems.All(item => item.SyncState == SyncItemState.Synced))
 				{
 					// all items for this note/notebook are unmodified: we can remove the note/notebook from the database
 					connector.ExecuteNoCache(@"
@@ -108,7 +108,7 @@ namespace Torbevex.NotesApi.ClientData
 				else
 				{
 					// this item is deleted: we can remove it from the database
-					if (syncItem.Kind != SyncItemKind.SyncDoc && syncItem.Kind != SyncItemKind.Note && syncItem.IsDeleted)
+					if (syncItem.Kind != SyncItemKind.NoteHeading && syncItem.Kind != SyncItemKind.NoteHeading && syncItem.IsDeleted)
 					{
 						connector.Execute(@"
 						delete from SyncItems
@@ -133,7 +133,7 @@ namespace Torbevex.NotesApi.ClientData
 					from SyncItems
 					where SyncState != @Synced
 					limit 1;",
-					("Synced", SyncItemRecord.SyncStateSynced)) == null;
+					("Synced", SyncItemState.Synced)) == null;
 			}
 		}
 #pragma warning restore 1998
@@ -194,8 +194,8 @@ namespace Torbevex.NotesApi.ClientData
 						("UploadId", uploadId),
 						("UtcDateTime", NotesApiUtility.RenderDateTime(utcDateTime)),
 						("SyncDocId", syncId.DocId),
-						("SyncStateSubmitted", SyncItemRecord.SyncStateSubmitted),
-						("SyncStateSubmitting", SyncItemRecord.SyncStateSubmitting));
+						("SyncStateSubmitted", SyncItemState.Submitted),
+						("SyncStateSubmitting", SyncItemState.Submitting));
 				}
 
 				connector.CommitTransaction();
@@ -220,8 +220,8 @@ namespace Torbevex.NotesApi.ClientData
 						SyncState = @SyncStateModified
 					where LastUploadId = @UploadId and SyncState = @SyncStateSubmitted;",
 					("UploadId", uploadId),
-					("SyncStateModified", SyncItemRecord.SyncStateModified),
-					("SyncStateSubmitted", SyncItemRecord.SyncStateSubmitted));
+					("SyncStateModified", SyncItemState.Modified),
+					("SyncStateSubmitted", SyncItemState.Submitted));
 
 				connector.CommitTransaction();
 			}

@@ -833,7 +833,7 @@ namespace Torbevex.NotesApi.ClientData
 							if (noteKind == (int) NotesApiUtility.MapNoteKind(NotesApiUtility.NoteKindFallback))
 							{
 								connector.ExecuteNoCache(@"update Notes set Kind = @NoteKindId where NoteId = @NoteId;",
-									("NoteKindId", NoteKindId.NoteReply), ("NoteId", noteId));
+									("NoteKindId", NoteKindId.Response), ("NoteId", noteId));
 							}
 
 							connector.ExecuteNoCache(@"update SyncItems set ExtraJson = @ExtraJson where SyncItemId = @SyncItemId",

@@ -214,18 +214,15 @@ namespace Torbevex.NotesApi.ClientData
 		/// <inheritdoc />
 		public async Task<GetNotesMarkupResponse> GetNotesMarkupForRangesAsync(string resourceId, string resourceVersion, int limit, int? next, ICollection<(int StartOffset, int EndOffset)> ranges, ICollection<NotesMarkupSource> sources, ICollection<NoteField> noteFields, NoteAnchorSettings anchorSettings, CancellationToken cancellationToken)
 		{
-			// With null note fields an empty notebook field list is passed on.
-			var notebookFields = noteFields is null ? new List<NotebookField>() : NotesDataUtility.CreateNotebookFieldListFromNoteFields(noteFields);
-			return await GetNotesMarkupAsync(resourceId, resourceVersion, ranges, limit, next, sources, notebookFields, noteFields, anchorSettings, null, true, cancellationToken).ConfigureAwait(false);
+			// The ranges come as start and end offsets; the markup query takes offset and length.
+			return await GetNotesMarkupAsync(resourceId, resourceVersion, sources, ranges.Select(x => (x.StartOffset, x.EndOffset - x.StartOffset)).ToList(), next, limit, noteFields, anchorSettings, cancellationToken).ConfigureAwait(false);
 		}
 
 		/// <inheritdoc />
 		public async Task<GetNotesMarkupResponse> GetSubsequentNotesMarkupAsync(string resourceId, string resourceVersion, int limit, int? next, int startOffset, bool backward, ICollection<NoteField> noteFields, NoteAnchorSettings anchorSettings, CancellationToken cancellationToken)
 		{
-			var notebookFields = noteFields is null ? new List<NotebookField>() : NotesDataUtility.CreateNotebookFieldListFromNoteFields(noteFields);
-			// With no ranges the tuple of start offset and direction selects the notes, and the
-			// last argument is false where the range overload passes true.
-			return await GetNotesMarkupAsync(resourceId, resourceVersion, null, limit, next, null, notebookFields, noteFields, anchorSettings, (startOffset, backward), false, cancellationToken).ConfigureAwait(false);
+			// With no ranges the start offset and direction select the text-range notes.
+			return await GetNotesMarkupAsync(resourceId, resourceVersion, noteFields, backward, startOffset, limit, next, cancellationToken, anchorSettings).ConfigureAwait(false);
 		}
 
 		/// <inheritdoc />

@@ -36,15 +36,15 @@ namespace Torbevex.NotesApi.ClientData
 			s_mappings =
 				new Dictionary<int, SyncItemKind>()
 				{
-					{ 0, SyncItemKind.Notebook },
-					{ 1, SyncItemKind.Note },
-					{ 2, SyncItemKind.Reference },
-					{ 3, SyncItemKind.Tag },
-					{ 4, SyncItemKind.TagNote },
-					{ 5, SyncItemKind.Filter },
-					{ 6, SyncItemKind.Setting },
-					{ 7, SyncItemKind.NoteAnchor },
-					{ 8, SyncItemKind.NotebookSettings },
+					{ 0, SyncItemKind.NoteHeading },
+					{ 1, SyncItemKind.NoteContent },
+					{ 2, SyncItemKind.NoteStyle },
+					{ 3, SyncItemKind.NoteAnchors },
+					{ 4, SyncItemKind.NoteTags },
+					{ 5, SyncItemKind.NotePlacement },
+					{ 6, SyncItemKind.NoteLabels },
+					{ 7, SyncItemKind.NoteClipping },
+					{ 8, SyncItemKind.NotebookHeading },
 				}.AsReadOnly();
 
 			// Building the reverse map with ToDictionary throws if two numbers ever map to the

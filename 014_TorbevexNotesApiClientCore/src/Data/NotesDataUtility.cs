@@ -84,7 +84,7 @@ namespace Torbevex.NotesApi.ClientCore.Data
 		/// <param name="userId">The user ID.</param>
 		/// <param name="mapper">The note data mapper.</param>
 		/// <param name="cancellationToken">The cancellation token.</param>
-		public static Task<NoteDto> GetNoteFromRecordAsync(NoteRecord noteRecord, int userId, ICollection<NoteField> fields, INotesDataMapper mapper, CancellationToken cancellationToken) =>
+		public static Task<NoteDto> GetNoteFromRecordAsync(this NoteRecord noteRecord, int userId, ICollection<NoteField> fields, INotesDataMapper mapper, CancellationToken cancellationToken) =>
 			GetNoteFromRecordAsync(noteRecord, null, userId, fields, mapper, cancellationToken);
 
 		/// <summary>
@@ -429,7 +429,7 @@ namespace Torbevex.NotesApi.ClientCore.Data
 		/// <param name="mapper">The data mapper.</param>
 		/// <param name="cancellationToken">The cancellation token.</param>
 		/// <returns>The new sync item.</returns>
-		public static async Task<SyncItemDto> MapToSyncItemAsync(SyncItemRecord syncItemRecord,
+		public static async Task<SyncItemDto> MapToSyncItemAsync(this SyncItemRecord syncItemRecord,
 			NoteRecord noteRecord, int userId, INotesDataMapper mapper, CancellationToken cancellationToken)
 		{
 			// The sync record and the note record must describe the same note. NoteId must be
@@ -459,7 +459,7 @@ namespace Torbevex.NotesApi.ClientCore.Data
 		/// <param name="mapper">The data mapper.</param>
 		/// <param name="cancellationToken">The cancellation token.</param>
 		/// <returns>The new sync item.</returns>
-		public static async Task<SyncItemDto> MapToSyncItemAsync(SyncItemRecord syncItemRecord,
+		public static async Task<SyncItemDto> MapToSyncItemAsync(this SyncItemRecord syncItemRecord,
 			NotebookRecord notebookRecord, int userId, INotesDataMapper mapper, CancellationToken cancellationToken)
 		{
 			// The sync record and the notebook must match. NotebookId must be non-null, because
