@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Torbevex.Data;
+using Torbevex.FacilitySync;
 using Torbevex.NotesApi.ClientCore;
 using Torbevex.NotesApi.ClientCore.Data;
 using Torbevex.NotesApi.Core;

@@ -7,7 +7,6 @@ using System.Threading.Tasks;
 using Torbevex.FacilitySync;
 using Facility.Core;
 using Torbevex.Data;
-using Torbevex.NotesApi.ClientData.Data;
 using Torbevex.NotesApi.ClientCore;
 using Torbevex.NotesApi.Core;
 using Torbevex.NotesApi.ClientCore.Data;

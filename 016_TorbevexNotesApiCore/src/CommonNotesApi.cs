@@ -234,19 +234,19 @@ namespace Torbevex.NotesApi.Core
 		}
 
 		public Task<ServiceResult<GetSyncServerInfoResponseDto>> GetSyncServerInfoAsync(GetSyncServerInfoRequestDto request, CancellationToken cancellationToken) =>
-			Task.FromResult<ServiceResult<GetSyncServerInfoResponseDto>>(CreateNotSyncServer());
+			Task.FromResult<ServiceResult<GetSyncServerInfoResponseDto>>(ServiceResult.Failure(CreateNotSyncServer()));
 
 		public Task<ServiceResult<CreateSyncItemsResponseDto>> CreateSyncItemsAsync(CreateSyncItemsRequestDto request, CancellationToken cancellationToken) =>
-			Task.FromResult<ServiceResult<CreateSyncItemsResponseDto>>(CreateNotSyncServer());
+			Task.FromResult<ServiceResult<CreateSyncItemsResponseDto>>(ServiceResult.Failure(CreateNotSyncServer()));
 
 		public Task<ServiceResult<GetSyncItemsResponseDto>> GetSyncItemsAsync(GetSyncItemsRequestDto request, CancellationToken cancellationToken) =>
-			Task.FromResult<ServiceResult<GetSyncItemsResponseDto>>(CreateNotSyncServer());
+			Task.FromResult<ServiceResult<GetSyncItemsResponseDto>>(ServiceResult.Failure(CreateNotSyncServer()));
 
 		public Task<ServiceResult<SyncUpResponseDto>> SyncUpAsync(SyncUpRequestDto request, CancellationToken cancellationToken) =>
-			Task.FromResult<ServiceResult<SyncUpResponseDto>>(CreateNotSyncServer());
+			Task.FromResult<ServiceResult<SyncUpResponseDto>>(ServiceResult.Failure(CreateNotSyncServer()));
 
 		public Task<ServiceResult<SyncDownResponseDto>> SyncDownAsync(SyncDownRequestDto request, CancellationToken cancellationToken) =>
-			Task.FromResult<ServiceResult<SyncDownResponseDto>>(CreateNotSyncServer());
+			Task.FromResult<ServiceResult<SyncDownResponseDto>>(ServiceResult.Failure(CreateNotSyncServer()));
 
 		/// <summary>
 		/// Marks the current version of each resource that notes are anchored in; returns the number of versions changed.
