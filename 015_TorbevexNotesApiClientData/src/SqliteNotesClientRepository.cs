@@ -143,21 +143,21 @@ namespace Torbevex.NotesApi.ClientData
 			if (nextKey is not null)
 			{
 				Func<NotebookRecord, bool> predicate;
-				// Each predicate matches the ordering chosen above and keeps only records after
-				// the key in that order, comparing the sort value first and NotebookId second to
-				// break ties.
+				// Each predicate matches the ordering chosen above and keeps the records from the
+				// key on in that order, comparing the sort value first and NotebookId second to
+				// break ties; the key already points one id past the last notebook returned.
 				if (request.Sort is null)
-					predicate = x => x.NotebookId > nextKey.NextNotebookId;
+					predicate = x => x.NotebookId >= nextKey.NextNotebookId;
 				else if (request.Sort == NotebookSort.CreatedDesc)
-					predicate = x => (string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) <= 0 && x.NotebookId < nextKey.NextNotebookId) || string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) < 0;
+					predicate = x => (string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) <= 0 && x.NotebookId <= nextKey.NextNotebookId) || string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) < 0;
 				else if (request.Sort == NotebookSort.CreatedAsc)
-					predicate = x => (string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) >= 0 && x.NotebookId > nextKey.NextNotebookId) || string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) > 0;
+					predicate = x => (string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) >= 0 && x.NotebookId >= nextKey.NextNotebookId) || string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) > 0;
 				else if (request.Sort == NotebookSort.ModifiedDesc)
-					predicate = x => (string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) <= 0 && x.NotebookId < nextKey.NextNotebookId) || string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) < 0;
+					predicate = x => (string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) <= 0 && x.NotebookId <= nextKey.NextNotebookId) || string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) < 0;
 				else if (request.Sort == NotebookSort.ModifiedAsc)
-					predicate = x => (string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) >= 0 && x.NotebookId > nextKey.NextNotebookId) || string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) > 0;
+					predicate = x => (string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) >= 0 && x.NotebookId >= nextKey.NextNotebookId) || string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) > 0;
 				else if (request.Sort == NotebookSort.Title)
-					predicate = x => (string.CompareOrdinal(x.Title, nextKey.Title) >= 0 && x.NotebookId > nextKey.NextNotebookId) || string.CompareOrdinal(x.Title, nextKey.Title) > 0;
+					predicate = x => (stringComparer.Compare(x.Title, nextKey.Title) >= 0 && x.NotebookId >= nextKey.NextNotebookId) || stringComparer.Compare(x.Title, nextKey.Title) > 0;
 				else
 					throw new InvalidOperationException($"Unexpected sort: {request.Sort}");
 
