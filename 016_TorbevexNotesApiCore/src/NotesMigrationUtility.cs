@@ -45,7 +45,7 @@ namespace Torbevex.NotesApi.Core
 			// has some markup, and at least one anchor is a text range or a Wikipedia text range.
 			// Everything else, including null attachment points, becomes a plain note.
 			bool isHighlight = notesItem.IndicatorKind == NotesItemIndicatorKind.Hidden && notesItem.MarkupKind != NotesItemMarkupKind.None &&
-				(notesItem.AttachmentPoints?.Any(x => x.Kind == NotesItemKind.TextRange || x.Kind == NotesItemKind.WikipediaTextRange) ?? false);
+				(notesItem.AttachmentPoints?.Any(x => x.Kind == NotesItemKind.TextRange || x.Kind == NotesItemKind.Wikipedia) ?? false);
 			return isHighlight ? NoteKind.Highlight : NoteKind.Note;
 		}
 
@@ -63,7 +63,7 @@ namespace Torbevex.NotesApi.Core
 			}
 			// Markup on a note without a text range anchor has nothing to draw on, so the
 			// highlight falls back to None.
-			var hasAttachmentPoint = notesItem.AttachmentPoints?.Any(x => x.Kind == NotesItemKind.TextRange || x.Kind == NotesItemKind.WikipediaTextRange) ?? false;
+			var hasAttachmentPoint = notesItem.AttachmentPoints?.Any(x => x.Kind == NotesItemKind.TextRange || x.Kind == NotesItemKind.Wikipedia) ?? false;
 			var highlight = hasAttachmentPoint ? MapNoteHighlight(notesItem) : NoteHighlight.None;
 			return new NoteStyleDto
 			{
@@ -122,7 +122,7 @@ namespace Torbevex.NotesApi.Core
 				NoteAnchorDto anchor;
 				switch (attachment.Kind)
 				{
-				case NotesItemKind.ResourceReference:
+				case NotesItemKind.Reference:
 					anchor = new NoteAnchorDto { Reference = new NoteAnchorReferenceDto { Raw = attachment.DataTypeReference } };
 					break;
 				case NotesItemKind.Headword:
@@ -133,7 +133,7 @@ namespace Torbevex.NotesApi.Core
 					// these same attachment points, as ConvertAnchorTextRangesAsync does.
 					anchor = new NoteAnchorDto { TextRange = textRanges[attachment] };
 					break;
-				case NotesItemKind.WikipediaTextRange:
+				case NotesItemKind.Wikipedia:
 					anchor = new NoteAnchorDto { Wikipedia = new NoteAnchorWikipediaDto
 					{
 						Id = attachment.UniversalTextRange.Id,
@@ -266,7 +266,7 @@ namespace Torbevex.NotesApi.Core
 				return NoteIndicator.Circle;
 			case NotesItemIndicatorKind.Triangle:
 				return NoteIndicator.Triangle;
-			case NotesItemIndicatorKind.SavedInStarbar:
+			case NotesItemIndicatorKind.Star:
 				return NoteIndicator.Star;
 			case NotesItemIndicatorKind.Hidden:
 				return NoteIndicator.Hidden;
@@ -282,13 +282,13 @@ namespace Torbevex.NotesApi.Core
 			{
 			case NotesItemMarkupKind.Highlight:
 				return NoteHighlight.Highlight;
-			case NotesItemMarkupKind.Shadow:
+			case NotesItemMarkupKind.Glow:
 				return NoteHighlight.Glow;
 			case NotesItemMarkupKind.Underline:
 				return NoteHighlight.Underline;
-			case NotesItemMarkupKind.DoubleBorder:
+			case NotesItemMarkupKind.DoubleUnderline:
 				return NoteHighlight.DoubleUnderline;
-			case NotesItemMarkupKind.CustomStyle:
+			case NotesItemMarkupKind.Custom:
 				// A custom style falls back to a plain highlight when its name is null or fails
 				// validation, so MarkupStyle is then left null.
 				return notesItem.MarkupStyleName != null && NotesCoreUtility.IsValidMarkupStyle(notesItem.MarkupStyleName) ? NoteHighlight.Custom : NoteHighlight.Highlight;
