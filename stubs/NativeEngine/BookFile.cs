@@ -229,7 +229,7 @@ namespace NativeEngine
 
 		private readonly List<BookArticle> m_articles = new List<BookArticle>();
 		private readonly List<BookMilestone> m_milestones = new List<BookMilestone>();
-		private readonly List<(string Kind, string Rest, int Index)> m_pendingMilestones = new List<(string, string, int)>();
+		private readonly List<(string Kind, string Text, int Index)> m_pendingMilestones = new List<(string, string, int)>();
 		private readonly Dictionary<string, byte[]> m_baggage = new Dictionary<string, byte[]>(StringComparer.Ordinal);
 	}
 }

@@ -48,8 +48,9 @@ namespace Shared.Api
 				IndexedLength = 1,
 			}, cancellationToken);
 
-			// The inner call can fail when a required field is missing, and reading Value from a
-			// failed result is not guarded here.
+			// The inner call fails when a required field is missing; that failure is handed back.
+			if (requestInRange.IsFailure)
+				return ServiceResult.Failure(requestInRange.Error);
 			return ServiceResult.Success(new GetMilestonesAtOffsetResponseDto
 			{
 				Milestones = requestInRange.Value.Milestones,
@@ -311,9 +312,9 @@ namespace Shared.Api
 					m_cachedResourceData = new CachedResourceData(resourceId, indexManager);
 				}
 
-				// This reads the field rather than the local. If the open failed and a different
-				// resource was cached before, that resource's manager is returned here.
-				return m_cachedResourceData?.IndexManager;
+				// The local is returned, so a failed open gives null rather than the manager of a
+				// different resource cached before.
+				return indexManager;
 			}
 		}
 
@@ -350,11 +351,11 @@ namespace Shared.Api
 					break;
 
 				milestones.Add(CreateMilestone(index, textSegment.Value));
-				// Resumes one past the segment's end, so each segment is reported once. For
-				// example, a segment at offset 10 with length 5 moves the scan to 16. Offsets
-				// between segments are not visited one by one, because the loop stops at the first
-				// offset with no segment.
-				offset = textSegment.Value.Offset + textSegment.Value.Length + 1;
+				// Resumes at the segment's end (segments are end-exclusive), so each segment is
+				// reported once. For example, a segment at offset 10 with length 5 moves the scan to
+				// 15. Offsets between segments are not visited one by one, because the loop stops at
+				// the first offset with no segment.
+				offset = textSegment.Value.Offset + textSegment.Value.Length;
 			}
 
 			return milestones;

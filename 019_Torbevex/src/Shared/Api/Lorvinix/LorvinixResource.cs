@@ -40,7 +40,7 @@ namespace Shared.Api.Lorvinix
 		public static LorvinixResource CreateFromResourceId(string resourceId, XamarinApiNative xamarinApiNative, CoursesCallbacksApi callbacksApi)
 		{
 			// Blocks the calling thread on the asynchronous path lookup.
-			var	result = callbacksApi.GetPathForResourceAsync(new GetPathForResourceRequestDto { ResourceId = resourceId }).GetAwaiter().GetResult();
+			var	result = callbacksApi.GetPathForResourceAsync(new GetPathForResourceRequestDto { ResourceId = resourceId }, default).GetAwaiter().GetResult();
 			if (!result.IsSuccess || result.Value.ResourcePath.IsNullOrEmpty())
 				return null;
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Torbevex.XamarinApiNative.v1;
 using Libronix.DigitalLibrary;
-using Libronix.DigitalLibrary.Core.Json;
 using Libronix.Utility.Threading;
 using ResourceTextUnit = Libronix.DigitalLibrary.ResourceTextUnit;
 
@@ -203,10 +202,9 @@ namespace Shared.Api.Lorvinix
 				ResourceFilePath = m_filePath
 			});
 
-			// Article and offset are unwrapped before Success is checked, so a response missing
-			// either one throws instead of returning false.
-			article = dto.Article.Value;
-			offset = dto.Offset.Value;
+			// A failed lookup carries no article or offset; they read as 0 and false is returned.
+			article = dto.Article.GetValueOrDefault();
+			offset = dto.Offset.GetValueOrDefault();
 			return dto.Success.Value;
 		}
 

@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Torbevex.ResourcesApi.v1;
 using Facility.Core;
 using Libronix.Utility.Json;
-using Torbevex.ResourcesApi.Direct;
 
 namespace Shared.Api.Test
 {
