@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Libronix.DataTypes;
-using Libronix.Utility;
+using Libronix.Globalization;
 using Microsoft.Data.Sqlite;
 
 namespace Libronix.SearchEngine.Resource
@@ -19,7 +19,7 @@ namespace Libronix.SearchEngine.Resource
 
 		/// <summary>
 		/// Opens the index; null when the database can't be opened or was written in another schema version than the
-		/// one asked for. Indexes of a data type that is not known are left out.
+		/// one asked for. Indexes of a data type or language that is not known are left out.
 		/// </summary>
 		public static TextSegmentIndexManager TryOpenWithConnectionString(string connectionString, string schemaVersion)
 		{
@@ -78,7 +78,9 @@ namespace Libronix.SearchEngine.Resource
 				}
 				else if (kind == MilestoneIndexSchema.HeadwordKind)
 				{
-					indexes.Add(new TextSegmentHeadwordIndex(new LanguageName(name), rows));
+					var language = LanguageName.TryCreate(name);
+					if (language != null)
+						indexes.Add(new TextSegmentHeadwordIndex(language, rows));
 				}
 			}
 			return indexes;
