@@ -1,7 +1,7 @@
 // Stands in for Libronix.SearchEngine.Resource (outside library): a milestone index whose segments carry headwords in
 // one language (e.g. the entries of a dictionary).
 using System.Collections.Generic;
-using Libronix.Globalization;
+using Libronix.Utility;
 
 namespace Libronix.SearchEngine.Resource
 {

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Libronix.DataTypes;
-using Libronix.Globalization;
+using Libronix.Utility;
 using Microsoft.Data.Sqlite;
 
 namespace Libronix.SearchEngine.Resource
@@ -80,7 +80,7 @@ namespace Libronix.SearchEngine.Resource
 				{
 					var language = LanguageName.TryCreate(name);
 					if (language != null)
-						indexes.Add(new TextSegmentHeadwordIndex(language, rows));
+						indexes.Add(new TextSegmentHeadwordIndex(language.Value, rows));
 				}
 			}
 			return indexes;
