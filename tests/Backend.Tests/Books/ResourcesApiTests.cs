@@ -81,6 +81,15 @@ namespace Backend.Tests.Books
 		}
 
 		[Fact]
+		public async Task SavedPositionOfAnUnknownVersionIsFoundByItsContextInItsArticle()
+		{
+			// "For God so loved" now starts at 6 in JHN.3 [208, 464), so "God" is at 218.
+			var response = await m_host.CallResourcesAsync("loadResourcePosition", "{\"resourceId\":\"LLS:SAMPLEKJV\",\"savedPosition\":\"Resource=LLS:SAMPLEKJV|Version=2020-01-01T00:00:00Z|Article=JHN.3|Offset=30|Context=For God so loved|OffsetInContext=4|ArticleLength=250\"}");
+
+			Assert.Equal(218, (int) response["value"]["position"]["indexedOffset"]);
+		}
+
+		[Fact]
 		public async Task RichTextForTextRange()
 		{
 			var response = await m_host.CallResourcesAsync("getRichTextForTextRange", "{\"resourceId\":\"LLS:SAMPLEKJV\",\"indexedOffset\":208,\"indexedLength\":22}");

@@ -376,13 +376,15 @@ namespace Shared.Api.Lorvinix
 
 		/// <summary>
 		/// Throws if the native call returns no response or no offset, because the nullable result
-		/// is unwrapped with .Value.
+		/// is unwrapped with .Value. The native answer is absolute (or -1); the offset in the article
+		/// is returned.
 		/// </summary>
 		internal int GetOffsetFromDurablePositionContext(int article, int offset, DurablePositionContextData contextData,
 			int startArticle, int startOffset, int originalLength, bool returnEndOfArticleOnFailure)
 		{
-			return m_core.GetOffsetFromDurablePositionContext(article, offset, contextData,
+			int absoluteOffset = m_core.GetOffsetFromDurablePositionContext(article, offset, contextData,
 				startArticle, startOffset, originalLength, returnEndOfArticleOnFailure).Value;
+			return absoluteOffset == -1 ? -1 : absoluteOffset - GetAbsoluteCharacterOffset(article, 0);
 		}
 
 		/// <summary>
