@@ -1,3 +1,4 @@
+using Libronix.Utility;
 using Lorvinix.Sync;
 using Newtonsoft.Json;
 
@@ -20,11 +21,11 @@ namespace Lorvinix.Documents.Contracts.MobileResources.V2
         public static string ServiceName = "MobileResources";
 
         /// <summary>
-        /// The cast targets MobileResourceSyncItem while CloneCore returns a DeviceAppSyncItem.
+        /// Returns a copy of this item.
         /// </summary>
-        public MobileResourceSyncItem Clone()
+        public DeviceAppSyncItem Clone()
         {
-            return (MobileResourceSyncItem)CloneCore();
+            return (DeviceAppSyncItem)CloneCore();
         }
 
         protected override bool IsEquivalentToCore(SyncItem other)
