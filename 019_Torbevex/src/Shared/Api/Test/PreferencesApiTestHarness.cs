@@ -3,7 +3,6 @@ using System.Threading.Tasks;
 using Torbevex.PreferencesApi.v1;
 using Facility.Core;
 using Libronix.Utility.Json;
-using Torbevex.PreferencesApi.Direct;
 
 namespace Shared.Api.Test
 {
