@@ -8,7 +8,6 @@ using Torbevex.Data;
 using Torbevex.FacilitySync;
 using Torbevex.NotesApi.ClientCore;
 using Torbevex.NotesApi.ClientCore.Data;
-using Torbevex.NotesApi.ClientCore.Payloads;
 using Torbevex.NotesApi.Core;
 using Torbevex.NotesApi.v1;
 
