@@ -104,7 +104,7 @@ namespace Lorvinix.Sync.Client
 						var changedIds = new List<string>();
 						foreach (SyncItem item in items)
 						{
-							if (IntegrateServerItem(Repository.ReadItem(item.Id), item))
+							if (IntegrateServerItem(null, item))
 								changedIds.Add(item.Id);
 						}
 						ReportChanged(changedIds);
@@ -128,11 +128,16 @@ namespace Lorvinix.Sync.Client
 		}
 
 		// Stores the server's copy of an item unless the local copy is the same revision or a newer change; returns
-		// true if the stored item changed.
+		// true if the stored item changed. The local copy is read here if not given, except a Faulted one (which may
+		// not be readable and is replaced).
 		bool IntegrateServerItem(SyncItem local, SyncItem server)
 		{
 			SyncClientItemState? state = Repository.GetItemState(server.Id);
-			if (local != null && state != SyncClientItemState.Faulted && local.RevisionNumber != null && local.RevisionNumber == server.RevisionNumber)
+			if (state == SyncClientItemState.Faulted)
+				local = null;
+			else if (local == null && state != null)
+				local = Repository.ReadItem(server.Id);
+			if (local != null && local.RevisionNumber != null && local.RevisionNumber == server.RevisionNumber)
 				return false;
 			if (local != null && state == SyncClientItemState.Modified &&
 				(local.ModifiedDate ?? DateTimeOffset.MinValue) > (server.ModifiedDate ?? DateTimeOffset.MinValue))

@@ -27,5 +27,21 @@ namespace Backend.Tests.Sync
 			Assert.Equal("2", repository.Properties[FacilitySyncClientProperty.Milestone]);
 			Assert.Equal(1, repository.FinishedCount);
 		}
+
+		[Fact]
+		public void NeededItemsAreCreatedAndStoredUnderTheirKeys()
+		{
+			var api = new MemoryFacilitySyncApi();
+			var repository = new MemoryFacilityRepository();
+			repository.NeededItems["first"] = MemoryFacilitySyncApi.CreateNotebook(null, "First", null);
+			repository.NeededItems["second"] = MemoryFacilitySyncApi.CreateNotebook(null, "Second", null);
+
+			var client = FacilitySyncClient.Create(repository, api, null);
+			Assert.Equal(SyncResult.Success, client.SyncAsync().GetAwaiter().GetResult());
+
+			Assert.Empty(repository.NeededItems);
+			Assert.Equal("First", api.Items[repository.CreatedIds["first"]].NotebookHeading.Title);
+			Assert.Equal("Second", api.Items[repository.CreatedIds["second"]].NotebookHeading.Title);
+		}
 	}
 }

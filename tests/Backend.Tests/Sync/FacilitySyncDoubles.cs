@@ -72,8 +72,8 @@ namespace Backend.Tests.Sync
 
 		SyncItemDto Store(SyncItemDto item)
 		{
-			var stored = CreateNotebook(item.Id, item.NotebookHeading?.Title, ++Revision);
-			Items[item.Id] = stored;
+			var stored = CreateNotebook(item.Id ?? "created" + (Revision + 1), item.NotebookHeading?.Title, ++Revision);
+			Items[stored.Id] = stored;
 			return stored;
 		}
 
@@ -114,13 +114,21 @@ namespace Backend.Tests.Sync
 
 		public string GetParentItemId(string childItemId) => null;
 
+		public Dictionary<string, SyncItemDto> NeededItems { get; } = new Dictionary<string, SyncItemDto>();
+
+		public Dictionary<string, string> CreatedIds { get; } = new Dictionary<string, string>();
+
 		public Task<IReadOnlyDictionary<string, SyncItemDto>> GetNeededSyncItemsAsync(CancellationToken cancellationToken) =>
-			Task.FromResult<IReadOnlyDictionary<string, SyncItemDto>>(new Dictionary<string, SyncItemDto>());
+			Task.FromResult<IReadOnlyDictionary<string, SyncItemDto>>(NeededItems.ToDictionary(x => x.Key, x => x.Value));
 
 		public Task UpdateNeededSyncItemsAsync(IReadOnlyDictionary<string, SyncItemDto> syncItems, CancellationToken cancellationToken)
 		{
 			foreach (var pair in syncItems)
+			{
+				NeededItems.Remove(pair.Key);
+				CreatedIds[pair.Key] = pair.Value.Id;
 				Items[pair.Value.Id] = pair.Value;
+			}
 			return Task.CompletedTask;
 		}
 

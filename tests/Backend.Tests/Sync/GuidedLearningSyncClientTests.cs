@@ -1,6 +1,7 @@
 using System;
 using Libronix.Utility.Threading;
 using Lorvinix.Sync.Client;
+using Torbevex.GuidedLearningApi.Sync.v1;
 using Torbevex.GuidedLearningApi.Sync.v1.Client;
 using Xunit;
 
@@ -32,6 +33,23 @@ namespace Backend.Tests.Sync
 			Assert.Empty(repository.Uploads);
 			Assert.Equal("Course B", Assert.IsType<HeadingSyncItem>(repository.Items["docB"]).Title);
 			Assert.Equal("New course", Assert.IsType<HeadingSyncItem>(repository.Items["doc16fd2706895846d5b4a5d9ff6c2b4d3a"]).Title);
+		}
+
+		[Fact]
+		public void MissingDocumentIsFetchedAndInvalidItemSkipped()
+		{
+			var api = new MemoryGuidedLearningSyncApi();
+			api.AddHeading("docC", "Course C", "0f8fad5bd9cb469fa16570867728950e");
+			api.Items["docC/progress"] = new SyncItemDto { Id = "docC/progress", Version = ++api.Version, ModifiedDate = "2026-01-02T03:04:05Z", Progress = new ProgressDto { CurrentScreenIndex = 4 } };
+			api.AddHeading("docD", "Course D", null);
+			var repository = new MemoryGuidedLearningRepository();
+
+			var client = new GuidedLearningSyncClient(() => repository, api, TimeSpan.Zero, null);
+			Assert.Equal(SyncResult.Success, client.SyncAsync(SyncPurpose.Download, SyncRestrictions.None, WorkState.None).GetAwaiter().GetResult());
+
+			Assert.Equal("Course C", Assert.IsType<HeadingSyncItem>(repository.Items["docC"]).Title);
+			Assert.Equal(4, Assert.IsType<ProgressSyncItem>(repository.Items["docC/progress"]).CurrentScreenIndex);
+			Assert.False(repository.Items.ContainsKey("docD"));
 		}
 	}
 }

@@ -23,5 +23,17 @@ namespace Backend.Tests.Sync
 			using (var manager = new PreferencesManager(folder.Path))
 				Assert.Null(manager.Preferences.OpenPreference<int[]>("Reading", "Fonts").GetValue());
 		}
+
+		[Fact]
+		public void PreferenceOfAnotherShapeReadsAsDefaultAndIsKept()
+		{
+			using var folder = new TestFolder();
+			using var manager = new PreferencesManager(folder.Path);
+			manager.Preferences.OpenPreference<string>("Reading", "Fonts").SetValue("large");
+			manager.Flush();
+
+			Assert.Null(manager.Preferences.OpenPreference<int[]>("Reading", "Fonts").GetValue());
+			Assert.Equal("large", manager.Preferences.OpenPreference<string>("Reading", "Fonts").GetValue());
+		}
 	}
 }
