@@ -143,21 +143,21 @@ namespace Torbevex.NotesApi.ClientData
 			if (nextKey is not null)
 			{
 				Func<NotebookRecord, bool> predicate;
-				// Each predicate matches the ordering chosen above and keeps only records after
-				// the key in that order, comparing the sort value first and NotebookId second to
-				// break ties.
+				// Each predicate matches the ordering chosen above and keeps the records from the
+				// key on in that order, comparing the sort value first and NotebookId second to
+				// break ties; the key already points one id past the last notebook returned.
 				if (request.Sort is null)
-					predicate = x => x.NotebookId > nextKey.NextNotebookId;
+					predicate = x => x.NotebookId >= nextKey.NextNotebookId;
 				else if (request.Sort == NotebookSort.CreatedDesc)
-					predicate = x => (string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) <= 0 && x.NotebookId < nextKey.NextNotebookId) || string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) < 0;
+					predicate = x => (string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) <= 0 && x.NotebookId <= nextKey.NextNotebookId) || string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) < 0;
 				else if (request.Sort == NotebookSort.CreatedAsc)
-					predicate = x => (string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) >= 0 && x.NotebookId > nextKey.NextNotebookId) || string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) > 0;
+					predicate = x => (string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) >= 0 && x.NotebookId >= nextKey.NextNotebookId) || string.CompareOrdinal(x.CreatedDate, nextKey.CreatedDate) > 0;
 				else if (request.Sort == NotebookSort.ModifiedDesc)
-					predicate = x => (string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) <= 0 && x.NotebookId < nextKey.NextNotebookId) || string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) < 0;
+					predicate = x => (string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) <= 0 && x.NotebookId <= nextKey.NextNotebookId) || string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) < 0;
 				else if (request.Sort == NotebookSort.ModifiedAsc)
-					predicate = x => (string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) >= 0 && x.NotebookId > nextKey.NextNotebookId) || string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) > 0;
+					predicate = x => (string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) >= 0 && x.NotebookId >= nextKey.NextNotebookId) || string.CompareOrdinal(x.ModifiedDate, nextKey.ModifiedDate) > 0;
 				else if (request.Sort == NotebookSort.Title)
-					predicate = x => (string.CompareOrdinal(x.Title, nextKey.Title) >= 0 && x.NotebookId > nextKey.NextNotebookId) || string.CompareOrdinal(x.Title, nextKey.Title) > 0;
+					predicate = x => (stringComparer.Compare(x.Title, nextKey.Title) >= 0 && x.NotebookId >= nextKey.NextNotebookId) || stringComparer.Compare(x.Title, nextKey.Title) > 0;
 				else
 					throw new InvalidOperationException($"Unexpected sort: {request.Sort}");
 
@@ -214,18 +214,15 @@ namespace Torbevex.NotesApi.ClientData
 		/// <inheritdoc />
 		public async Task<GetNotesMarkupResponse> GetNotesMarkupForRangesAsync(string resourceId, string resourceVersion, int limit, int? next, ICollection<(int StartOffset, int EndOffset)> ranges, ICollection<NotesMarkupSource> sources, ICollection<NoteField> noteFields, NoteAnchorSettings anchorSettings, CancellationToken cancellationToken)
 		{
-			// With null note fields an empty notebook field list is passed on.
-			var notebookFields = noteFields is null ? new List<NotebookField>() : NotesDataUtility.CreateNotebookFieldListFromNoteFields(noteFields);
-			return await GetNotesMarkupAsync(resourceId, resourceVersion, ranges, limit, next, sources, notebookFields, noteFields, anchorSettings, null, true, cancellationToken).ConfigureAwait(false);
+			// The ranges come as start and end offsets; the markup query takes offset and length.
+			return await GetNotesMarkupAsync(resourceId, resourceVersion, sources, ranges.Select(x => (x.StartOffset, x.EndOffset - x.StartOffset)).ToList(), next, limit, noteFields, anchorSettings, cancellationToken).ConfigureAwait(false);
 		}
 
 		/// <inheritdoc />
 		public async Task<GetNotesMarkupResponse> GetSubsequentNotesMarkupAsync(string resourceId, string resourceVersion, int limit, int? next, int startOffset, bool backward, ICollection<NoteField> noteFields, NoteAnchorSettings anchorSettings, CancellationToken cancellationToken)
 		{
-			var notebookFields = noteFields is null ? new List<NotebookField>() : NotesDataUtility.CreateNotebookFieldListFromNoteFields(noteFields);
-			// With no ranges the tuple of start offset and direction selects the notes, and the
-			// last argument is false where the range overload passes true.
-			return await GetNotesMarkupAsync(resourceId, resourceVersion, null, limit, next, null, notebookFields, noteFields, anchorSettings, (startOffset, backward), false, cancellationToken).ConfigureAwait(false);
+			// With no ranges the start offset and direction select the text-range notes.
+			return await GetNotesMarkupAsync(resourceId, resourceVersion, noteFields, backward, startOffset, limit, next, cancellationToken, anchorSettings).ConfigureAwait(false);
 		}
 
 		/// <inheritdoc />
