@@ -248,6 +248,7 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 				SessionStartScreenIndexes = starts,
 				SessionCompleteTimes = starts.Select(x => default(DateTime?)).ToList(),
 				ScheduleKind = GuidedLearningPlanScheduleSettingsKind.OwnPace,
+				CurrentScreenIndex = 0,
 				CompletedScreens = Enumerable.Repeat(false, GuidedLearningTemplateConverter.GetScreens(template).Count()).ToList(),
 				Modified = modified,
 			};

@@ -45,7 +45,8 @@ namespace Shared.Api
                     .Where(x => x.Kind == GuidedLearningPlanEntryKind.Screen || x.Kind == GuidedLearningPlanEntryKind.DynamicEntryPoint).ToList();
 
                 // Slides the source's screen and entry-point entries along the target, taking the
-                // first offset where every pair matches by kind, title and category. With 3 source
+                // first offset where every source screen has a target screen and every pair matches
+                // by kind, title and category. With 3 source
                 // entries and 5 target entries, offsets 0, 1 and 2 are tried.
                 for (var targetIndex = 0; targetIndex <= mergeTarget.Entries.Count - mergeSource.Entries.Count; targetIndex++)
                 {
@@ -54,7 +55,7 @@ namespace Shared.Api
                         .Where(x => x.Kind == GuidedLearningPlanEntryKind.Screen || x.Kind == GuidedLearningPlanEntryKind.DynamicEntryPoint).Take(sourceEntries.Count).ToList();
                     var zip = sourceEntries.Zip(mergeTargetEntries).ToReadOnlyCollection();
 
-                    if (zip.All(x => DoScreensMatch(x.First, x.Second)))
+                    if (mergeTargetEntries.Count == sourceEntries.Count && zip.All(x => DoScreensMatch(x.First, x.Second)))
                     {
                         offsetToTarget = targetIndex;
                         // Maps each source screen index to the target screen index it lined up
@@ -150,10 +151,10 @@ namespace Shared.Api
 
         public static GuidedLearningPlanData CreatePlan(GuidedLearningManager guidedLearningManager, GuidedLearningTemplateData templateData)
         {
-            // One session is made per start screen across every possible session division, each
+            // One session is made per start screen of the first (default) session division, each
             // with no date.
             var sessions = templateData.PossibleSessionDivisions
-                .SelectMany(x => x.SessionStartScreenIndexes)
+                .Take(1).SelectMany(x => x.SessionStartScreenIndexes)
                 .Select(x => new GuidedLearningPlanSessionData(x, null)).ToReadOnlyCollection();
             return guidedLearningManager.CreatePlan(
                 templateData.Token,

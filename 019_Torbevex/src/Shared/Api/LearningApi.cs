@@ -262,10 +262,10 @@ namespace Shared.Api
 
 		public async Task<ServiceResult<CreatePlanResponseDto>> CreatePlanAsync(CreatePlanRequestDto request, CancellationToken cancellationToken)
 		{
-			// Flattens every screen of every session into one session entry, using a missing Index
-			// as 0, with no completion time. If Sessions is null, sessions stays null, and a
-			// session with null Screens adds no entries.
-			var sessions = request.Sessions?.SelectMany(x => x.Screens?.Select(y => new GuidedLearningPlanSessionData(y.Index ?? 0, completeTime: null)) ?? Enumerable.Empty<GuidedLearningPlanSessionData>())
+			// Each requested session becomes one session entry starting at its first screen, using a
+			// missing Index as 0, with no completion time. If Sessions is null, sessions stays null,
+			// and a session with null Screens adds no entries.
+			var sessions = request.Sessions?.SelectMany(x => x.Screens?.Take(1).Select(y => new GuidedLearningPlanSessionData(y.Index ?? 0, completeTime: null)) ?? Enumerable.Empty<GuidedLearningPlanSessionData>())
 				.ToReadOnlyCollection();
 			var plan = m_guidedLearningManager.CreatePlan(request.TemplateToken, request.Title, GuidedLearningPlanScheduleSettings.CreateOwnPace(), sessions, Culture.Current);
 			return ServiceResult.Success(new CreatePlanResponseDto
