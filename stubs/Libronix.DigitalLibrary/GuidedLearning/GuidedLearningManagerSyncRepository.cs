@@ -51,7 +51,7 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 			}
 		}
 
-		protected override ReadOnlyCollection<SyncItem> GatherItemsToSubmitCore(bool includeErrorItems)
+		protected override IEnumerable<SyncItem> GatherItemsToSubmitCore(bool includeErrorItems)
 		{
 			lock (m_store.Lock)
 			{
