@@ -1,6 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
+using Libronix.DataTypes;
+using Libronix.DigitalLibrary.GuidedLearning;
+using Libronix.Utility;
+using Libronix.Utility.Threading;
 using Newtonsoft.Json.Linq;
+using Torbevex.GuidedLearningApi.v1;
 using Xunit;
 using static Backend.Tests.Learning.LearningHost;
 
@@ -89,6 +97,22 @@ namespace Backend.Tests.Learning
 		}
 
 		[Fact]
+		public async Task TemplatesMissingALockedResourceAreLeftOutWhenAllRequirementsAreAsked()
+		{
+			using var host = new LearningHost(checker: new LockedResourcesChecker());
+			var template = Template("romans", "2024-01-01T00:00:00Z", Screens("1"));
+			template.Requirements = new[] { new GuidedLearningTemplateRequirementDto { Kind = GuidedLearningTemplateRequirementKind.Resource, Resource = new GuidedLearningTemplateRequirementResourceDto { Title = "Commentary", ResourceId = "LLS:COMM" } } };
+			host.Templates.Add(template);
+			await host.ValueAsync("updateTemplates", "{}");
+
+			var all = (await host.ValueAsync("getOverviewPlanInfos", "{}"))["planInfos"];
+			var available = (await host.ValueAsync("getOverviewPlanInfos", "{\"haveAllRequirements\":true}"))["planInfos"];
+
+			Assert.True((bool) all.Single()["isMissingAllRequirements"]);
+			Assert.Empty(available);
+		}
+
+		[Fact]
 		public async Task UnknownPlanIsAnsweredWithTheServiceError()
 		{
 			using var host = new LearningHost();
@@ -135,6 +159,26 @@ namespace Backend.Tests.Learning
 			var plan = (await host.ValueAsync("createMergedPlan", "{\"templateToken\":\"new\",\"mergeableTemplateTokens\":[\"old\"]}"))["planData"];
 
 			Assert.Equal(new[] { 0, 0, 1, 1 }, plan["entries"].Where(x => (string) x["kind"] == "Screen").Select(x => (int) x["sessionIndex"]));
+		}
+
+		/// <summary>
+		/// Answers as CoursesAppApi's checker does over the native stand-in: every resource is locked.
+		/// </summary>
+		sealed class LockedResourcesChecker : IGuidedLearningTemplateRequirementChecker
+		{
+			public Task<ReadOnlyCollection<Tuple<string, bool>>> CanExecuteCommands(AsyncMethodContext context, IEnumerable<string> commandUrls) =>
+				Task.FromResult(commandUrls.Select(x => Tuple.Create(x, false)).ToList().AsReadOnly());
+
+			public Tuple<ReadOnlyCollection<string>, ReadOnlyCollection<string>> GetAvailableAndUnavailableResourceIds(IEnumerable<string> resourceIds, IWorkState state) =>
+				Tuple.Create(new List<string>().AsReadOnly(), resourceIds.ToList().AsReadOnly());
+
+			public bool HasResourceForLanguageAndReferenceSuperset(LanguageName? language, DataTypeReference referenceSuperset, IWorkState state) => false;
+
+			public void ResetCache()
+			{
+			}
+
+			public GuidedLearningTemplateRequirementCheckerInfo GetInfo() => new GuidedLearningTemplateRequirementCheckerInfo("1", "1", 1);
 		}
 	}
 }

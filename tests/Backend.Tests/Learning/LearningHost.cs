@@ -12,7 +12,7 @@ using Shared.Api;
 using Shared.Api.Resources;
 using Torbevex.GuidedLearningApi.v1;
 using Torbevex.GuidedLearningApi.v1.Http;
-using Torbevex.LearningApi.v1;
+using ILearningApi = Torbevex.LearningApi.v1.ILearningApi;
 using Xunit;
 
 namespace Backend.Tests.Learning
@@ -23,12 +23,14 @@ namespace Backend.Tests.Learning
 	/// </summary>
 	internal sealed class LearningHost : IDisposable
 	{
-		public LearningHost(string folder = null)
+		public LearningHost(string folder = null, IGuidedLearningTemplateRequirementChecker checker = null)
 		{
 			Folder = folder ?? Path.Combine(Path.GetTempPath(), "learning-" + Guid.NewGuid().ToString("N"));
 			var api = ServiceDouble<IGuidedLearningApi>.Create((name, request) => GetTemplates((GetTemplatesRequestDto) request), new List<object>());
 			Manager = new GuidedLearningManager(new GuidedLearningManagerSettings { GuidedLearningManagerPath = Folder });
 			Manager.SetTemplateClient(new GuidedLearningTemplateClient(InProcessHttp.Over(new GuidedLearningApiHttpHandler(api, InProcessHttp.HandlerSettings))));
+			if (checker != null)
+				Manager.SetRequirementChecker(checker);
 			m_callbacksApi = new CoursesCallbacksApi(callback =>
 			{
 				Callbacks.Add(callback.Method + " " + JObject.Parse(callback.Request)["request"]);
