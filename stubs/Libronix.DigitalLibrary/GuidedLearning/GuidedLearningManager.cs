@@ -38,8 +38,11 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 
 		public void SetRequirementChecker(IGuidedLearningTemplateRequirementChecker checker)
 		{
-			m_checker = checker;
-			SetRequirementsCheckNeeded();
+			lock (m_checksLock)
+			{
+				m_checker = checker;
+				m_checks.Clear();
+			}
 		}
 
 		/// <summary>

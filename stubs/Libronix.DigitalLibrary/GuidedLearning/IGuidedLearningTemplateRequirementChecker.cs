@@ -25,7 +25,7 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 	}
 
 	/// <summary>
-	/// What the checker's answers depend on; the engine checks requirements again when it changes.
+	/// What the checker's answers depend on: the app's and the licences' versions.
 	/// </summary>
 	public sealed class GuidedLearningTemplateRequirementCheckerInfo : IEquatable<GuidedLearningTemplateRequirementCheckerInfo>
 	{
