@@ -446,6 +446,7 @@ namespace Torbevex.NotesApi.ClientCore.Data
 				NoteTags = syncItemRecord.Kind == SyncItemKind.NoteTags ? MapToSyncNoteTags(noteRecord) : null,
 				NotePlacement = syncItemRecord.Kind == SyncItemKind.NotePlacement ? MapToNotePlacement(noteRecord, mapper) : null,
 				NoteLabels = syncItemRecord.Kind == SyncItemKind.NoteLabels ? MapToSyncNoteLabels(noteRecord) : null,
+				NoteClipping = syncItemRecord.Kind == SyncItemKind.NoteClipping ? MapToNoteClipping(noteRecord) : null,
 			};
 			return syncItemDto;
 		}
