@@ -42,6 +42,7 @@ namespace Torbevex.NotesApi.ClientCore.Data
 				{ "LabelsJson", NoteField.Labels },
 				{ "ClippingTitleRichText", NoteField.Clipping },
 				{ "ClippingExcerptRichText", NoteField.Clipping },
+				{ "Role", NoteField.Role },
 			}.AsReadOnly();
 
 		private static readonly ReadOnlyDictionary<string, NotebookField> s_notebookFieldsByColumnName =
@@ -52,10 +53,12 @@ namespace Torbevex.NotesApi.ClientCore.Data
 				{ "CreatedDate", NotebookField.Created },
 				{ "ModifiedDate", NotebookField.Modified },
 				{ "CreatedBy", NotebookField.CreatedBy },
+				{ "ModifiedBy", NotebookField.ModifiedBy },
 				{ "IsDeleted", NotebookField.IsDeleted },
 				{ "IsTrashed", NotebookField.IsTrashed },
 				{ "Title", NotebookField.Title },
 				{ "ImportId", NotebookField.ImportId },
+				{ "Role", NotebookField.Role },
 			}.AsReadOnly();
 
 		private readonly Action<NotesApiDataChangeEventArgs> m_raiseItemChanged;

@@ -25,6 +25,26 @@ namespace Backend.Tests.Notes
 		}
 
 		[Fact]
+		public async Task DownloadedRoleChangeRaisesDataChanged()
+		{
+			using var context = new NotesTestContext();
+			var changes = new List<NotesApiDataChangeEventArgs>();
+			context.Api.DataChanged += (sender, args) => changes.Add(args);
+			SyncItemDto Heading(Role role) => new SyncItemDto
+			{
+				Id = "notebook/77/heading",
+				Sync = new SyncDataDto { Modified = "2024-05-01T00:00:00Z", User = "7", RevisionNumber = 1 },
+				NotebookHeading = new NotebookHeadingDto { ExternalId = "0123456789abcdef0123456789abcdef", Created = "2024-05-01T00:00:00Z", CreatedBy = "7", Title = "Shared", Role = role },
+			};
+
+			await context.Repository.IntegrateItemsAsync(new[] { Heading(Role.Editor) }, null, CancellationToken.None);
+			changes.Clear();
+			await context.Repository.IntegrateItemsAsync(new[] { Heading(Role.Viewer) }, null, CancellationToken.None);
+
+			Assert.Contains(NotebookField.Role, changes.Single().NotebookFields);
+		}
+
+		[Fact]
 		public async Task NoteClippingSyncItemCarriesTheClipping()
 		{
 			using var context = new NotesTestContext();
