@@ -80,8 +80,8 @@ namespace Torbevex.NotesApi.ClientData
 			{
 				// insert a new notebook
 				connector.Execute(@"
-					insert into Notebooks (ExternalId, RevisionToken, CreatedDate, CreatedBy, ModifiedDate, IsDeleted, IsTrashed, Title, ImportId, Role)
-					values (@ExternalId, @RevisionToken, @CreatedDate, @CreatedBy, @ModifiedDate, @IsDeleted, @IsTrashed, @Title, @ImportId, @Role);",
+					insert into Notebooks (ExternalId, RevisionToken, CreatedDate, CreatedBy, ModifiedDate, ModifiedBy, IsDeleted, IsTrashed, Title, ImportId, Role)
+					values (@ExternalId, @RevisionToken, @CreatedDate, @CreatedBy, @ModifiedDate, @ModifiedBy, @IsDeleted, @IsTrashed, @Title, @ImportId, @Role);",
 					("ExternalId", heading.ExternalId),
 					("RevisionToken", NotesCoreUtility.CreateGuidString()),
 					("CreatedDate", heading.Created),

@@ -205,7 +205,7 @@ namespace Torbevex.NotesApi.ClientData
 										if (insertedNote)
 											changed.AddColumnNames("ExternalId", "RevisionToken", "CreatedDate", "CreatedBy", "ModifiedDate", "ModifiedBy", "Kind");
 										await UpdateNoteAsync(connector, note, syncId.Kind, syncItem, changed, true, cancellationToken).ConfigureAwait(false);
-										// Only NoteText items can move anchors. They are refreshed
+										// Only NoteAnchors items can move anchors. They are refreshed
 										// after the commit because UpdateAnchorsAsync opens its
 										// own work outside this transaction.
 										if (syncId.Kind == SyncItemKind.NoteAnchors)

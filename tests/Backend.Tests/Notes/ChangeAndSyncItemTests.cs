@@ -45,6 +45,18 @@ namespace Backend.Tests.Notes
 		}
 
 		[Fact]
+		public async Task NotebookCreatedForAnotherUserKeepsThatUserAsModifier()
+		{
+			using var context = new NotesTestContext();
+			var heading = new NotebookHeadingDto { ExternalId = "0123456789abcdef0123456789abcdef", Created = "2024-05-01T00:00:00Z", CreatedBy = "7", Title = "Shared" };
+
+			await context.Repository.CreateNotebookSyncItemAsync(heading, CancellationToken.None);
+
+			var notebook = (await context.Repository.GetNotebookAsync(heading.ExternalId, new[] { NotebookField.CreatedBy, NotebookField.ModifiedBy }, true, CancellationToken.None)).Notebook;
+			Assert.Equal(("7", "7"), (notebook.CreatedBy, notebook.ModifiedBy));
+		}
+
+		[Fact]
 		public async Task NoteClippingSyncItemCarriesTheClipping()
 		{
 			using var context = new NotesTestContext();
