@@ -148,7 +148,11 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 				return m_store.Data.Uploads.Where(x => olderThan == null || x.Time < olderThan).Select(x => x.UploadId).ToList().AsReadOnly();
 		}
 
-		protected override ReadOnlyCollection<SyncId> GetDownloadErrorItemSyncIdsCore() => new List<SyncId>().AsReadOnly();
+		protected override ReadOnlyCollection<SyncId> GetDownloadErrorItemSyncIdsCore()
+		{
+			lock (m_store.Lock)
+				return m_store.Data.DownloadErrorSyncIds.Select(SyncId.Parse).ToList().AsReadOnly();
+		}
 
 		protected override void SetItemsAsModifiedAfterEpochCore(int? epoch)
 		{
@@ -162,10 +166,12 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 
 		protected override bool HasItemsWithStateCore(SyncItemState state)
 		{
-			if (state != SyncItemState.SubmitError)
-				return false;
 			lock (m_store.Lock)
-				return m_store.Data.Plans.Any(x => x.Heading.IsSubmitError || x.Progress.IsSubmitError);
+			{
+				if (state == SyncItemState.DownloadError)
+					return m_store.Data.DownloadErrorSyncIds.Count != 0;
+				return state == SyncItemState.SubmitError && m_store.Data.Plans.Any(x => x.Heading.IsSubmitError || x.Progress.IsSubmitError);
+			}
 		}
 
 		protected override void IntegrateItemsCore(IEnumerable<SyncItem> items, string uploadId)
@@ -176,7 +182,8 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 
 		/// <summary>
 		/// A heading makes or renames the plan, a progress item sets its progress, and a deleted
-		/// heading or tombstone deletes it. A local change not yet uploaded is kept.
+		/// heading or tombstone deletes it. A local change not yet uploaded is kept. Progress for a
+		/// plan that is not here is a download error, fetched again on the next sync.
 		/// </summary>
 		protected override void IntegrateItemCore(SyncItem item, string uploadId)
 		{
@@ -187,6 +194,7 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 			lock (m_store.Lock)
 			{
 				var plan = m_store.Data.Plans.FirstOrDefault(x => x.DocId == syncId.DocId);
+				m_store.Data.DownloadErrorSyncIds.Remove(item.RenderedSyncId);
 				if (item.IsDeleted)
 				{
 					if (syncId.Kind == SyncItemKind.Heading && plan != null)
@@ -203,7 +211,11 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 					plan.Heading.Version = heading.Version;
 					plan.Heading.Epoch = heading.Epoch;
 				}
-				else if (item is ProgressSyncItem progress && plan != null)
+				else if (item is ProgressSyncItem && plan == null)
+				{
+					m_store.Data.DownloadErrorSyncIds.Add(item.RenderedSyncId);
+				}
+				else if (item is ProgressSyncItem progress)
 				{
 					if (!plan.Progress.IsModified || plan.Progress.UploadId == uploadId)
 					{

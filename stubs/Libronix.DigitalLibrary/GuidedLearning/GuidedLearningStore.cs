@@ -46,6 +46,8 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 		public List<PlanRecord> Plans { get; set; } = new List<PlanRecord>();
 		public Dictionary<string, string> SyncProperties { get; set; } = new Dictionary<string, string>();
 		public List<UploadRecord> Uploads { get; set; } = new List<UploadRecord>();
+		/// <summary>Downloaded items that could not be stored (their plan is missing), to fetch again.</summary>
+		public List<string> DownloadErrorSyncIds { get; set; } = new List<string>();
 		/// <summary>Documents of deleted plans whose deletion is still to be uploaded.</summary>
 		public List<DeletedDocumentRecord> DeletedDocuments { get; set; } = new List<DeletedDocumentRecord>();
 	}
