@@ -25,6 +25,7 @@ namespace Backend.Tests.Learning
 	{
 		public LearningHost(string folder = null, IGuidedLearningTemplateRequirementChecker checker = null)
 		{
+			m_ownsFolder = folder == null;
 			Folder = folder ?? Path.Combine(Path.GetTempPath(), "learning-" + Guid.NewGuid().ToString("N"));
 			var api = ServiceDouble<IGuidedLearningApi>.Create((name, request) => GetTemplates((GetTemplatesRequestDto) request), new List<object>());
 			Manager = new GuidedLearningManager(new GuidedLearningManagerSettings { GuidedLearningManagerPath = Folder });
@@ -62,6 +63,8 @@ namespace Backend.Tests.Learning
 			m_caller.Dispose();
 			m_callbacksApi.Dispose();
 			Manager.Dispose();
+			if (m_ownsFolder)
+				Directory.Delete(Folder, recursive: true);
 		}
 
 		public static GuidedLearningTemplateDto Template(string token, string version, IReadOnlyList<GuidedLearningTemplateEntryDto> entries, params int[][] divisions) =>
@@ -93,6 +96,7 @@ namespace Backend.Tests.Learning
 			return ServiceResult.Success(new GetTemplatesResponseDto { Templates = Templates.Where(x => tokens == null || tokens.Contains(x.Token)).ToList() });
 		}
 
+		readonly bool m_ownsFolder;
 		readonly CoursesCallbacksApi m_callbacksApi;
 		readonly CoursesCallbacksResolutionCaller m_resolution;
 		readonly LearningApiCaller m_caller;
