@@ -1,6 +1,7 @@
 // Stands in for Libronix.RichText (outside library): reads and writes rich text as XML.
 // The XML form (chosen here): a <RichText> root; each scoped element is an XML element named after its type without
-// the "RichText" prefix (<Paragraph>, <Footnote>) holding its content; a run is <Run>text</Run>. Whitespace-only text
+// the "RichText" prefix (<Paragraph>, <Footnote>) holding its content, its own values as attributes (<UriLink Uri="…">); an element that
+// opens no scope is an empty XML element (<UriMedia Uri="…"/>); a run is <Run>text</Run>. Whitespace-only text
 // between elements is layout and is dropped; other bare text is read as a run.
 using System;
 using System.Collections.Generic;
@@ -23,6 +24,8 @@ namespace Libronix.RichText
 			{
 				{ "Paragraph", () => new RichTextParagraph() },
 				{ "Footnote", () => new RichTextFootnote() },
+				{ "UriLink", () => new RichTextUriLink() },
+				{ "UriMedia", () => new RichTextUriMedia() },
 			};
 		}
 
@@ -67,10 +70,12 @@ namespace Libronix.RichText
 						depth--;
 						break;
 					default:
-						if (!element.IsScoped)
-							throw new InvalidOperationException("Unknown rich text element " + element.GetType().Name + ".");
 						writer.WriteStartElement(GetName(element));
-						depth++;
+						element.WriteAttributes(writer);
+						if (element.IsScoped)
+							depth++;
+						else
+							writer.WriteEndElement();
 						break;
 					}
 				}
@@ -119,9 +124,14 @@ namespace Libronix.RichText
 					}
 					else if (m_factories.TryGetValue(name, out var create))
 					{
-						elements.Add(create());
-						ReadContent(child, elements);
-						elements.Add(new RichTextEndElement());
+						var element = create();
+						element.ReadAttributes(child);
+						elements.Add(element);
+						if (element.IsScoped)
+						{
+							ReadContent(child, elements);
+							elements.Add(new RichTextEndElement());
+						}
 					}
 					else
 					{

@@ -1,0 +1,10 @@
+// Stands in for Libronix.DigitalLibrary.TextInsertStyle (outside library): how inserted text is set off from the text.
+namespace Libronix.DigitalLibrary
+{
+	public enum TextInsertStyle
+	{
+		Normal,
+		Superscript,
+		Subscript,
+	}
+}
