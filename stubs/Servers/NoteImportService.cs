@@ -5,6 +5,7 @@
 // sync. The answer is {"importedNoteCount": n, "failedFileNames": [...]}, the names of the files that held no RTF.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using System.Net;
@@ -55,16 +56,17 @@ namespace Servers
 
 				string docId = Guid.NewGuid().ToString("N");
 				string now = NotesSyncService.Now();
+				string userId = user.User.UserId.ToString(CultureInfo.InvariantCulture);
 				user.Notes.Add(new SyncItemDto
 				{
 					Id = new SyncId(docId, SyncItemKind.NoteHeading).ToString(),
-					Sync = new SyncDataDto { Modified = now, User = user.User.AccessToken },
-					NoteHeading = new NoteHeadingDto { Created = now, CreatedBy = user.User.AccessToken, ImportId = importId, NoteKind = NoteKind.Note, IsTrashed = false },
+					Sync = new SyncDataDto { Modified = now, User = userId },
+					NoteHeading = new NoteHeadingDto { Created = now, CreatedBy = userId, ExternalId = docId, ImportId = importId, NoteKind = NoteKind.Note, IsTrashed = false },
 				}, null);
 				user.Notes.Add(new SyncItemDto
 				{
 					Id = new SyncId(docId, SyncItemKind.NoteContent).ToString(),
-					Sync = new SyncDataDto { Modified = now, User = user.User.AccessToken },
+					Sync = new SyncDataDto { Modified = now, User = userId },
 					NoteContent = new NoteContentDto { RichText = file.Value },
 				}, null);
 				importedCount++;

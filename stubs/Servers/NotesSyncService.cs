@@ -8,6 +8,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Facility.Core;
+using Newtonsoft.Json.Linq;
 using Torbevex.NotesApi.v1;
 
 namespace Servers
@@ -36,7 +37,11 @@ namespace Servers
 					continue;
 				}
 				item.Id = new SyncId(Guid.NewGuid().ToString("N"), kind.Value).ToString();
-				item.Sync = new SyncDataDto { Modified = Now(), User = m_user.User.AccessToken };
+				item.Sync = new SyncDataDto { Modified = Now(), User = UserId };
+				if (item.NoteHeading != null)
+					item.NoteHeading.CreatedBy = item.NoteHeading.CreatedBy ?? UserId;
+				else
+					item.NotebookHeading.CreatedBy = item.NotebookHeading.CreatedBy ?? UserId;
 				results.Add(ServiceResult.Success(Store.Add(item, request.ClientId)));
 			}
 			return Task.FromResult(ServiceResult.Success(new CreateSyncItemsResponseDto { Results = results }));
@@ -50,10 +55,22 @@ namespace Servers
 			return Task.FromResult(ServiceResult.Success(new GetSyncItemsResponseDto { Results = results }));
 		}
 
+		/// <summary>
+		/// Stores the items; an uploaded heading leaves out what was fixed when its document was made (creation date,
+		/// external id, creator, import id), so those are kept from the stored heading.
+		/// </summary>
 		public Task<ServiceResult<SyncUpResponseDto>> SyncUpAsync(SyncUpRequestDto request, CancellationToken cancellationToken)
 		{
 			if (request.ServerId != Store.ServerId)
 				return Task.FromResult(ServiceResult.Failure<SyncUpResponseDto>(SyncErrors.CreateWrongServerId()));
+			foreach (var item in request.Items ?? Array.Empty<SyncItemDto>())
+			{
+				var stored = Store.TryGet(item?.Id);
+				if (stored?.NoteHeading != null && item.NoteHeading != null)
+					item.NoteHeading = KeepStoredValues(stored.NoteHeading, item.NoteHeading);
+				if (stored?.NotebookHeading != null && item.NotebookHeading != null)
+					item.NotebookHeading = KeepStoredValues(stored.NotebookHeading, item.NotebookHeading);
+			}
 			return Task.FromResult(ServiceResult.Success(new SyncUpResponseDto { UploadId = Store.Upload(request.ClientId, request.Items) }));
 		}
 
@@ -109,12 +126,24 @@ namespace Servers
 
 		public Task<ServiceResult<AutocompleteTagsResponseDto>> AutocompleteTagsAsync(AutocompleteTagsRequestDto request, CancellationToken cancellationToken) => NotServed<AutocompleteTagsResponseDto>();
 
+		/// <summary>
+		/// The uploaded value, with the stored value for each field it leaves out.
+		/// </summary>
+		static T KeepStoredValues<T>(T stored, T uploaded)
+		{
+			var merged = (JObject) ServiceJsonUtility.ToJToken(stored);
+			merged.Merge(ServiceJsonUtility.ToJToken(uploaded), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace, MergeNullValueHandling = MergeNullValueHandling.Ignore });
+			return ServiceJsonUtility.FromJToken<T>(merged);
+		}
+
 		internal static string Now() => DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'", CultureInfo.InvariantCulture);
 
 		static Task<ServiceResult<T>> NotServed<T>() =>
 			Task.FromResult(ServiceResult.Failure<T>(ServiceErrors.CreateInvalidRequest("The stand-in notes server serves only the sync methods.")));
 
 		ItemSyncStore<SyncItemDto> Store => m_user.Notes;
+
+		string UserId => m_user.User.UserId.ToString(CultureInfo.InvariantCulture);
 
 		readonly UserData m_user;
 	}

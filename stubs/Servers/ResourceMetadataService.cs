@@ -42,7 +42,7 @@ namespace Servers
 				var body = await HttpMessages.TryReadJsonAsync(request).ConfigureAwait(false);
 				if (body == null)
 					return HttpMessages.BadRequest("The body must be a JSON object.");
-				var item = new JObject { ["id"] = resourceId, ["userId"] = user.User.AccessToken };
+				var item = new JObject { ["id"] = resourceId, ["userId"] = user.User.UserId.ToString(CultureInfo.InvariantCulture) };
 				foreach (string name in new[] { "rating", "tags", "title", "abbrev", "series" })
 				{
 					if (body[name] != null && body[name].Type != JTokenType.Null)

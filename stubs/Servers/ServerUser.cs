@@ -1,6 +1,7 @@
 // Part of the stand-in servers (stubs/Servers), standing in for the account service behind the web services: one
 // signed-in user the servers know, by the OAuth 1.0 credentials the app signs its requests with.
 using System;
+using System.Globalization;
 
 namespace Servers
 {
@@ -9,8 +10,9 @@ namespace Servers
 	/// </summary>
 	public sealed class ServerUser
 	{
-		public ServerUser(string consumerToken, string consumerSecret, string accessToken, string accessSecret)
+		public ServerUser(string consumerToken, string consumerSecret, string accessToken, string accessSecret, int userId = 1)
 		{
+			UserId = userId;
 			ConsumerToken = consumerToken ?? throw new ArgumentNullException(nameof(consumerToken));
 			ConsumerSecret = consumerSecret ?? "";
 			AccessToken = accessToken ?? throw new ArgumentNullException(nameof(accessToken));
@@ -18,14 +20,16 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// Reads "consumerToken:consumerSecret:accessToken:accessSecret".
+		/// Reads "consumerToken:consumerSecret:accessToken:accessSecret[:userId]" (user id 1 if left out).
 		/// </summary>
 		public static ServerUser Parse(string text)
 		{
 			var parts = (text ?? "").Split(':');
-			if (parts.Length != 4 || parts[0].Length == 0 || parts[2].Length == 0)
-				throw new FormatException("A user is consumerToken:consumerSecret:accessToken:accessSecret, not '" + text + "'.");
-			return new ServerUser(parts[0], parts[1], parts[2], parts[3]);
+			int userId = 1;
+			if (parts.Length < 4 || parts.Length > 5 || parts[0].Length == 0 || parts[2].Length == 0 ||
+				parts.Length == 5 && !int.TryParse(parts[4], NumberStyles.None, CultureInfo.InvariantCulture, out userId))
+				throw new FormatException("A user is consumerToken:consumerSecret:accessToken:accessSecret[:userId], not '" + text + "'.");
+			return new ServerUser(parts[0], parts[1], parts[2], parts[3], userId);
 		}
 
 		/// <summary>
@@ -41,6 +45,11 @@ namespace Servers
 
 		public string AccessSecret { get; }
 
-		public override string ToString() => ConsumerToken + ":" + ConsumerSecret + ":" + AccessToken + ":" + AccessSecret;
+		/// <summary>
+		/// The user's account number (initializeUser's UserId), which the notes the servers make carry as their user.
+		/// </summary>
+		public int UserId { get; }
+
+		public override string ToString() => ConsumerToken + ":" + ConsumerSecret + ":" + AccessToken + ":" + AccessSecret + ":" + UserId.ToString(CultureInfo.InvariantCulture);
 	}
 }

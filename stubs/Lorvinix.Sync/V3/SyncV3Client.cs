@@ -229,7 +229,9 @@ namespace Lorvinix.Sync.V3
 					Log.Warn("The {0} server changed from {1} to {2}; submitting again the items changed after epoch {3}.", ShortName, knownServerId, serverId, previous?.Epoch.ToString() ?? "(unknown)");
 					repository.SetItemsAsModifiedAfterEpoch(previous?.Epoch);
 				}
-				repository.Milestone = null;
+				// "" (not null, which a repository may not store) is no milestone: download everything
+				if (repository.Milestone != null)
+					repository.Milestone = "";
 				repository.ServerId = serverId;
 			}
 
