@@ -66,12 +66,50 @@ namespace Torbevex.NotesApi.ClientData
 				}
 			}
 
+			// the anchor sorts list only notes with such an anchor, once per anchor
+			if (sort == NoteSort.Reference)
+			{
+				conditions.Add("n.NoteId in (select NoteId from NoteAnchorFacetReferences)");
+			}
+			else if (sort == NoteSort.TextRange)
+			{
+				conditions.Add("n.NoteId in (select tr.NoteId from NoteAnchorTextRanges tr inner join ResourceVersions rv on rv.ResourceVersionId = tr.ResourceVersionId where rv.ResourceId = @TextRangeResourceId and rv.IsCurrent and tr.Offset >= 0)");
+				parameters.Add(("TextRangeResourceId", request.TextRangeResourceId));
+			}
+
 			string whereSql = conditions.Join(" and ");
 			var pageConditions = new List<string>(conditions);
 			var pageParameters = new List<(string Name, object Value)>(parameters);
 			string orderSql;
+			string fromSql = "Notes n";
+			string foundInfoSql = "0 as AnchorIndex";
 			var key = request.NextKey;
-			if (sort == NoteSort.CreatedDesc || sort == NoteSort.CreatedAsc || sort == NoteSort.ModifiedDesc || sort == NoteSort.ModifiedAsc)
+			if (sort == NoteSort.Reference)
+			{
+				fromSql = "Notes n inner join NoteAnchorFacetReferences fr on fr.NoteId = n.NoteId";
+				foundInfoSql = "fr.AnchorIndex, fr.SortKey as ReferenceSortKey";
+				orderSql = "fr.SortKey, n.NoteId, fr.AnchorIndex";
+				if (key is object)
+				{
+					pageConditions.Add("(fr.SortKey > @KeySortKey or (fr.SortKey = @KeySortKey and n.NoteId >= @KeyNoteId))");
+					pageParameters.Add(("KeySortKey", key.ReferenceSortKey ?? new byte[0]));
+					pageParameters.Add(("KeyNoteId", key.NextNoteId));
+				}
+			}
+			else if (sort == NoteSort.TextRange)
+			{
+				fromSql = "Notes n inner join NoteAnchorTextRanges tr on tr.NoteId = n.NoteId inner join ResourceVersions rv on rv.ResourceVersionId = tr.ResourceVersionId";
+				pageConditions.Add("rv.ResourceId = @TextRangeResourceId and rv.IsCurrent and tr.Offset >= 0");
+				foundInfoSql = "tr.AnchorIndex, tr.Offset as TextRangeOffset";
+				orderSql = "tr.Offset, n.NoteId, tr.AnchorIndex";
+				if (key is object)
+				{
+					pageConditions.Add("(tr.Offset > @KeyOffset or (tr.Offset = @KeyOffset and n.NoteId >= @KeyNoteId))");
+					pageParameters.Add(("KeyOffset", key.TextRangeOffset ?? 0));
+					pageParameters.Add(("KeyNoteId", key.NextNoteId));
+				}
+			}
+			else if (sort == NoteSort.CreatedDesc || sort == NoteSort.CreatedAsc || sort == NoteSort.ModifiedDesc || sort == NoteSort.ModifiedAsc)
 			{
 				var column = sort == NoteSort.CreatedDesc || sort == NoteSort.CreatedAsc ? "n.CreatedDate" : "n.ModifiedDate";
 				var direction = sort == NoteSort.CreatedAsc || sort == NoteSort.ModifiedAsc ? "asc" : "desc";
@@ -107,9 +145,9 @@ namespace Torbevex.NotesApi.ClientData
 			NotesDataUtility.AddNoteRecordColumnsForNoteKey(columns, sort);
 
 			using var connector = OpenConnector();
-			var records = connector.QueryNoCache<NoteRecord>($@"
-				select {columns.Select(x => "n." + x).Join(", ")}
-				from Notes n
+			var records = connector.QueryNoCache<(NoteRecord Record, FoundNoteInfo Info)>($@"
+				select {columns.Select(x => "n." + x).Join(", ")}, null, {foundInfoSql}
+				from {fromSql}
 				where {pageConditions.Join(" and ")}
 				order by {orderSql}
 				limit @Limit;", pageParameters);
@@ -118,11 +156,11 @@ namespace Torbevex.NotesApi.ClientData
 			var mapper = CreateNotesDataMapper(connector);
 			var page = records.Take(limit).ToList();
 			var textRangeLookupsByNoteId = NotesCoreUtility.ShouldGetTextRangeLookupsForNotes(fields, request.AnchorSettings) ? new Dictionary<long, List<(int Id, NoteAnchorTextRangeLookupDto Item)>>() : null;
-			GetTextRangeLookupsForNotes(connector, page.Select(x => x.NoteId).ToList(), textRangeLookupsByNoteId, request.AnchorSettings);
+			GetTextRangeLookupsForNotes(connector, page.Select(x => x.Record.NoteId).Distinct().ToList(), textRangeLookupsByNoteId, request.AnchorSettings);
 			var notes = new List<NoteDto>();
-			foreach (var record in page)
+			foreach (var (record, info) in page)
 			{
-				var note = await NotesDataUtility.GetNoteFromRecordAsync(record, m_userId, fields, mapper, cancellationToken).ConfigureAwait(false);
+				var note = await NotesDataUtility.GetNoteFromRecordAsync(record, info, m_userId, fields, mapper, cancellationToken).ConfigureAwait(false);
 				NotesCoreUtility.ApplyTextRangeLookupsForNotes(textRangeLookupsByNoteId, record.NoteId, note);
 				notes.Add(note);
 			}
@@ -184,8 +222,8 @@ namespace Torbevex.NotesApi.ClientData
 			return new FindNotesResponse
 			{
 				Notes = notes,
-				FirstKey = page.Count == 0 ? null : NotesDataUtility.CreateNoteKeyForNoteRecord(page[0], null, sort, null),
-				NextKey = records.Count > limit ? NotesDataUtility.CreateNoteKeyForNoteRecord(records[limit], null, sort, null) : null,
+				FirstKey = page.Count == 0 ? null : NotesDataUtility.CreateNoteKeyForNoteRecord(page[0].Record, page[0].Info, sort, request.TextRangeResourceId),
+				NextKey = records.Count > limit ? NotesDataUtility.CreateNoteKeyForNoteRecord(records[limit].Record, records[limit].Info, sort, request.TextRangeResourceId) : null,
 				Partial = records.Count > limit,
 				Total = total,
 				Facets = request.Facets is null ? null : facets,

@@ -17,8 +17,11 @@ namespace Torbevex.NotesApi.Core
 			if (request is null)
 				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("Missing request."));
 			var sort = request.Sort ?? NoteSort.ModifiedDesc;
-			if (!sort.IsDefined() || sort == NoteSort.Reference || sort == NoteSort.TextRange)
-				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest($"Unsupported sort '{sort}'."));
+			if (!sort.IsDefined())
+				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest($"Invalid sort '{sort}'."));
+			var textRangeResourceId = sort == NoteSort.TextRange ? request.Resource?.Id : null;
+			if (sort == NoteSort.TextRange && string.IsNullOrEmpty(textRangeResourceId))
+				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("The text-range sort needs a resource."));
 			if (request.NoteLimit < 1 || request.NoteLimit > c_maxNoteLimit)
 				return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest($"Note limit must be from 1 to {c_maxNoteLimit}."));
 			if (request.FilterNoteIds is { } filterNoteIds && filterNoteIds.Any(x => !NotesApiUtility.IsValidExternalId(x)))
@@ -37,7 +40,7 @@ namespace Torbevex.NotesApi.Core
 			if (request.Start is { } start)
 			{
 				nextKey = NoteKey.TryParse(start.NoteKey);
-				if (nextKey is null || nextKey.Kind != sort.ToString())
+				if (nextKey is null || nextKey.Kind != sort.ToString() || nextKey.Filter != textRangeResourceId)
 					return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("Invalid start note key."));
 			}
 
@@ -50,6 +53,7 @@ namespace Torbevex.NotesApi.Core
 				FilterNoteIds = request.FilterNoteIds,
 				Filters = request.Filters,
 				Sort = sort,
+				TextRangeResourceId = textRangeResourceId,
 				Limit = request.NoteLimit ?? c_defaultNoteLimit,
 				NextKey = nextKey,
 				IncludeTotal = request.NoteTotalField ?? false,

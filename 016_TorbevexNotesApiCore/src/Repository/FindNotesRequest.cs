@@ -18,6 +18,11 @@ namespace Torbevex.NotesApi.Core
 
 		public NoteSort? Sort { get; set; }
 
+		/// <summary>
+		/// The resource whose current version the text-range sort orders by.
+		/// </summary>
+		public string TextRangeResourceId { get; set; }
+
 		public int Limit { get; set; }
 
 		public NoteKey NextKey { get; set; }

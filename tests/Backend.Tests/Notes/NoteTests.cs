@@ -57,6 +57,22 @@ namespace Backend.Tests.Notes
 		}
 
 		[Fact]
+		public async Task FindNotesPagesByReference()
+		{
+			using var context = new NotesTestContext();
+			var romans = await context.CreateNoteAsync(new NoteDto { Anchors = new[] { new NoteAnchorDto { Reference = new NoteAnchorReferenceDto { Raw = "bible.45.1.7" } } } });
+			var genesis = await context.CreateNoteAsync(new NoteDto { Anchors = new[] { new NoteAnchorDto { Reference = new NoteAnchorReferenceDto { Raw = "bible.1.1.1" } } } });
+			await context.CreateNoteAsync(new NoteDto { Content = new NoteContentDto { RichText = "<p>unanchored</p>" } });
+			await context.Api.UpdateAnchorsAsync(new Torbevex.NotesApi.Core.UpdateAnchorsSettings(), System.Threading.CancellationToken.None);
+
+			var page1 = await context.CallAsync<FindNotesResponseDto>("findNotes", new FindNotesRequestDto { Sort = NoteSort.Reference, NoteLimit = 1, NoteTotalField = true });
+			var page2 = await context.CallAsync<FindNotesResponseDto>("findNotes", new FindNotesRequestDto { Sort = NoteSort.Reference, NoteLimit = 1, Start = new FindNotesStartDto { NoteKey = page1.Value.NextNoteKey } });
+			Assert.Equal(new[] { genesis.Id, romans.Id }, page1.Value.Notes.Concat(page2.Value.Notes).Select(x => x.Id));
+			Assert.Equal(2, page1.Value.NoteTotal);
+			Assert.False(page2.Value.MoreNotes);
+		}
+
+		[Fact]
 		public async Task InvalidRequestIsAnsweredWithServiceError()
 		{
 			using var context = new NotesTestContext();

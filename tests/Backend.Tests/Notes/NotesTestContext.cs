@@ -112,7 +112,7 @@ namespace Backend.Tests.Notes
 			Task.FromResult(anchors.Select(x => x.Reference?.Raw).FirstOrDefault(x => x != null));
 
 		public Task<IReadOnlyList<ReferenceMilestoneData>> GetReferenceMilestonesAsync(string rawReference, CancellationToken cancellationToken) =>
-			Task.FromResult<IReadOnlyList<ReferenceMilestoneData>>(new ReferenceMilestoneData[0]);
+			Task.FromResult<IReadOnlyList<ReferenceMilestoneData>>(new[] { new ReferenceMilestoneData { Name = rawReference.Split('.')[0], StartSortKey = Encoding.UTF8.GetBytes(rawReference), PastEndSortKey = Encoding.UTF8.GetBytes(rawReference + "\uffff") } });
 
 		public Task<byte[]> GetReferenceSortKeyAsync(string rawReference, IReadOnlyList<string> bibleDataTypeNames, CancellationToken cancellationToken) =>
 			Task.FromResult(Encoding.UTF8.GetBytes(rawReference));
