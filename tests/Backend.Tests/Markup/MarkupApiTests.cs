@@ -93,6 +93,20 @@ namespace Backend.Tests.Markup
 			Assert.Equal("{\"color\":\"ff1e91d6\",\"style\":\"normal\",\"thickness\":1.0}", note["pens"].Single().ToString(Formatting.None));
 		}
 
+		[Fact]
+		public async Task IdentifierOtherThanWebNotesOrWebHighlightsIsAnInvalidRequest()
+		{
+			var api = new SharedXamarinApi();
+			api.RegisterApi(new MarkupApiCaller(new Lazy<IMarkupApi>(() => new MarkupApi(null))));
+
+			string response = null;
+			await api.HandleRequestAsync("MarkupApi", "generateNotesMarkup",
+				"{\"resourceId\":\"LLS:SAMPLEKJV\",\"resourceVersion\":\"2026-01-01T00:00:00Z\",\"textRanges\":[{\"offset\":0,\"length\":5,\"identifiers\":[\"WebNotes\",\"Bookmarks\"]}]}",
+				onSuccess: json => response = json);
+
+			Assert.Equal("{\"error\":{\"code\":\"InvalidRequest\",\"message\":\"Unknown note kind\"}}", response);
+		}
+
 		/// <summary>
 		/// The built-in "...Foreground" styles write negative ARGB numbers into their XML when the type initializes; under a
 		/// culture whose minus sign is not '-' (sv-SE: U+2212) they did not parse, and the style drew nothing. The markup
