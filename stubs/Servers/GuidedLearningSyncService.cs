@@ -50,10 +50,20 @@ namespace Servers
 			return Task.FromResult(ServiceResult.Success(new CreateDocumentResponseDto { Created = new DocumentInfoDto { Id = heading.Id, Version = heading.Version }, Location = "/sync/docs/" + heading.Id + "/heading" }));
 		}
 
+		/// <summary>
+		/// Stores the items; an uploaded heading carries only its title, so the template and external id are kept from
+		/// the stored heading.
+		/// </summary>
 		public Task<ServiceResult<SyncUpResponseDto>> SyncUpAsync(SyncUpRequestDto request, CancellationToken cancellationToken)
 		{
 			if (request.ServerId != Store.ServerId)
 				return Task.FromResult(ServiceResult.Failure<SyncUpResponseDto>(SyncErrors.CreateWrongServerId()));
+			foreach (var item in request.Items ?? Array.Empty<SyncItemDto>())
+			{
+				var stored = Store.TryGet(item?.Id);
+				if (stored?.Heading != null && item.Heading != null)
+					item.Heading = NotesSyncService.KeepStoredValues(stored.Heading, item.Heading);
+			}
 			return Task.FromResult(ServiceResult.Success(new SyncUpResponseDto { UploadId = Store.Upload(request.ClientId, request.Items) }));
 		}
 

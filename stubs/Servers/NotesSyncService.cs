@@ -129,7 +129,7 @@ namespace Servers
 		/// <summary>
 		/// The uploaded value, with the stored value for each field it leaves out.
 		/// </summary>
-		static T KeepStoredValues<T>(T stored, T uploaded)
+		internal static T KeepStoredValues<T>(T stored, T uploaded)
 		{
 			var merged = (JObject) ServiceJsonUtility.ToJToken(stored);
 			merged.Merge(ServiceJsonUtility.ToJToken(uploaded), new JsonMergeSettings { MergeArrayHandling = MergeArrayHandling.Replace, MergeNullValueHandling = MergeNullValueHandling.Ignore });
