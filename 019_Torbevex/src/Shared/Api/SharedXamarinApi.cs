@@ -1,10 +1,12 @@
 using Facility.Core;
+using Libronix.Utility;
 using Libronix.Utility.Json;
 using Libronix.Utility.Logging;
 using Libronix.Utility.Xamarin.Api;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace Shared.Api
@@ -36,6 +38,7 @@ namespace Shared.Api
 				// this call in flight; false means the handle is closed.
 				succeeded = registration?.Handle?.TryIncrement() ?? false;
 			}
+			var call = new Call(registration?.Handle, succeeded);
 			try
 			{
 				string response;
@@ -55,6 +58,7 @@ namespace Shared.Api
 				{
 					// The task is started before onRegistered runs, so the callback fires once the
 					// method is running.
+					s_currentCall.Value = call;
 					var task = registration.Caller.ExecuteMethodAsync(method, request);
 					onRegistered?.Invoke();
 					response = await task;
@@ -74,9 +78,9 @@ namespace Shared.Api
 			}
 			finally
 			{
-				// Balances only a successful increment; a failed TryIncrement also leaves a
-				// decrement call here.
-				registration?.Handle?.TryDecrement();
+				// Balances only a successful increment that BeginCall has not already given back.
+				if (call.TakeCount())
+					call.Handle.TryDecrement();
 			}
 		}
 
@@ -146,6 +150,71 @@ namespace Shared.Api
 				return removedHandles;
 			}
 		}
+
+		/// <summary>
+		/// Called at the start of a method that waits on api handles (see GetApiHandles): the
+		/// request running it stops counting on its api's handle, so such a wait never waits on the
+		/// request that makes it.
+		/// </summary>
+		public IDisposable BeginCall()
+		{
+			var call = s_currentCall.Value;
+			if (call != null && call.TakeCount())
+				call.Handle.TryDecrement();
+			return Scope.Empty;
+		}
+
+		/// <summary>
+		/// Hands over the handles of the named apis (unknown names are skipped): each registration
+		/// goes on with a fresh handle for the calls that start from now, and the returned handles
+		/// count only the calls already in flight, so waiting on them closes nothing still
+		/// registered.
+		/// </summary>
+		public List<ApiHandle> GetApiHandles(List<string> names)
+		{
+			lock (m_lock)
+			{
+				var handles = new List<ApiHandle>();
+				foreach (var name in names)
+				{
+					if (m_registrations.TryGetValue(name, out var registration))
+					{
+						handles.Add(registration.Handle);
+						m_registrations[name] = new Registration(registration.Caller);
+					}
+				}
+				return handles;
+			}
+		}
+
+		public List<IXamarinApiCaller> GetRegisteredApis()
+		{
+			lock (m_lock)
+				return m_registrations.Values.Select(x => x.Caller).ToList();
+		}
+
+		public ApiHandle UnregisterApi(string name)
+		{
+			return RemoveApis(new List<string> {name}).FirstOrDefault();
+		}
+
+		class Call
+		{
+			public Call(ApiHandle handle, bool isCounted)
+			{
+				Handle = handle;
+				m_isCounted = isCounted ? 1 : 0;
+			}
+
+			public ApiHandle Handle { get; }
+
+			// True once, for whichever of BeginCall and the end of the request comes first.
+			public bool TakeCount() => Interlocked.Exchange(ref m_isCounted, 0) == 1;
+
+			int m_isCounted;
+		}
+
+		static readonly AsyncLocal<Call> s_currentCall = new AsyncLocal<Call>();
 
 		class Registration
 		{
