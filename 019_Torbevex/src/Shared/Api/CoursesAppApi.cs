@@ -13,6 +13,7 @@ using Torbevex.CoursesAppApi.v1;
 using Torbevex.CoursesCallbacksApi.v1;
 using Torbevex.DataTypesApi.Services;
 using Torbevex.DeveloperApi.v1;
+using Torbevex.NotesApi.ClientCore;
 using Torbevex.NotesApi.Core;
 using Torbevex.NotesApi.v1;
 using Facility.Core.Http;
@@ -76,6 +77,7 @@ namespace Shared.Api
 			m_sharedXamarinApi.RegisterApi(new Resources.DeveloperApiCaller(new Lazy<IDeveloperApi>(() => developerApi)));
 
 			var builder = new ContainerBuilder();
+			builder.RegisterInstance(m_sharedXamarinApi);
 
 			builder.RegisterType<CallbackSubscriptions>()
 				.InstancePerLifetimeScope();
@@ -399,11 +401,11 @@ namespace Shared.Api
 					}
 				});
 
-				// Rebuild the list of API names owned by this user: this API, everything the scope
-				// exposes, and the notes service names. The next InitializeUserAsync waits on
-				// exactly these.
+				// Rebuild the list of API names owned by this user: this API (under its caller's
+				// name), everything the scope exposes, and the notes service names. The next
+				// InitializeUserAsync waits on exactly these.
 				m_scopedApis.Clear();
-				m_scopedApis.Add(nameof(ICoursesAppApi));
+				m_scopedApis.Add(Resources.CoursesAppApiCaller.ApiName);
 				m_scopedApis.AddRange(newScope.ResolveServiceNames());
 				m_scopedApis.AddRange(newScope.Resolve<NotesToolManager>().ClientNotesApi.ResolveServiceNames());
 				// The swap is atomic so property getters see either the old or the new scope,

@@ -195,6 +195,16 @@ namespace Torbevex.CoursesAppApi.v1
 		/// </summary>
 		public string UserEventApiUri { get; set; }
 
+		/// <summary>
+		/// The current language of the app.
+		/// </summary>
+		public string CurrentLanguage { get; set; }
+
+		/// <summary>
+		/// The current culture of the app.
+		/// </summary>
+		public string CurrentCulture { get; set; }
+
 		/// <inheritdoc />
 		public override bool IsEquivalentTo(InitializeUserRequestDto other)
 		{
@@ -216,7 +226,9 @@ namespace Torbevex.CoursesAppApi.v1
 				GuidedLearningApiUri == other.GuidedLearningApiUri &&
 				PreferencesSyncUri == other.PreferencesSyncUri &&
 				NotesApiUri == other.NotesApiUri &&
-				UserEventApiUri == other.UserEventApiUri;
+				UserEventApiUri == other.UserEventApiUri &&
+				CurrentLanguage == other.CurrentLanguage &&
+				CurrentCulture == other.CurrentCulture;
 		}
 	}
 
