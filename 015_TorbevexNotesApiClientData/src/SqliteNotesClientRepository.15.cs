@@ -9,6 +9,7 @@ using Torbevex.NotesApi.ClientCore.Data;
 using Torbevex.NotesApi.Core;
 using Torbevex.NotesApi.v1;
 using Libronix.Utility;
+using Libronix.Utility.Invariant;
 
 namespace Torbevex.NotesApi.ClientData
 {
@@ -52,6 +53,27 @@ namespace Torbevex.NotesApi.ClientData
 				else if (filter.Field == NoteFacetField.NoteKind)
 				{
 					AddInCondition("n.Kind", name, values.Select(x => (object) NoteKindIdMapper.Map(new NoteKind(x).MapNoteKind())).ToList());
+				}
+				else if (filter.Field == NoteFacetField.Created || filter.Field == NoteFacetField.Modified)
+				{
+					// the widest of the chosen date ranges
+					var start = values.Select(x => NotesDataUtility.GetDateFacetStart(new DateFacet(x), request.TimeZoneOffset)).Min();
+					conditions.Add($"{(filter.Field == NoteFacetField.Created ? "n.CreatedDate" : "n.ModifiedDate")} >= @{name}");
+					parameters.Add((name, NotesApiUtility.RenderDateTime(start.Value)));
+				}
+				else if (filter.Field == NoteFacetField.AnchorBibleBook)
+				{
+					AddInCondition("n.AnchorBibleBook", name, values.Select(x => (object) InvariantConvert.ParseInt32(x)).ToList());
+				}
+				else if (filter.Field == NoteFacetField.AnchorDataType)
+				{
+					conditions.Add($"n.AnchorDataTypeId in (select DataTypeId from DataTypes where Name in ({CreateIndexedParameterNames("@" + name, values.Count).Join(", ")}))");
+					parameters.AddRange(CreateIndexedSqlParameterValues(name, values));
+				}
+				else if (filter.Field == NoteFacetField.AnchorResource)
+				{
+					conditions.Add($"n.AnchorResourceIdId in (select ResourceIdId from ResourceIds where ResourceId in ({CreateIndexedParameterNames("@" + name, values.Count).Join(", ")}))");
+					parameters.AddRange(CreateIndexedSqlParameterValues(name, values));
 				}
 				else if (filter.Field == NoteFacetField.Author)
 				{
@@ -202,6 +224,39 @@ namespace Torbevex.NotesApi.ClientData
 						where {whereSql}
 						group by n.Kind
 						order by count(*) desc, n.Kind;", parameters.ToArray()).Select(x => (NoteKindIdMapper.Map(x.Item1).MapNoteKind().ToString(), (string) null, (int) x.Item2)).ToList();
+				}
+				else if (facet.Field == NoteFacetField.Created || facet.Field == NoteFacetField.Modified)
+				{
+					var column = facet.Field == NoteFacetField.Created ? "n.CreatedDate" : "n.ModifiedDate";
+					terms = new List<(string Value, string Label, int Count)>();
+					foreach (var dateFacet in new[] { DateFacet.Today, DateFacet.Last7Days, DateFacet.Last14Days, DateFacet.Last30Days })
+					{
+						var start = NotesApiUtility.RenderDateTime(NotesDataUtility.GetDateFacetStart(dateFacet, request.TimeZoneOffset).Value);
+						var count = (int) connector.QueryFirstNoCache<long>($"select count(*) from Notes n where {whereSql} and {column} >= @DateStart;", parameters.Append(("DateStart", start)).ToArray());
+						if (count != 0)
+							terms.Add((dateFacet.ToString(), null, count));
+					}
+				}
+				else if (facet.Field == NoteFacetField.AnchorBibleBook)
+				{
+					terms = connector.QueryNoCache<(int, long)>($@"
+						select n.AnchorBibleBook, count(*)
+						from Notes n
+						where {whereSql} and n.AnchorBibleBook is not null
+						group by n.AnchorBibleBook
+						order by count(*) desc, n.AnchorBibleBook;", parameters.ToArray()).Select(x => (x.Item1.ToInvariantString(), (string) null, (int) x.Item2)).ToList();
+				}
+				else if (facet.Field == NoteFacetField.AnchorDataType || facet.Field == NoteFacetField.AnchorResource)
+				{
+					var joinSql = facet.Field == NoteFacetField.AnchorDataType ? "inner join DataTypes x on x.DataTypeId = n.AnchorDataTypeId" : "inner join ResourceIds x on x.ResourceIdId = n.AnchorResourceIdId";
+					var valueSql = facet.Field == NoteFacetField.AnchorDataType ? "x.Name" : "x.ResourceId";
+					terms = connector.QueryNoCache<(string, long)>($@"
+						select {valueSql}, count(*)
+						from Notes n
+						{joinSql}
+						where {whereSql}
+						group by {valueSql}
+						order by count(*) desc, {valueSql};", parameters.ToArray()).Select(x => (x.Item1, (string) null, (int) x.Item2)).ToList();
 				}
 				else if (facet.Field == NoteFacetField.Author)
 				{

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -30,6 +31,11 @@ namespace Torbevex.NotesApi.Core
 			{
 				if (filter?.Field is not { } field || !s_filterFields.Contains(field) || (filter.Value is null && filter.Values is null))
 					return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("Each filter needs a supported field and a value."));
+				var values = filter.Values ?? new[] { filter.Value };
+				if ((field == NoteFacetField.Created || field == NoteFacetField.Modified) && (values.Count == 0 || values.Any(x => x is null || !new DateFacet(x).IsDefined())))
+					return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("A date filter takes date facet values."));
+				if (field == NoteFacetField.AnchorBibleBook && values.Any(x => !int.TryParse(x, NumberStyles.None, CultureInfo.InvariantCulture, out _)))
+					return ServiceResult.Failure(ServiceErrors.CreateInvalidRequest("A Bible book filter takes book numbers."));
 			}
 			foreach (var facet in request.Facets.EmptyIfNull())
 			{
@@ -61,6 +67,7 @@ namespace Torbevex.NotesApi.Core
 				Fields = fields,
 				AnchorSettings = NoteAnchorSettings.FromDto(request.AnchorSettings),
 				Locale = locale,
+				TimeZoneOffset = TimeSpan.FromMinutes(-(request.TzoMinutes ?? 0)),
 			}, cancellationToken).ConfigureAwait(false);
 
 			return ServiceResult.Success(new FindNotesResponseDto
@@ -86,6 +93,11 @@ namespace Torbevex.NotesApi.Core
 			field == NoteFacetField.Tag ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_tag)) :
 			field == NoteFacetField.NoteKind ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_noteKind)) :
 			field == NoteFacetField.Author ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_author)) :
+			field == NoteFacetField.Created ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_created)) :
+			field == NoteFacetField.Modified ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_modified)) :
+			field == NoteFacetField.AnchorBibleBook ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_anchorBibleBook)) :
+			field == NoteFacetField.AnchorDataType ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_anchorDataType)) :
+			field == NoteFacetField.AnchorResource ? locale.GetString(nameof(Resources.NoteFacetFieldLabel_anchorResource)) :
 			field.ToString();
 
 		/// <summary>
@@ -103,6 +115,16 @@ namespace Torbevex.NotesApi.Core
 					return locale.GetString(nameof(Resources.NoteKindLabel_response));
 				return locale.GetString(nameof(Resources.NoteKindLabel_note));
 			}
+			if (field == NoteFacetField.Created || field == NoteFacetField.Modified)
+			{
+				if (value == DateFacet.Today.ToString())
+					return locale.GetString(nameof(Resources.DateFacetLabel_today));
+				if (value == DateFacet.Last7Days.ToString())
+					return locale.GetString(nameof(Resources.DateFacetLabel_last7Days));
+				if (value == DateFacet.Last14Days.ToString())
+					return locale.GetString(nameof(Resources.DateFacetLabel_last14Days));
+				return locale.GetString(nameof(Resources.DateFacetLabel_last30Days));
+			}
 			if (field == NoteFacetField.Author)
 				return locale.GetString(value == AuthorFacet.User.ToString() ? nameof(Resources.AuthorFacetLabel_user) : nameof(Resources.AuthorFacetLabel_notUser));
 			return null;
@@ -111,7 +133,11 @@ namespace Torbevex.NotesApi.Core
 		private const int c_defaultNoteLimit = 30;
 		private const int c_maxNoteLimit = 1000;
 
-		private static readonly NoteFacetField[] s_filterFields = { NoteFacetField.Notebook, NoteFacetField.Tag, NoteFacetField.NoteKind, NoteFacetField.Author };
-		private static readonly NoteFacetField[] s_facetFields = { NoteFacetField.Notebook, NoteFacetField.Tag, NoteFacetField.NoteKind, NoteFacetField.Author };
+		private static readonly NoteFacetField[] s_filterFields =
+		{
+			NoteFacetField.Notebook, NoteFacetField.Tag, NoteFacetField.NoteKind, NoteFacetField.Author, NoteFacetField.Created, NoteFacetField.Modified,
+			NoteFacetField.AnchorBibleBook, NoteFacetField.AnchorDataType, NoteFacetField.AnchorResource,
+		};
+		private static readonly NoteFacetField[] s_facetFields = s_filterFields;
 	}
 }

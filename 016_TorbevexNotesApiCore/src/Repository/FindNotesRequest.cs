@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Torbevex.NotesApi.v1;
 
@@ -36,5 +37,10 @@ namespace Torbevex.NotesApi.Core
 		public NoteAnchorSettings AnchorSettings { get; set; }
 
 		public NotesApiLocale Locale { get; set; }
+
+		/// <summary>
+		/// The user's offset from UTC, for the date facets (today, last 7 days, ...).
+		/// </summary>
+		public TimeSpan TimeZoneOffset { get; set; }
 	}
 }

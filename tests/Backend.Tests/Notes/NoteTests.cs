@@ -28,10 +28,11 @@ namespace Backend.Tests.Notes
 			Assert.Equal(notebook.Id, gotNote.Placement.NotebookId);
 
 			var found = await context.CallAsync<FindNotesResponseDto>("findNotes", new FindNotesRequestDto { Query = "PEACE", NoteTotalField = true,
-				Facets = new[] { new NoteFacetRequestDto { Field = NoteFacetField.Tag } } });
+				Facets = new[] { new NoteFacetRequestDto { Field = NoteFacetField.Tag }, new NoteFacetRequestDto { Field = NoteFacetField.Created } } });
 			Assert.Equal(new[] { note.Id }, found.Value.Notes.Select(x => x.Id));
 			Assert.Equal(1, found.Value.NoteTotal);
-			Assert.Equal("Grace", found.Value.Facets.Single().Terms.Single().Value);
+			Assert.Equal("Grace", found.Value.Facets[0].Terms.Single().Value);
+			Assert.Equal(("today", "Today", 1), (found.Value.Facets[1].Terms[0].Value, found.Value.Facets[1].Terms[0].Label, found.Value.Facets[1].Terms[0].Count.Value));
 
 			var edited = await context.CallAsync<EditNotesResponseDto>("editNotes", new EditNotesRequestDto
 			{
