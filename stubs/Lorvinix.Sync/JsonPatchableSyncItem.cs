@@ -61,45 +61,6 @@ namespace Lorvinix.Sync
 		}
 
 		/// <summary>
-		/// Creates a patch item that turns the original item's content into the changed item's content.
-		/// </summary>
-		public static T CreatePatchItem(T original, T changed)
-		{
-			JObject changedContent = GetContent(changed);
-			T patchItem = (T) changed.Clone();
-			patchItem.ClearContent();
-			patchItem.Patch = SyncItemPatch.Create(GetContent(original), changedContent);
-			patchItem.PatchCheck = CreatePatchCheck(changedContent);
-			return patchItem;
-		}
-
-		/// <summary>
-		/// Applies this patch item to the current item, giving the full patched item with this item's sync data.
-		/// </summary>
-		/// <exception cref="SyncItemPatchException">The patched content does not match the patch check.</exception>
-		public T ApplyPatch(T current)
-		{
-			if (!IsPatch())
-				throw new InvalidOperationException("The item is not a patch.");
-			JToken patched = Patch.Apply(GetContent(current));
-			VerifyPatchCheck(current, patched);
-			T result;
-			try
-			{
-				result = patched.ToObject<T>();
-			}
-			catch (JsonException ex)
-			{
-				throw new SyncItemPatchException("The patched item can't be read.", ex);
-			}
-			result.Id = Id;
-			result.ModifiedDate = ModifiedDate;
-			result.IsDeleted = IsDeleted;
-			result.RevisionNumber = RevisionNumber;
-			return result;
-		}
-
-		/// <summary>
 		/// Throws a SyncItemPatchException if the patched content does not match PatchCheck.
 		/// </summary>
 		protected virtual void VerifyPatchCheck(T patchableItem, JToken patched)
@@ -116,14 +77,6 @@ namespace Lorvinix.Sync
 			var item = other as JsonPatchableSyncItem<T>;
 			return item != null && item.PatchCheck == PatchCheck &&
 				(item.Patch == null ? Patch == null : Patch != null && JToken.DeepEquals(item.Patch.MergePatch, Patch.MergePatch));
-		}
-
-		static JObject GetContent(T item)
-		{
-			JObject content = JObject.FromObject(item);
-			foreach (string name in new[] { "id", "modified", "deleted", "rev", "patch", "patchCheck" })
-				content.Remove(name);
-			return content;
 		}
 	}
 }

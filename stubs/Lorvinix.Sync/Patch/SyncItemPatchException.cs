@@ -1,7 +1,5 @@
 // Stands in for Lorvinix.Sync.Patch.SyncItemPatchException (outside sync library): a patch could not be applied
 // or its check did not match the patched content.
-using System;
-
 namespace Lorvinix.Sync.Patch
 {
 	/// <summary>
@@ -11,11 +9,6 @@ namespace Lorvinix.Sync.Patch
 	{
 		public SyncItemPatchException(string message)
 			: base(message)
-		{
-		}
-
-		public SyncItemPatchException(string message, Exception innerException)
-			: base(message, innerException)
 		{
 		}
 	}
