@@ -17,11 +17,6 @@ namespace Facility.Core
 			return first == null ? second == null : first.IsEquivalentTo(second);
 		}
 
-		public static bool AreEquivalentResults(ServiceResult first, ServiceResult second)
-		{
-			return first == null ? second == null : first.IsEquivalentTo(second);
-		}
-
 		public static bool AreEquivalentObjects(JToken first, JToken second) => JToken.DeepEquals(first, second);
 
 		public static bool AreEquivalentBytes(byte[] first, byte[] second)

@@ -30,9 +30,6 @@ namespace Facility.Core
 		public static ServiceErrorDto CreateInternalError(string message) =>
 			new ServiceErrorDto(InternalError, message ?? "The service experienced an unexpected internal error.");
 
-		public static ServiceErrorDto CreateInvalidResponse(string message) =>
-			new ServiceErrorDto(InvalidResponse, message ?? "The service response is invalid.");
-
 		public static ServiceErrorDto CreateServiceUnavailable(string message) =>
 			new ServiceErrorDto(ServiceUnavailable, message ?? "The service is unavailable.");
 

@@ -1,6 +1,5 @@
 // Stands in for Facility.Core's ServiceJsonUtility (outside library): the JSON form of DTOs and results (camelCase names, nulls left out).
 using System;
-using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
@@ -25,21 +24,9 @@ namespace Facility.Core
 
 		public static void ToJsonWriter(object value, JsonWriter writer) => s_serializer.Serialize(writer, value);
 
-		public static void ToJsonTextWriter(object value, TextWriter textWriter)
-		{
-			using (var writer = new JsonTextWriter(textWriter) { CloseOutput = false })
-				ToJsonWriter(value, writer);
-		}
-
 		public static T FromJson<T>(string json) => (T) FromJson(json, typeof(T));
 
 		public static object FromJson(string json, Type type) => JsonConvert.DeserializeObject(json, type, s_settings);
-
-		public static T FromJsonTextReader<T>(TextReader textReader)
-		{
-			using (var reader = new JsonTextReader(textReader) { CloseInput = false, DateParseHandling = DateParseHandling.None })
-				return s_serializer.Deserialize<T>(reader);
-		}
 
 		public static T FromJToken<T>(JToken token) => token == null ? default(T) : token.ToObject<T>(s_serializer);
 
