@@ -22,11 +22,5 @@ namespace Libronix.Utility
 		protected virtual void Dispose(bool disposing)
 		{
 		}
-
-		protected void VerifyNotDisposed()
-		{
-			if (IsDisposed)
-				throw new ObjectDisposedException(GetType().Name);
-		}
 	}
 }

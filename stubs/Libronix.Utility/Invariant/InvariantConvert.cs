@@ -9,8 +9,6 @@ namespace Libronix.Utility.Invariant
 
 		public static int? TryParseInt32(string value) => int.TryParse(value, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out var result) ? result : default(int?);
 
-		public static long ParseInt64(string value) => long.Parse(value, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
-
 		public static double ParseDouble(string value) => double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
 
 		/// <summary>

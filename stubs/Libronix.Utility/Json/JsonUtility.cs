@@ -45,8 +45,6 @@ namespace Libronix.Utility.Json
 
 		public static T FromJToken<T>(JToken token, JsonInputSettings settings) => token.ToObject<T>(CreateSerializer(null, settings));
 
-		public static JToken ToJToken(object value) => value == null ? JValue.CreateNull() : JToken.FromObject(value, CreateSerializer(null, null));
-
 		public static JObject Clone(JObject value) => (JObject) value?.DeepClone();
 
 		public static T Clone<T>(this T token) where T : JToken => (T) token?.DeepClone();

@@ -17,12 +17,6 @@ namespace Libronix.Utility.Logging
 
 		public string Name { get; }
 
-		public bool IsDebugEnabled => IsLevelEnabled(LogLevel.Debug);
-
-		public bool IsInfoEnabled => IsLevelEnabled(LogLevel.Info);
-
-		public bool IsLevelEnabled(LogLevel level) => GetImpl().IsLevelEnabled(level);
-
 		public void Debug(string message) => Write(LogLevel.Debug, null, message, null);
 		public void Debug(string format, params object[] args) => Write(LogLevel.Debug, null, format, args);
 		public void Debug(Exception exception, string message) => Write(LogLevel.Debug, exception, message, null);

@@ -8,8 +8,6 @@ namespace Libronix.Utility.Logging
 	/// </summary>
 	public abstract class LoggerImpl
 	{
-		public bool IsLevelEnabled(LogLevel level) => IsLevelEnabledCore(level);
-
 		public void Write(LogLevel level, Exception exception, string message, object[] args)
 		{
 			if (IsLevelEnabledCore(level))

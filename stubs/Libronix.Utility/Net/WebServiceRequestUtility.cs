@@ -15,8 +15,6 @@ namespace Libronix.Utility.Net
 
 		public static T WithPutMethod<T>(this T request) where T : WebServiceRequestBase => request.WithMethod("PUT");
 
-		public static T WithDeleteMethod<T>(this T request) where T : WebServiceRequestBase => request.WithMethod("DELETE");
-
 		public static T WithMethod<T>(this T request, string method) where T : WebServiceRequestBase
 		{
 			request.Method = method;
