@@ -41,11 +41,6 @@ namespace Libronix.RichText
 		/// </summary>
 		public RichTextSerializer Clone() => new RichTextSerializer(m_factories);
 
-		/// <summary>
-		/// Lets this serializer read and write a scoped element type under the given XML name.
-		/// </summary>
-		public void RegisterScopedElement(string name, Func<RichTextElement> create) => m_factories[name] = create;
-
 		public string WriteRichTextToXml(IEnumerable<RichTextElement> elements)
 		{
 			var output = new StringWriter();
