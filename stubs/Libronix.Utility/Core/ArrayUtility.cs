@@ -1,6 +1,7 @@
 // Stands in for Libronix.Utility.ArrayUtility (outside utility library): array helpers.
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 
 namespace Libronix.Utility
@@ -18,5 +19,10 @@ namespace Libronix.Utility
 		}
 
 		public static T[] Concatenate<T>(params T[][] arrays) => arrays.SelectMany(x => x).ToArray();
+
+		/// <summary>
+		/// A read-only copy of the array.
+		/// </summary>
+		public static ReadOnlyCollection<T> CreateReadOnlyCollection<T>(this T[] array) => new ReadOnlyCollection<T>((T[]) array.Clone());
 	}
 }
