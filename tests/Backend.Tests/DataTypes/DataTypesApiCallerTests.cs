@@ -146,8 +146,15 @@ namespace Backend.Tests.DataTypes
 
 		private static async Task<JObject> CallAsync(string method, string requestJson)
 		{
-			using var caller = new DataTypesApiCaller(new Lazy<IDataTypesApi>(() => new DataTypesApiService()));
-			return JObject.Parse(await caller.ExecuteMethodAsync(method, requestJson));
+			var caller = new DataTypesApiCaller(new Lazy<IDataTypesApi>(() => new DataTypesApiService()));
+			try
+			{
+				return JObject.Parse(await caller.ExecuteMethodAsync(method, requestJson));
+			}
+			finally
+			{
+				caller.Dispose();
+			}
 		}
 	}
 }
