@@ -1,7 +1,9 @@
 // Stands in for Libronix.DataTypes (outside library): a data type's titles, parsing and rendering in one culture.
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Linq;
 using Libronix.Globalization;
+using Libronix.RichText;
 
 namespace Libronix.DataTypes
 {
@@ -25,6 +27,13 @@ namespace Libronix.DataTypes
 		public virtual string AbbreviatedTitle => Title;
 
 		public virtual string PrimaryAlias => DataType.UriAlias;
+
+		/// <summary>
+		/// The title as rich text: one run.
+		/// </summary>
+		public ReadOnlyCollection<RichTextElement> RichTextTitle => CreateRun(Title);
+
+		public ReadOnlyCollection<RichTextElement> RichTextAbbreviatedTitle => CreateRun(AbbreviatedTitle);
 
 		/// <summary>
 		/// Written between references when a list is rendered as one string.
@@ -59,8 +68,20 @@ namespace Libronix.DataTypes
 		}
 
 		/// <summary>
+		/// The rendering as rich text: one run.
+		/// </summary>
+		public IEnumerable<RichTextElement> RenderRichTextReference(DataTypeReference reference, DataTypeRenderStyle style, object? context) =>
+			CreateRun(RenderReference(reference, style, context));
+
+		public IEnumerable<RichTextElement> RenderRichTextReferences(IEnumerable<DataTypeReference> references, DataTypeRenderStyle style, object? context) =>
+			CreateRun(RenderReferences(references, style, context));
+
+		/// <summary>
 		/// Finds references in running text, following lists after each one found.
 		/// </summary>
 		protected internal virtual IEnumerable<ParsedReference> ScanReferences(string text) => DetectReferences(text);
+
+		private static ReadOnlyCollection<RichTextElement> CreateRun(string text) =>
+			new List<RichTextElement>(string.IsNullOrEmpty(text) ? new RichTextElement[0] : new[] { new RichTextRun { Text = text } }).AsReadOnly();
 	}
 }
