@@ -57,6 +57,14 @@ namespace Backend.Tests.DataTypes
 		}
 
 		[Fact]
+		public async Task GetReferenceBatchRejectsARangeEndingBeforeItStarts()
+		{
+			var error = (await CallAsync("getReferenceBatch", @"{""items"":[{""range"":{""start"":{""raw"":""bible+esv.43.3.18""},""end"":{""raw"":""bible+esv.43.3.16""}}}]}"))["value"]["results"][0]["error"];
+			Assert.Equal("InvalidRequest", (string) error["code"]);
+			Assert.Equal("InvalidRequest", (string) error["innerError"]["code"]);
+		}
+
+		[Fact]
 		public async Task GetReferenceBatchOpensEachForm()
 		{
 			var results = (await CallAsync("getReferenceBatch", @"{""items"":[
