@@ -32,6 +32,8 @@ namespace Facility.Core
 
 		public static object FromJToken(JToken token, Type type) => token?.ToObject(type, s_serializer);
 
+		public static JToken ToJToken(object value) => value == null ? null : JToken.FromObject(value, s_serializer);
+
 		private static readonly JsonSerializerSettings s_settings = CreateJsonSerializerSettings();
 		private static readonly JsonSerializer s_serializer = JsonSerializer.Create(s_settings);
 	}
