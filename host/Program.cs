@@ -1,0 +1,61 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+using Android.Api;
+using Libronix.Utility.Logging;
+
+namespace Host
+{
+	/// <summary>
+	/// The start: reads lines "&lt;api&gt; &lt;method&gt; &lt;json&gt;" from standard input, sends each to the back end
+	/// as the Android host does, and prints responses and callbacks (standard output) and log lines (standard error).
+	/// </summary>
+	public static class Program
+	{
+		public static async Task<int> Main(string[] args)
+		{
+			string booksFolder = null;
+			var logLevel = LogLevel.Info;
+			for (int index = 0; index + 1 < args.Length; index += 2)
+			{
+				if (args[index] == "--books")
+					booksFolder = args[index + 1];
+				else if (args[index] == "--log-level")
+					logLevel = Enum.Parse<LogLevel>(args[index + 1], true);
+			}
+			if (booksFolder == null || !Directory.Exists(booksFolder))
+			{
+				Console.Error.WriteLine("usage: Host --books DIR [--log-level Debug|Info|Warn|Error]   (requests on standard input)");
+				return 2;
+			}
+
+			// Every logger of the back end writes through 001's LoggerAndroid to the host's log callback.
+			var log = AppHost.Bind<XamarinLogCallback>(new LogReceiver(Console.Error));
+			LoggingService.Default.SetLoggerImplFactory(name => new LoggerAndroid(name, logLevel, (level, message) => log.HandleCallback(level.ToString(), message)));
+
+			var host = new AppHost(booksFolder, Console.Out);
+			string line;
+			while ((line = Console.In.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0 || line.StartsWith("#", StringComparison.Ordinal))
+					continue;
+				var parts = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+				if (parts.Length < 2)
+				{
+					host.Print("error expected: <api> <method> <json>");
+					continue;
+				}
+				try
+				{
+					await host.SendAsync(parts[0], parts[1], parts.Length == 3 ? parts[2] : null);
+				}
+				catch (Exception)
+				{
+					// printed by SendAsync
+				}
+			}
+			return 0;
+		}
+	}
+}
