@@ -17,17 +17,11 @@ namespace Libronix.Utility.Logging
 
 		public string Name { get; }
 
-		public void Debug(string message) => Write(LogLevel.Debug, null, message, null);
-		public void Debug(string format, params object[] args) => Write(LogLevel.Debug, null, format, args);
-		public void Debug(Exception exception, string message) => Write(LogLevel.Debug, exception, message, null);
-
 		public void Info(string message) => Write(LogLevel.Info, null, message, null);
 		public void Info(string format, params object[] args) => Write(LogLevel.Info, null, format, args);
-		public void Info(Exception exception, string message) => Write(LogLevel.Info, exception, message, null);
 
 		public void Warn(string message) => Write(LogLevel.Warn, null, message, null);
 		public void Warn(string format, params object[] args) => Write(LogLevel.Warn, null, format, args);
-		public void Warn(Exception exception, string message) => Write(LogLevel.Warn, exception, message, null);
 		public void Warn(Exception exception, string format, params object[] args) => Write(LogLevel.Warn, exception, format, args);
 
 		public void Error(string message) => Write(LogLevel.Error, null, message, null);
