@@ -21,7 +21,7 @@ namespace Facility.Core.Http
 			m_httpClient = settings.HttpClient ?? s_defaultHttpClient;
 			m_baseUri = settings.BaseUri ?? defaultBaseUri;
 			m_aspects = settings.Aspects ?? Array.Empty<HttpClientServiceAspect>();
-			m_contentSerializer = settings.ContentSerializer ?? JsonHttpContentSerializer.Instance;
+			m_contentSerializer = JsonHttpContentSerializer.Instance;
 		}
 
 		public Uri BaseUri => m_baseUri;

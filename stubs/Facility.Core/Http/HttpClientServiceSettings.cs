@@ -18,7 +18,5 @@ namespace Facility.Core.Http
 		public HttpClient HttpClient { get; set; }
 
 		public IReadOnlyList<HttpClientServiceAspect> Aspects { get; set; }
-
-		public HttpContentSerializer ContentSerializer { get; set; }
 	}
 }

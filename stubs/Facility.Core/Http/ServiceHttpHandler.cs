@@ -21,7 +21,7 @@ namespace Facility.Core.Http
 			settings = settings ?? new ServiceHttpHandlerSettings();
 			m_rootPath = (settings.RootPath ?? "").TrimEnd('/');
 			m_aspects = settings.Aspects ?? Array.Empty<ServiceHttpHandlerAspect>();
-			m_contentSerializer = settings.ContentSerializer ?? JsonHttpContentSerializer.Instance;
+			m_contentSerializer = JsonHttpContentSerializer.Instance;
 		}
 
 		/// <summary>

@@ -14,7 +14,5 @@ namespace Facility.Core.Http
 		public string RootPath { get; set; }
 
 		public IReadOnlyList<ServiceHttpHandlerAspect> Aspects { get; set; }
-
-		public HttpContentSerializer ContentSerializer { get; set; }
 	}
 }
