@@ -83,11 +83,6 @@ namespace Lorvinix.Sync.V3
 
 		public void DeleteUpload(string uploadId) => DeleteUploadCore(uploadId);
 
-		/// <summary>
-		/// The ids of the stored uploads, only those older than the given time if it is not null.
-		/// </summary>
-		public ReadOnlyCollection<string> GetUploads(DateTimeOffset? olderThan) => GetUploadsCore(olderThan);
-
 		public string ServerId
 		{
 			get => GetServerIdCore();
@@ -142,6 +137,10 @@ namespace Lorvinix.Sync.V3
 
 		protected abstract void DeleteUploadCore(string uploadId);
 
+		/// <summary>
+		/// The ids of the stored uploads, only those older than the given time if it is not null (010's repository
+		/// overrides it; this engine does not ask).
+		/// </summary>
 		protected abstract ReadOnlyCollection<string> GetUploadsCore(DateTimeOffset? olderThan);
 
 		protected abstract string GetServerIdCore();
