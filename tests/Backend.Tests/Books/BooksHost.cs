@@ -6,6 +6,7 @@ using NativeEngine;
 using Newtonsoft.Json.Linq;
 using Shared.Api;
 using Shared.Api.Resources;
+using Backend.Tests.Sync;
 using Torbevex.ResourcesApi.v1;
 
 namespace Backend.Tests.Books
@@ -21,8 +22,7 @@ namespace Backend.Tests.Books
 
 		public BooksHost()
 		{
-			Folder = Path.Combine(Path.GetTempPath(), "books-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(Folder);
+			Folder = m_folder.Path;
 			AddBook(SampleId, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "SampleBooks", "sample-kjv.book")));
 
 			var native = new XamarinApiNative(new BookFileEngine());
@@ -68,13 +68,7 @@ namespace Backend.Tests.Books
 		{
 			m_callbacks.Dispose();
 			SharedApi.RemoveApis();
-			try
-			{
-				Directory.Delete(Folder, true);
-			}
-			catch (IOException)
-			{
-			}
+			m_folder.Dispose();
 		}
 
 		private async Task AnswerCallbackAsync(string api, string method, string requestJson)
@@ -95,6 +89,7 @@ namespace Backend.Tests.Books
 		}
 
 		private readonly CoursesCallbacksApi m_callbacks;
+		private readonly TestFolder m_folder = new TestFolder();
 		private readonly Dictionary<string, string> m_paths = new Dictionary<string, string>();
 	}
 }

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Backend.Tests.Facility;
+using Backend.Tests.Sync;
 using Facility.Core;
 using Libronix.DigitalLibrary.GuidedLearning;
 using Newtonsoft.Json;
@@ -25,8 +25,8 @@ namespace Backend.Tests.Learning
 	{
 		public LearningHost(string folder = null, IGuidedLearningTemplateRequirementChecker checker = null)
 		{
-			m_ownsFolder = folder == null;
-			Folder = folder ?? Path.Combine(Path.GetTempPath(), "learning-" + Guid.NewGuid().ToString("N"));
+			m_ownFolder = folder == null ? new TestFolder() : null;
+			Folder = folder ?? m_ownFolder.Path;
 			var api = ServiceDouble<IGuidedLearningApi>.Create((name, request) => GetTemplates((GetTemplatesRequestDto) request), new List<object>());
 			Manager = new GuidedLearningManager(new GuidedLearningManagerSettings { GuidedLearningManagerPath = Folder });
 			Manager.SetTemplateClient(new GuidedLearningTemplateClient(InProcessHttp.Over(new GuidedLearningApiHttpHandler(api, InProcessHttp.HandlerSettings))));
@@ -63,8 +63,7 @@ namespace Backend.Tests.Learning
 			m_caller.Dispose();
 			m_callbacksApi.Dispose();
 			Manager.Dispose();
-			if (m_ownsFolder)
-				Directory.Delete(Folder, recursive: true);
+			m_ownFolder?.Dispose();
 		}
 
 		public static GuidedLearningTemplateDto Template(string token, string version, IReadOnlyList<GuidedLearningTemplateEntryDto> entries, params int[][] divisions) =>
@@ -96,7 +95,7 @@ namespace Backend.Tests.Learning
 			return ServiceResult.Success(new GetTemplatesResponseDto { Templates = Templates.Where(x => tokens == null || tokens.Contains(x.Token)).ToList() });
 		}
 
-		readonly bool m_ownsFolder;
+		readonly TestFolder m_ownFolder;
 		readonly CoursesCallbacksApi m_callbacksApi;
 		readonly CoursesCallbacksResolutionCaller m_resolution;
 		readonly LearningApiCaller m_caller;
