@@ -55,6 +55,8 @@ namespace Host
 					// printed by SendAsync
 				}
 			}
+			// Ends the user's services, whose background threads (user events, sync) would keep the program running.
+			host.CoursesAppApi.Dispose();
 			return 0;
 		}
 	}
