@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Torbevex.NotesApi.v1;
@@ -49,7 +50,9 @@ namespace Backend.Tests.Notes
 		{
 			using var context = new NotesTestContext();
 			var notebook = await context.CreateNotebookAsync("Psalms");
-			var ids = new[] { "one", "two", "three" }.Select(x => context.CreateNoteAsync(new NoteDto { Content = new NoteContentDto { RichText = $"<p>{x}</p>" }, Placement = new NotePlacementDto { NotebookId = notebook.Id } }).Result.Id).ToList();
+			var ids = new List<string>();
+			foreach (var text in new[] { "one", "two", "three" })
+				ids.Add((await context.CreateNoteAsync(new NoteDto { Content = new NoteContentDto { RichText = $"<p>{text}</p>" }, Placement = new NotePlacementDto { NotebookId = notebook.Id } })).Id);
 			await context.CallAsync<EditNotesResponseDto>("editNotes", new EditNotesRequestDto { Ids = new[] { ids[2] }, Operation = new NoteOperationDto { Move = new NoteMoveOperationDto { ToStart = true } } });
 
 			var page1 = await context.CallAsync<FindNotesResponseDto>("findNotes", new FindNotesRequestDto { Sort = NoteSort.Placement, NoteLimit = 2 });
