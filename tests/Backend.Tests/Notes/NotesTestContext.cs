@@ -22,16 +22,13 @@ namespace Backend.Tests.Notes
 	/// </summary>
 	sealed class NotesTestContext : IDisposable
 	{
-		public NotesTestContext(bool createDatabase = true)
+		public NotesTestContext()
 		{
 			m_directory = Path.Combine(Path.GetTempPath(), "notes-tests-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(m_directory);
 			DatabasePath = Path.Combine(m_directory, "Notes.db");
-			if (createDatabase)
-			{
-				using var connector = OpenConnector();
-				SqliteNotesClientRepository.CreateDatabase(connector);
-			}
+			using var connector = OpenConnector();
+			SqliteNotesClientRepository.CreateDatabase(connector);
 		}
 
 		public string DatabasePath { get; }
