@@ -19,8 +19,6 @@ namespace Torbevex.Data
 				m_connection.Open();
 		}
 
-		public DbConnection Connection => m_connection;
-
 		/// <summary>
 		/// The active transaction, or null when none.
 		/// </summary>

@@ -8,17 +8,12 @@ namespace Torbevex.Reflection
 {
 	public sealed class DtoInfo
 	{
-		public static DtoInfo GetInfo<T>() => GetInfo(typeof(T));
-
-		public static DtoInfo GetInfo(Type type) => new DtoInfo(type);
-
-		public Type Type { get; }
+		public static DtoInfo GetInfo<T>() => new DtoInfo(typeof(T));
 
 		public IReadOnlyList<PropertyInfo> Properties { get; }
 
 		private DtoInfo(Type type)
 		{
-			Type = type;
 			Properties = type.GetProperties(BindingFlags.Public | BindingFlags.Instance)
 				.Where(x => x.CanRead && x.CanWrite && x.GetIndexParameters().Length == 0)
 				.OrderBy(x => x.MetadataToken)
