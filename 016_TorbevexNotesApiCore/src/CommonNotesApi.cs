@@ -25,8 +25,6 @@ namespace Torbevex.NotesApi.Core
 			m_localeManager = localeManager ?? throw new ArgumentNullException(nameof(localeManager));
 			m_digitalLibraryService = digitalLibraryService ?? throw new ArgumentNullException(nameof(digitalLibraryService));
 			m_clock = clock ?? NotesApiClock.Default;
-			m_callerKind = callerKind;
-			m_logger = logger;
 			m_userIdAsString = repository.UserId.ToString(CultureInfo.InvariantCulture);
 		}
 
@@ -416,8 +414,6 @@ namespace Torbevex.NotesApi.Core
 		private readonly NotesApiLocaleManager m_localeManager;
 		private readonly INotesDigitalLibraryService m_digitalLibraryService;
 		private readonly NotesApiClock m_clock;
-		private readonly NotesApiCallerKind m_callerKind;
-		private readonly Logger m_logger;
 		private readonly string m_userIdAsString;
 	}
 }
