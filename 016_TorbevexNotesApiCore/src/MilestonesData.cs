@@ -15,7 +15,6 @@ namespace Torbevex.NotesApi.Core
 			HeadwordMilestones = headwords;
 			ReferenceDataTypes = references.Select(x => x.DataType).Distinct().ToList();
 			HeadwordLanguages = headwords.Select(x => x.Language).Distinct().ToList();
-			BookVersificationSystems = ReferenceDataTypes.Where(x => NotesCoreUtility.DefaultBibleDataTypeNames.Contains(x)).ToList();
 		}
 
 		public IReadOnlyList<ReferenceMilestone> ReferenceMilestones { get; }
@@ -29,11 +28,6 @@ namespace Torbevex.NotesApi.Core
 		public int HeadwordMilestoneCount => HeadwordMilestones.Count;
 
 		public IReadOnlyList<string> HeadwordLanguages { get; }
-
-		/// <summary>
-		/// The Bible data types (versification systems) among the reference milestones.
-		/// </summary>
-		public IReadOnlyList<string> BookVersificationSystems { get; }
 
 		/// <summary>
 		/// The ranges of the milestones of a data type whose references overlap [startSortKey, pastEndSortKey).
