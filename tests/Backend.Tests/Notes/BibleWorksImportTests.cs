@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using Backend.Tests.Sync;
 using Torbevex.NotesApi.ClientCore.BibleWorks;
 using Torbevex.NotesApi.Core.BibleWorks;
 using Xunit;
@@ -19,7 +20,8 @@ namespace Backend.Tests.Notes
 		[Fact]
 		public async Task ImportPostsNoteFilesOfEachSubfolderAsZip()
 		{
-			var directory = Path.Combine(Path.GetTempPath(), "bibleworks-" + Guid.NewGuid().ToString("N"));
+			using var folder = new TestFolder();
+			var directory = folder.Path;
 			Directory.CreateDirectory(Path.Combine(directory, "Notes"));
 			Directory.CreateDirectory(Path.Combine(directory, "Other"));
 			File.WriteAllText(Path.Combine(directory, "Notes", "John 3.rtf"), "{\\rtf1 For God so loved}");
@@ -56,25 +58,18 @@ namespace Backend.Tests.Notes
 				return (context.Request.HttpMethod, context.Request.Url.AbsolutePath, context.Request.ContentType, entries);
 			});
 
-			try
+			var service = new BibleWorksImportService(new BibleWorksImportServiceSettings
 			{
-				var service = new BibleWorksImportService(new BibleWorksImportServiceSettings
-				{
-					FileProvider = new PhysicalBibleWorksFileProvider(),
-					Importer = new HttpClientBibleWorksImporter(new HttpClientBibleWorksImporterSettings { BaseUrl = baseUrl }),
-				});
-				var result = await service.ImportNoteFilesFromDirectoryAsync(directory, CancellationToken.None);
+				FileProvider = new PhysicalBibleWorksFileProvider(),
+				Importer = new HttpClientBibleWorksImporter(new HttpClientBibleWorksImporterSettings { BaseUrl = baseUrl }),
+			});
+			var result = await service.ImportNoteFilesFromDirectoryAsync(directory, CancellationToken.None);
 
-				var (method, path, contentType, entries) = await received;
-				Assert.Equal(("POST", "/bw/import", "application/zip"), (method, path, contentType));
-				Assert.Equal(new[] { "Notes/John 3.rtf", "Other/Rom 8.RTF" }, entries.Keys.OrderBy(x => x, StringComparer.Ordinal));
-				Assert.Equal("{\\rtf1 No condemnation}", entries["Other/Rom 8.RTF"]);
-				Assert.Equal(2, result.Value.ImportedNoteCount);
-			}
-			finally
-			{
-				Directory.Delete(directory, true);
-			}
+			var (method, path, contentType, entries) = await received;
+			Assert.Equal(("POST", "/bw/import", "application/zip"), (method, path, contentType));
+			Assert.Equal(new[] { "Notes/John 3.rtf", "Other/Rom 8.RTF" }, entries.Keys.OrderBy(x => x, StringComparer.Ordinal));
+			Assert.Equal("{\\rtf1 No condemnation}", entries["Other/Rom 8.RTF"]);
+			Assert.Equal(2, result.Value.ImportedNoteCount);
 		}
 	}
 }

@@ -8,6 +8,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using Facility.Core;
 using Microsoft.Data.Sqlite;
+using Backend.Tests.Sync;
 using Shared.Api.Resources;
 using Torbevex.Data;
 using Torbevex.NotesApi.ClientCore;
@@ -24,9 +25,7 @@ namespace Backend.Tests.Notes
 	{
 		public NotesTestContext()
 		{
-			m_directory = Path.Combine(Path.GetTempPath(), "notes-tests-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(m_directory);
-			DatabasePath = Path.Combine(m_directory, "Notes.db");
+			DatabasePath = Path.Combine(m_folder.Path, "Notes.db");
 			using var connector = OpenConnector();
 			SqliteNotesClientRepository.CreateDatabase(connector);
 		}
@@ -77,18 +76,12 @@ namespace Backend.Tests.Notes
 		{
 			m_caller?.Dispose();
 			m_repository?.Dispose();
-			try
-			{
-				Directory.Delete(m_directory, true);
-			}
-			catch (IOException)
-			{
-			}
+			m_folder.Dispose();
 		}
 
 		public const int UserId = 42;
 
-		readonly string m_directory;
+		readonly TestFolder m_folder = new TestFolder();
 		SqliteNotesClientRepository m_repository;
 		ClientNotesApi m_api;
 		NotesApiCaller m_caller;

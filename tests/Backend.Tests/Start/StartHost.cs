@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading.Tasks;
+using Backend.Tests.Sync;
 using Host;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -17,13 +18,12 @@ namespace Backend.Tests.Start
 
 		public StartHost()
 		{
-			Folder = Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(Folder, "books"));
 			File.Copy(Path.Combine(AppContext.BaseDirectory, "SampleBooks", "sample-kjv.book"), Path.Combine(Folder, "books", "sample-kjv.book"));
 			Host = new AppHost(Path.Combine(Folder, "books"), m_output);
 		}
 
-		public string Folder { get; }
+		public string Folder => m_folder.Path;
 
 		public AppHost Host { get; }
 
@@ -72,15 +72,10 @@ namespace Backend.Tests.Start
 		public void Dispose()
 		{
 			Host.CoursesAppApi.Dispose();
-			try
-			{
-				Directory.Delete(Folder, true);
-			}
-			catch (IOException)
-			{
-			}
+			m_folder.Dispose();
 		}
 
+		readonly TestFolder m_folder = new TestFolder();
 		readonly StringWriter m_output = new StringWriter();
 	}
 }
