@@ -101,6 +101,13 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 					var templates = tokens == null ? new List<GuidedLearningTemplateDto>() : GetTemplates().Where(x => !result.Value.Templates.Any(y => y.Token == x.Token)).ToList();
 					templates.AddRange(result.Value.Templates);
 					m_store.Data.Templates = templates.Select(x => ServiceJsonUtility.ToJson(x)).ToList();
+					// a plan synced down before its template was kept takes the template now
+					foreach (var plan in m_store.Data.Plans.Where(x => x.TemplateJson == null))
+					{
+						var template = templates.FirstOrDefault(x => x.Token == plan.TemplateToken);
+						if (template != null)
+							ApplyTemplate(plan, template);
+					}
 					if (tokens == null)
 						m_store.Data.TemplatesETag = result.Value.ETag;
 					m_store.Save();
@@ -237,8 +244,6 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 		internal PlanRecord CreatePlanRecord(GuidedLearningTemplateDto template, string title, DateTime modified)
 		{
 			var externalId = Guid.NewGuid();
-			var firstDivision = template.SessionDivisions?.FirstOrDefault(x => x?.ScreenIndexes != null && x.ScreenIndexes.Count != 0)?.ScreenIndexes;
-			var starts = (firstDivision ?? new[] { 0 }).Distinct().OrderBy(x => x).ToList();
 			var plan = new PlanRecord
 			{
 				InternalId = m_store.Data.NextInternalId++,
@@ -247,16 +252,27 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 				Title = title,
 				TemplateToken = template.Token,
 				TemplateVersion = template.Version,
-				TemplateJson = ServiceJsonUtility.ToJson(template),
-				SessionStartScreenIndexes = starts,
-				SessionCompleteTimes = starts.Select(x => default(DateTime?)).ToList(),
 				ScheduleKind = GuidedLearningPlanScheduleSettingsKind.OwnPace,
 				CurrentScreenIndex = 0,
-				CompletedScreens = Enumerable.Repeat(false, GuidedLearningTemplateConverter.GetScreens(template).Count()).ToList(),
 				Modified = modified,
 			};
+			ApplyTemplate(plan, template);
 			m_store.Data.Plans.Add(plan);
 			return plan;
+		}
+
+		/// <summary>
+		/// The plan keeps the template, takes its first session division and has a completed flag per screen (the
+		/// screens already completed stay so).
+		/// </summary>
+		static void ApplyTemplate(PlanRecord plan, GuidedLearningTemplateDto template)
+		{
+			var firstDivision = template.SessionDivisions?.FirstOrDefault(x => x?.ScreenIndexes != null && x.ScreenIndexes.Count != 0)?.ScreenIndexes;
+			var starts = (firstDivision ?? new[] { 0 }).Distinct().OrderBy(x => x).ToList();
+			plan.TemplateJson = ServiceJsonUtility.ToJson(template);
+			plan.SessionStartScreenIndexes = starts;
+			plan.SessionCompleteTimes = starts.Select(x => default(DateTime?)).ToList();
+			plan.CompletedScreens = Enumerable.Range(0, GuidedLearningTemplateConverter.GetScreens(template).Count()).Select(x => x < plan.CompletedScreens.Count && plan.CompletedScreens[x]).ToList();
 		}
 
 		static GuidedLearningTemplateDto ReadTemplate(string json) => ServiceJsonUtility.FromJson<GuidedLearningTemplateDto>(json);

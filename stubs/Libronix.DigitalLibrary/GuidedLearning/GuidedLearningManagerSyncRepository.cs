@@ -262,7 +262,7 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 			var template = m_manager.GetTemplates().FirstOrDefault(x => x.Token == heading.TemplateToken);
 			var modified = heading.ModifiedDate.UtcDateTime;
 			var plan = template != null ? m_manager.CreatePlanRecord(template, heading.Title, modified) :
-				new PlanRecord { InternalId = m_store.Data.NextInternalId++, TemplateToken = heading.TemplateToken, Modified = modified };
+				new PlanRecord { InternalId = m_store.Data.NextInternalId++, TemplateToken = heading.TemplateToken, ScheduleKind = GuidedLearningPlanScheduleSettingsKind.OwnPace, Modified = modified };
 			var externalId = heading.ExternalId ?? Guid.NewGuid();
 			plan.ExternalId = externalId;
 			plan.Id = externalId.ToLowerNoDashString();

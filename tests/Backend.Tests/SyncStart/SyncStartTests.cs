@@ -45,8 +45,9 @@ namespace Backend.Tests.SyncStart
 
 			using var tablet = new StartHost();
 			await SignInAsync(tablet, ServerUser.Default);
-			await ValueAsync(tablet, "LearningApi", "updateTemplates");
 			await StartSyncAsync(tablet);
+			// the plan came before its template
+			await ValueAsync(tablet, "LearningApi", "updateTemplates");
 
 			var notes = await ValueAsync(tablet, "NotesApi", "getNotes", "{\"ids\":[\"" + noteId + "\"]}");
 			Assert.Equal("<RichText><Paragraph><Run>God so loved</Run></Paragraph></RichText>", (string) notes["results"].Single()["value"]["content"]["richText"]);
