@@ -37,7 +37,7 @@ namespace Shared.Api
 			var aspects = new List<HttpClientServiceAspect>
 			{
 				CommonClientAspects.RequestUserAgent(m_userAgent),
-				CommonClientAspects.RequestHeader(HttpRequestHeader.AcceptLanguage.ToString(), language)
+				CommonClientAspects.RequestHeader("Accept-Language", language)
 			};
 
 			// Signing is added only when both access token and secret are present; otherwise
