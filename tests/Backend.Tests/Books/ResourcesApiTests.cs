@@ -24,6 +24,15 @@ namespace Backend.Tests.Books
 		}
 
 		[Fact]
+		public async Task MilestonesInRangeGoOnAfterAGap()
+		{
+			// [0, 220) starts in John 1's heading [0, 6) and crosses the gap of John 3's heading [208, 214).
+			var response = await m_host.CallResourcesAsync("getMilestonesInRange", "{\"resourceId\":\"LLS:SAMPLEKJV\",\"indexedOffset\":0,\"indexedLength\":220}");
+
+			Assert.Equal(new[] { "bible+kjv.43.1.1", "bible+kjv.43.1.2", "bible+kjv.43.1.3", "bible+kjv.43.3.16" }, response["value"]["milestones"].Select(x => (string) x["references"][0]));
+		}
+
+		[Fact]
 		public async Task MilestonesAtOffset()
 		{
 			var response = await m_host.CallResourcesAsync("getMilestonesAtOffset", "{\"resourceId\":\"LLS:SAMPLEKJV\",\"indexedOffset\":220}");

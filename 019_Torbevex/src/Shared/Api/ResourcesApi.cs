@@ -344,17 +344,20 @@ namespace Shared.Api
 						textSegment = after;
 				}
 
-				// With no fallback, a gap at the current offset ends the scan. A range that starts
-				// between segments therefore yields nothing, even if segments lie later in the
-				// range.
+				// With no fallback, a gap at the current offset goes on at the next segment that
+				// starts within the range, so segments after a gap are still found.
 				if (textSegment == null)
-					break;
+				{
+					textSegment = index.FindInsertPosition(offset).after;
+					if (textSegment == null || textSegment.Value.Offset >= endOffset)
+						break;
+				}
 
 				milestones.Add(CreateMilestone(index, textSegment.Value));
 				// Resumes at the segment's end (segments are end-exclusive), so each segment is
 				// reported once. For example, a segment at offset 10 with length 5 moves the scan to
-				// 15. Offsets between segments are not visited one by one, because the loop stops at
-				// the first offset with no segment.
+				// 15. Offsets between segments are not visited one by one: a gap goes on at the next
+				// segment.
 				offset = textSegment.Value.Offset + textSegment.Value.Length;
 			}
 
