@@ -78,10 +78,10 @@ namespace Torbevex.NotesApi.ClientData
 					where " + syncDocIdColumnName + @" = @" + syncDocIdColumnName + @";",
 					(syncDocIdColumnName, noteId != null ? noteId : (object?) notebookId!));
 
-				// The note or notebook is purged only when its main row (SyncDoc or Note kind) is
+				// The note or notebook is purged only when its main row (NotebookHeading or NoteHeading kind) is
 				// deleted and every item belonging to it is synced. Otherwise only this one item
 				// row can be dropped. SingleOrDefault throws if more than one main row exists.
-				if (syncDocItems.SingleOrDefault(x => x.Kind == SyncItemKind.NoteHeading || x.Kind == SyncItemKind.NoteHeading)?.IsDeleted == true &&
+				if (syncDocItems.SingleOrDefault(x => x.Kind == SyncItemKind.NotebookHeading || x.Kind == SyncItemKind.NoteHeading)?.IsDeleted == true &&
 					syncDocItems.All(item => item.SyncState == SyncItemState.Synced))
 				{
 					// all items for this note/notebook are unmodified: we can remove the note/notebook from the database
@@ -108,7 +108,7 @@ namespace Torbevex.NotesApi.ClientData
 				else
 				{
 					// this item is deleted: we can remove it from the database
-					if (syncItem.Kind != SyncItemKind.NoteHeading && syncItem.Kind != SyncItemKind.NoteHeading && syncItem.IsDeleted)
+					if (syncItem.Kind != SyncItemKind.NotebookHeading && syncItem.Kind != SyncItemKind.NoteHeading && syncItem.IsDeleted)
 					{
 						connector.Execute(@"
 						delete from SyncItems

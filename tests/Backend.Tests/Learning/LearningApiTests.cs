@@ -70,6 +70,7 @@ namespace Backend.Tests.Learning
 			Assert.True((bool) canMerge["canMerge"]);
 			var progress = (await host.ValueAsync("getPlanData", "{\"planId\":\"" + merged["id"] + "\"}"))["planData"]["progress"];
 			Assert.Equal("{\"completedScreens\":[false,true],\"currentScreenIndex\":2,\"elapsedSeconds\":30}", progress.ToString(Newtonsoft.Json.Formatting.None));
+			Assert.Equal(progress.ToString(), merged["progress"].ToString());
 			var infos = (await host.ValueAsync("getOverviewPlanInfos", "{}"))["planInfos"];
 			Assert.Equal("new,old", string.Join(",", infos.Select(x => (string) x["templateToken"])));
 			Assert.Equal((string) merged["id"], (string) infos[0]["planId"]);

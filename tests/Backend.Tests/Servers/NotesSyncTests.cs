@@ -1,11 +1,10 @@
-using System;
-using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
 using Backend.Tests.Notes;
 using Lorvinix.Sync.Client;
 using Servers;
 using Shared.Api;
+using Torbevex.Data;
 using Torbevex.FacilitySync.LorvinixSync;
 using Torbevex.NotesApi.ClientCore;
 using Torbevex.NotesApi.v1;
@@ -16,27 +15,29 @@ namespace Backend.Tests.Servers
 {
 	public class NotesSyncTests
 	{
-		// The first sync of a new database goes through the engine's "server changed" branch, which must not store a null
-		// milestone (015 keeps sync properties in a not-null column).
 		[Fact]
-		public async Task NoteOfNewDatabaseSyncsToSecondDatabaseOfSameUser()
+		public async Task DeletedNotebookIsPurgedOnceItsDeletionHasSynced()
 		{
 			using var servers = new StandInServers();
 			servers.Start();
 			var user = servers.Users[0];
 			var api = new HttpClientNotesApi(new ServiceSettingsFactory("tests", user.ConsumerToken, user.ConsumerSecret, user.AccessToken, user.AccessSecret, () => new HttpClientHandler())
 				.Create(servers.BaseUri.AbsoluteUri + StandInServers.NotesRoot.TrimStart('/')));
-			using var first = new NotesTestContext();
-			using var second = new NotesTestContext();
-			var notebook = await first.CreateNotebookAsync("Sermons");
-			await first.CreateNoteAsync(new NoteDto { Content = new NoteContentDto { RichText = "<p>Grace</p>" }, Placement = new NotePlacementDto { NotebookId = notebook.Id } });
+			using var context = new NotesTestContext();
+			var sync = FacilitySyncClient.Create(context.Repository, new NotesApiSyncClient(api), null);
+			await context.CreateNotebookAsync("Keep");
+			var dropped = await context.CreateNotebookAsync("Drop");
+			Assert.Equal(SyncResult.Success, await sync.SyncAsync(SyncPurpose.Normal));
 
-			Assert.Equal(SyncResult.Success, await FacilitySyncClient.Create(first.Repository, new NotesApiSyncClient(api), null).SyncAsync(SyncPurpose.Normal));
-			Assert.Equal(SyncResult.Success, await FacilitySyncClient.Create(second.Repository, new NotesApiSyncClient(api), null).SyncAsync(SyncPurpose.Normal));
+			await context.CallAsync<EditNotebooksResponseDto>("editNotebooks", new EditNotebooksRequestDto
+			{
+				Ids = new[] { dropped.Id },
+				Operation = new NotebookOperationDto { Notebook = new NotebookDto { IsDeleted = true }, FieldsToSet = new[] { NotebookField.IsDeleted } },
+			});
+			Assert.Equal(SyncResult.Success, await sync.SyncAsync(SyncPurpose.Normal));
 
-			var note = (await second.CallAsync<FindNotesResponseDto>("findNotes", new FindNotesRequestDto { Query = "grace" })).Value.Notes.Single();
-			Assert.Equal("<p>Grace</p>", note.Content.RichText);
-			Assert.Equal(notebook.Id, note.Placement.NotebookId);
+			using var connector = context.OpenConnector();
+			Assert.Equal("Keep", Assert.Single(connector.Command("select Title from Notebooks;").Query<string>()));
 		}
 	}
 }

@@ -58,6 +58,18 @@ namespace Backend.Tests.Start
 		}
 
 		[Fact]
+		public async Task NoteWithBadRichTextFailsAloneInItsBatch()
+		{
+			await SignInAsync(1);
+
+			var response = await m_host.CallAsync("NotesApi", "createNotes", "{\"notes\":[{\"content\":{\"richText\":\"not xml\"}},{\"content\":{\"richText\":\"<RichText><Paragraph><Run>kept</Run></Paragraph></RichText>\"}}]}");
+
+			var results = response["value"]["results"];
+			Assert.NotNull(results[0]["error"]);
+			Assert.Equal("<RichText><Paragraph><Run>kept</Run></Paragraph></RichText>", (string) results[1]["value"]["content"]["richText"]);
+		}
+
+		[Fact]
 		public async Task UpdateNoteAnchorsReachesTheHostAsNoteAnchorsUpgraded()
 		{
 			await SignInAsync(1);

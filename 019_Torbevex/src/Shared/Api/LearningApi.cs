@@ -230,7 +230,7 @@ namespace Shared.Api
 				}
 				return ServiceResult.Success(new CreateMergedPlanResponseDto
 				{
-					PlanData = m_mapper.Map(plan)
+					PlanData = m_mapper.Map(m_guidedLearningManager.GetPlanData(plan.Id, Culture.Current))
 				});
 			}
 		}

@@ -178,10 +178,9 @@ namespace Shared.Api
 
 		public async Task<ServiceResult> ValidateRichTextXmlAsync(string xml, CancellationToken cancellationToken)
 		{
-			var richTextContainer = DigitalLibraryRichText.CreateContainer(xml);
-
 			try
 			{
+				var richTextContainer = DigitalLibraryRichText.CreateContainer(xml);
 				RichTextValidator.Validate(richTextContainer.Elements);
 				return ServiceResult.Success();
 			}
