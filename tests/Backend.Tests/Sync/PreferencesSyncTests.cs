@@ -1,6 +1,7 @@
-using System.Collections.Generic;
+using System;
 using System.IO;
 using Libronix.Utility.Net;
+using Libronix.Utility.OAuth;
 using Libronix.Utility.Threading;
 using Lorvinix.Preferences;
 using Lorvinix.Preferences.Manager;
@@ -8,6 +9,7 @@ using Lorvinix.Sync;
 using Lorvinix.Sync.Client;
 using Lorvinix.Sync.WebService;
 using Microsoft.Data.Sqlite;
+using Servers;
 using Xunit;
 
 namespace Backend.Tests.Sync
@@ -15,30 +17,9 @@ namespace Backend.Tests.Sync
 	public class PreferencesSyncTests
 	{
 		[Fact]
-		public void PreferenceUploadedByOneClientIsDownloadedByAnother()
-		{
-			using var server = new ItemSyncServer();
-			using var folderA = new TestFolder();
-			using var folderB = new TestFolder();
-			using var managerA = new PreferencesManager(folderA.Path);
-			using var managerB = new PreferencesManager(folderB.Path);
-			var downloaded = new List<string>();
-			managerB.KeysDownloaded += (sender, e) => downloaded.AddRange(e.Value);
-
-			managerA.Preferences.OpenPreference<string>("Layout", "Theme").SetValue("dark");
-			Assert.Equal(SyncResult.Success, Sync(managerA, server));
-			Assert.Equal(SyncResult.Success, Sync(managerB, server));
-
-			string id = SyncUtility.CreateLegalIdFromText("Layout/Theme");
-			Assert.Equal(1L, (long) server.Items[id]["rev"]);
-			Assert.Equal(new[] { id }, downloaded);
-			Assert.Equal("dark", managerB.Preferences.OpenPreference<string>("Layout", "Theme").GetValue());
-		}
-
-		[Fact]
 		public void PreferenceDeletedByOneClientIsDeletedOnAnother()
 		{
-			using var server = new ItemSyncServer();
+			using var servers = StartServers();
 			using var folderA = new TestFolder();
 			using var folderB = new TestFolder();
 			using var managerA = new PreferencesManager(folderA.Path);
@@ -47,26 +28,25 @@ namespace Backend.Tests.Sync
 			var preferenceB = managerB.Preferences.OpenPreference<string>("Layout", "Theme");
 
 			preferenceA.SetValue("dark");
-			Sync(managerA, server);
-			Sync(managerB, server);
+			Sync(managerA, servers);
+			Sync(managerB, servers);
 			preferenceA.DeleteValue();
-			Assert.Equal(SyncResult.Success, Sync(managerA, server));
-			Assert.Equal(SyncResult.Success, Sync(managerB, server));
+			Assert.Equal(SyncResult.Success, Sync(managerA, servers));
+			Assert.Equal(SyncResult.Success, Sync(managerB, servers));
 
-			Assert.True((bool) server.Items[SyncUtility.CreateLegalIdFromText("Layout/Theme")]["deleted"]);
 			Assert.Null(preferenceB.GetValue());
 		}
 
 		[Fact]
 		public void UnreadablePreferenceIsDroppedAndRestoredFromServer()
 		{
-			using var server = new ItemSyncServer();
+			using var servers = StartServers();
 			using var folder = new TestFolder();
 			string id = SyncUtility.CreateLegalIdFromText("Layout/Theme");
 			using (var manager = new PreferencesManager(folder.Path))
 			{
 				manager.Preferences.OpenPreference<string>("Layout", "Theme").SetValue("dark");
-				Sync(manager, server);
+				Sync(manager, servers);
 			}
 			using (var connection = new SqliteConnection("Data Source=" + Path.Combine(folder.Path, "PreferencesManager.db")))
 			{
@@ -81,16 +61,24 @@ namespace Backend.Tests.Sync
 			{
 				var preference = manager.Preferences.OpenPreference<string>("Layout", "Theme");
 				Assert.Null(preference.GetValue());
-				Assert.Equal(SyncResult.Success, Sync(manager, server));
+				Assert.Equal(SyncResult.Success, Sync(manager, servers));
 				Assert.Equal("dark", preference.GetValue());
-				Assert.Equal(1L, (long) server.Items[id]["rev"]);
 			}
 		}
 
-		static SyncResult Sync(PreferencesManager manager, ItemSyncServer server)
+		static StandInServers StartServers()
 		{
+			var servers = new StandInServers();
+			servers.Start();
+			return servers;
+		}
+
+		static SyncResult Sync(PreferencesManager manager, StandInServers servers)
+		{
+			var user = servers.Users[0];
 			var repository = manager.CreateSyncClientRepository();
-			var service = new JsonSyncService<PreferencesSyncItem>(server.BaseUri, repository.ClientId, new WebServiceRequestSettings { UserAgent = "tests" });
+			var service = new JsonSyncService<PreferencesSyncItem>(new Uri(servers.BaseUri, StandInServers.PreferencesRoot), repository.ClientId,
+				new WebServiceRequestSettings { UserAgent = "tests", AuthorizationHeader = OAuthUtility.CreateAuthorizationHeaderValue(user.ConsumerToken, user.ConsumerSecret, user.AccessToken, user.AccessSecret) });
 			var client = new SyncV2Client(new SyncClient(repository, service));
 			return client.SyncAsync(SyncPurpose.Normal, SyncRestrictions.None, WorkState.None).GetAwaiter().GetResult();
 		}

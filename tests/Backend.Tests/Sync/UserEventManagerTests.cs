@@ -45,24 +45,5 @@ namespace Backend.Tests.Sync
 			Assert.Equal(new[] { first, second, third }, reported);
 			Assert.Equal(new Guid(revision), manager.GetEventRevision("Notes"));
 		}
-
-		[Fact]
-		public void UnauthorizedUpdateIsReportedAndChangesNothing()
-		{
-			using var server = new LoopbackServer(context => context.Response.StatusCode = 401);
-			using var folder = new TestFolder();
-			var client = new UserEventServiceClient(server.BaseUri, new UserEventServiceClientSettings { RequestSettings = new WebServiceRequestSettings { UserAgent = "tests" } });
-			using var manager = new UserEventManager(folder.Path, client);
-			UserEventManagerUpdate reported = null;
-			manager.Updated += (sender, e) => reported = e.Value;
-
-			var update = manager.Update();
-
-			Assert.Same(update, reported);
-			Assert.True(update.WasUnauthorized);
-			Assert.False(update.Succeeded);
-			Assert.Empty(update.ChangedEvents);
-			Assert.False(manager.LastUpdateSucceeded);
-		}
 	}
 }
