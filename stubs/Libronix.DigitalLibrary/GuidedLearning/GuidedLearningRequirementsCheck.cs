@@ -12,14 +12,11 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 {
 	internal sealed class GuidedLearningRequirementsCheck
 	{
-		/// <summary>
-		/// With no checker nothing is known to be missing, so nothing is locked.
-		/// </summary>
 		public static GuidedLearningRequirementsCheck Run(GuidedLearningTemplateDto template, IGuidedLearningTemplateRequirementChecker checker, IWorkState workState)
 		{
 			var resourceIds = GuidedLearningTemplateConverter.GetResourceIds(template).ToList();
 			var locked = new HashSet<string>();
-			if (checker != null && resourceIds.Count != 0)
+			if (resourceIds.Count != 0)
 			{
 				var available = checker.GetAvailableAndUnavailableResourceIds(resourceIds, workState).Item1;
 				locked.UnionWith(resourceIds.Except(available));
@@ -34,14 +31,14 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 				}
 				else if (requirement.Command != null)
 				{
-					var canExecute = checker == null || checker.CanExecuteCommands(new AsyncMethodContext(workState.CancellationToken), new[] { requirement.Command.Value })
+					var canExecute = checker.CanExecuteCommands(new AsyncMethodContext(workState.CancellationToken), new[] { requirement.Command.Value })
 						.GetAwaiter().GetResult().All(x => x.Item2);
 					requirements.Add(new GuidedLearningTemplateRequirement { Title = requirement.Command.Title, CommandUri = requirement.Command.Value, IsLocked = !canExecute });
 				}
 				else if (requirement.Reference != null)
 				{
 					var language = GuidedLearningTemplateConverter.GetLanguage(requirement.Reference.Language);
-					var hasResource = checker == null || GuidedLearningTemplateConverter.GetReferences(requirement.Reference.ReferenceSupersets)
+					var hasResource = GuidedLearningTemplateConverter.GetReferences(requirement.Reference.ReferenceSupersets)
 						.Any(x => checker.HasResourceForLanguageAndReferenceSuperset(language, x, workState));
 					requirements.Add(new GuidedLearningTemplateRequirement { Title = requirement.Reference.Title, Language = language, IsLocked = !hasResource });
 				}
@@ -50,6 +47,9 @@ namespace Libronix.DigitalLibrary.GuidedLearning
 			return new GuidedLearningRequirementsCheck { Requirements = requirements.AsReadOnly(), LockedResourceIds = locked };
 		}
 
+		/// <summary>
+		/// With no checker nothing is known to be missing, so nothing is locked.
+		/// </summary>
 		public static GuidedLearningRequirementsCheck None { get; } = new GuidedLearningRequirementsCheck { Requirements = Array.Empty<GuidedLearningTemplateRequirement>(), LockedResourceIds = new HashSet<string>() };
 
 		public IReadOnlyList<GuidedLearningTemplateRequirement> Requirements { get; private set; }

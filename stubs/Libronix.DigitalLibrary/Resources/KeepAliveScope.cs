@@ -4,22 +4,18 @@ using System;
 namespace Libronix.DigitalLibrary
 {
 	/// <summary>
-	/// Counts the book as in use until disposed (see <see cref="Resource.KeepAliveCount"/>).
+	/// The stand-in never closes a book, so the scope has nothing to count or release.
 	/// </summary>
 	public sealed class KeepAliveScope : IDisposable
 	{
 		public KeepAliveScope(Resource resource)
 		{
-			m_resource = resource ?? throw new ArgumentNullException(nameof(resource));
-			m_resource.AddKeepAlive(1);
+			if (resource == null)
+				throw new ArgumentNullException(nameof(resource));
 		}
 
 		public void Dispose()
 		{
-			m_resource?.AddKeepAlive(-1);
-			m_resource = null;
 		}
-
-		private Resource m_resource;
 	}
 }

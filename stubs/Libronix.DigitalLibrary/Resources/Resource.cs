@@ -87,14 +87,5 @@ namespace Libronix.DigitalLibrary
 		protected abstract ResourcePosition LoadPositionCore(string saved);
 
 		protected abstract ResourceTextRange LoadTextRangeCore(string saved);
-
-		/// <summary>
-		/// The number of <see cref="KeepAliveScope"/>s open on this book.
-		/// </summary>
-		public int KeepAliveCount => m_keepAliveCount;
-
-		internal void AddKeepAlive(int delta) => System.Threading.Interlocked.Add(ref m_keepAliveCount, delta);
-
-		private int m_keepAliveCount;
 	}
 }
