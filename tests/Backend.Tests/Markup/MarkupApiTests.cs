@@ -108,9 +108,9 @@ namespace Backend.Tests.Markup
 		}
 
 		/// <summary>
-		/// The built-in "...Foreground" styles write negative ARGB numbers into their XML when the type initializes; under a
-		/// culture whose minus sign is not '-' (sv-SE: U+2212) they did not parse, and the style drew nothing. The markup
-		/// assembly is loaded afresh so that its built-in table is made under that culture.
+		/// A built-in "...Foreground" style keeps its colour under any culture: the negative ARGB number its XML is given when
+		/// the type initializes reads back the same where the minus sign is not '-' (sv-SE: U+2212). The markup assembly is
+		/// loaded afresh so that its built-in table is made under that culture.
 		/// </summary>
 		[Fact]
 		public void BuiltInForegroundStyleIsReadUnderACultureWithAnotherMinusSign()
