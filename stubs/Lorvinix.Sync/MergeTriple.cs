@@ -70,7 +70,7 @@ namespace Lorvinix.Sync
 		/// Merges a keyed collection. An element changed on one side only takes that side's value; an element removed
 		/// on one side is removed unless the other side changed it; an element changed differently on both sides is
 		/// replaced by what onConflict returns (for an element that both sides added, Original is Older's value).
-		/// The result keeps Newer's order, followed by the elements only Older has.
+		/// The result keeps Newer's order, with each element only Older has right after the element before it in Older.
 		/// </summary>
 		public IEnumerable<TItem> MergeCollection<TItem, TKey>(Func<T, IEnumerable<TItem>> getCollection, Func<TItem, TKey> getKey,
 			Func<MergeTriple<TItem>, IEnumerable<TItem>> onConflict)
@@ -82,8 +82,16 @@ namespace Lorvinix.Sync
 			var older = ToDictionary(olderList, getKey);
 			var newer = ToDictionary(newerList, getKey);
 
+			var keys = newerList.Select(getKey).Distinct().ToList();
+			int position = 0;
+			foreach (TKey key in olderList.Select(getKey))
+			{
+				if (!keys.Contains(key))
+					keys.Insert(position, key);
+				position = keys.IndexOf(key) + 1;
+			}
 			var result = new List<TItem>();
-			foreach (TKey key in newerList.Concat(olderList).Select(getKey).Distinct())
+			foreach (TKey key in keys)
 			{
 				TItem originalItem, olderItem, newerItem;
 				bool inOriginal = original.TryGetValue(key, out originalItem);

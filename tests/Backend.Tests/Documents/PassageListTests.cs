@@ -23,6 +23,16 @@ namespace Backend.Tests.Documents
 			Assert.Equal("LLS:NIV", Assert.IsType<SingleResourceList>(merged.ResourceList).ResourceId);
 			Assert.Equal(new[] { "Ps 23", "Ps 130" }, merged.Items.Select(x => x.Reference));
 			merged.Validate();
+
+			// Each element keeps its place among its neighbours; a side left unchanged gives the other side's list.
+			var comfort = CreateList("Comfort", new SingleResourceList { ResourceId = "LLS:ESV" }, "#Comfort", "Ps 23", "Jn 14", "Rom 8");
+			var phone = CreateList("Comfort", new SingleResourceList { ResourceId = "LLS:ESV" }, "Isa 41:10", "#Comfort", "Ps 23", "Jn 14", "Rom 8");
+			var tablet = CreateList("Comfort", new SingleResourceList { ResourceId = "LLS:ESV" }, "#Comfort", "Ps 23", "Jn 14", "Rom 8", "2 Cor 1:3-4");
+			merged = PassageListSyncItem.MergeChanges(new MergeTriple<PassageListSyncItem> { Original = comfort, Older = phone, Newer = tablet });
+			Assert.Equal(new[] { "Isa 41:10", "#Comfort", "Ps 23", "Jn 14", "Rom 8", "2 Cor 1:3-4" }, merged.Items.Select(x => x.Reference ?? "#" + x.Head));
+			phone = CreateList("Comfort", new SingleResourceList { ResourceId = "LLS:ESV" }, "#Consolation", "Ps 23", "Jn 14", "Rom 8");
+			merged = PassageListSyncItem.MergeChanges(new MergeTriple<PassageListSyncItem> { Original = comfort, Older = phone, Newer = comfort });
+			Assert.Equal(new[] { "#Consolation", "Ps 23", "Jn 14", "Rom 8" }, merged.Items.Select(x => x.Reference ?? "#" + x.Head));
 		}
 
 		[Fact]
@@ -52,7 +62,7 @@ namespace Backend.Tests.Documents
 				Id = "0123456789abcdef0123456789abcdef",
 				Title = title,
 				ResourceList = resourceList,
-				Items = new ReadOnlyCollection<PassageListItem>(references.Select(x => new PassageListItem { Reference = x }).ToList()),
+				Items = new ReadOnlyCollection<PassageListItem>(references.Select(x => x.StartsWith('#') ? new PassageListItem { Head = x.Substring(1) } : new PassageListItem { Reference = x }).ToList()),
 			};
 		}
 	}
