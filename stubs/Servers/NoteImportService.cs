@@ -1,16 +1,20 @@
 // Part of the stand-in servers (stubs/Servers), standing in for the notes web service's BibleWorks import, where 014's
 // HttpClientBibleWorksImporter posts its zip ({notes root}/import, application/zip): each BibleWorks note file
 // (a "folder/name.rtf" entry, not hidden) holding RTF becomes a note of the user, stored in the notes sync store (a
-// heading with the import's id and a content item holding the RTF), so the user's devices get it on their next
-// sync. The answer is {"importedNoteCount": n, "failedFileNames": [...]}, the names of the files that held no RTF.
+// heading with the import's id and a content item holding the file's text as rich text), so the user's devices get it
+// on their next sync. The answer is {"importedNoteCount": n, "failedFileNames": [...]}, the names of the files that
+// held no RTF.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
+using System.Security;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Newtonsoft.Json.Linq;
 using Torbevex.NotesApi.v1;
@@ -67,11 +71,23 @@ namespace Servers
 				{
 					Id = new SyncId(docId, SyncItemKind.NoteContent).ToString(),
 					Sync = new SyncDataDto { Modified = now, User = userId },
-					NoteContent = new NoteContentDto { RichText = file.Value },
+					NoteContent = new NoteContentDto { RichText = ConvertRtfToRichText(file.Value) },
 				}, null);
 				importedCount++;
 			}
 			return HttpMessages.Json(HttpStatusCode.OK, new JObject { ["importedNoteCount"] = importedCount, ["failedFileNames"] = failedNames });
+		}
+
+		// \par starts a paragraph; {\*…}, {\fonttbl…} and {\colortbl…} groups, other control words and braces are dropped;
+		// \'hh (Windows-1252) and \uN (skipping its one fallback character) stand for their characters.
+		static string ConvertRtfToRichText(string rtf)
+		{
+			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+			string text = Regex.Replace(rtf, @"\{\\(?:\*|fonttbl|colortbl)(?>[^{}]+|\{(?<d>)|\}(?<-d>))*\}|\\par(?![a-z]) ?|\\'([0-9a-fA-F]{2})|\\u(-?[0-9]+) ?(?:\\'..|[^\\{}])?|\\[a-z]+-?[0-9]* ?|[{}\r\n]", match =>
+				match.Groups[1].Success ? Encoding.GetEncoding(1252).GetString(new[] { Convert.ToByte(match.Groups[1].Value, 16) }) :
+				match.Groups[2].Success ? ((char) int.Parse(match.Groups[2].Value, CultureInfo.InvariantCulture)).ToString() :
+				match.Value.StartsWith("\\par", StringComparison.Ordinal) ? "\n" : "");
+			return "<RichText>" + string.Concat(text.Split('\n').Select(x => "<Paragraph><Run>" + SecurityElement.Escape(x) + "</Run></Paragraph>")) + "</RichText>";
 		}
 	}
 }
