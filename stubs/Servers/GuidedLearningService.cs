@@ -25,7 +25,7 @@ namespace Servers
 			if (string.IsNullOrEmpty(request.Token))
 				return Result<CreateTemplateResponseDto>(ServiceErrors.CreateRequestFieldRequired("token"));
 			var template = ServiceJsonUtility.FromJson<GuidedLearningTemplateDto>(ServiceJsonUtility.ToJson(request));
-			template.Version = "1";
+			template.Version = "2026-01-01T00:00:00Z";
 			var (stored, added) = m_templates.Add(template);
 			return Result(added ? new CreateTemplateResponseDto { Created = stored } : new CreateTemplateResponseDto { Existing = stored });
 		}

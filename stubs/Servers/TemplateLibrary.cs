@@ -15,7 +15,7 @@ namespace Servers
 	public sealed class TemplateLibrary
 	{
 		/// <summary>
-		/// Reads the templates of the folder (none if it is null); a template without a version gets "1".
+		/// Reads the templates of the folder (none if it is null); a template without a version gets "2026-01-01T00:00:00Z".
 		/// </summary>
 		public TemplateLibrary(string folder)
 		{
@@ -26,7 +26,7 @@ namespace Servers
 				var template = ServiceJsonUtility.FromJson<GuidedLearningTemplateDto>(File.ReadAllText(path));
 				if (string.IsNullOrEmpty(template?.Token))
 					throw new InvalidDataException("The template " + path + " has no token.");
-				template.Version = template.Version ?? "1";
+				template.Version = template.Version ?? "2026-01-01T00:00:00Z";
 				m_templates.Add(template);
 			}
 		}

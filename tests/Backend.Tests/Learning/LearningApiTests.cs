@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Libronix.DataTypes;
@@ -8,6 +9,7 @@ using Libronix.DigitalLibrary.GuidedLearning;
 using Libronix.Utility;
 using Libronix.Utility.Threading;
 using Newtonsoft.Json.Linq;
+using Servers;
 using Torbevex.GuidedLearningApi.v1;
 using Xunit;
 using static Backend.Tests.Learning.LearningHost;
@@ -80,8 +82,13 @@ namespace Backend.Tests.Learning
 		{
 			using var host = new LearningHost();
 			host.Templates.Add(Template("mark", "2024-01-01T00:00:00Z", Screens("A", "B")));
+			host.Templates.AddRange(new TemplateLibrary(Path.Combine(AppContext.BaseDirectory, "templates")).GetAll());
 			await host.ValueAsync("updateTemplates", "{}");
 			var planId = (string) (await host.ValueAsync("createPlan", "{\"templateToken\":\"mark\"}"))["planData"]["id"];
+			// A plan of a sample template that has not changed since is not upgraded.
+			var samplePlan = "{\"planId\":\"" + (await host.ValueAsync("createPlan", "{\"templateToken\":\"psalms-of-ascent\"}"))["planData"]["id"] + "\"}";
+			Assert.False((bool) (await host.ValueAsync("getPlanData", samplePlan))["canUpgrade"]);
+			Assert.Equal("InvalidRequest", (string) (await host.CallAsync("upgradePlan", samplePlan))["error"]["code"]);
 			await host.ValueAsync("savePlanProgress", "{\"planId\":\"" + planId + "\",\"progress\":{\"currentScreenIndex\":1,\"completedScreens\":[true,false],\"elapsedSeconds\":12}}");
 			host.Templates[0] = Template("mark", "2025-01-01T00:00:00Z", Screens("A", "B", "C"));
 			await host.ValueAsync("updateTemplates", "{\"tokens\":[\"mark\"]}");
