@@ -16,14 +16,15 @@ namespace Host
 		{
 			string booksFolder = null;
 			var logLevel = LogLevel.Info;
+			bool badLogLevel = false;
 			for (int index = 0; index + 1 < args.Length; index += 2)
 			{
 				if (args[index] == "--books")
 					booksFolder = args[index + 1];
 				else if (args[index] == "--log-level")
-					logLevel = Enum.Parse<LogLevel>(args[index + 1], true);
+					badLogLevel |= !Enum.TryParse(args[index + 1], true, out logLevel);
 			}
-			if (booksFolder == null || !Directory.Exists(booksFolder))
+			if (badLogLevel || booksFolder == null || !Directory.Exists(booksFolder))
 			{
 				Console.Error.WriteLine("usage: Host --books DIR [--log-level Debug|Info|Warn|Error]   (requests on standard input)");
 				return 2;
