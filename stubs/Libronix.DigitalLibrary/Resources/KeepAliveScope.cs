@@ -4,18 +4,20 @@ using System;
 namespace Libronix.DigitalLibrary
 {
 	/// <summary>
-	/// The stand-in never closes a book, so the scope has nothing to count or release.
+	/// Holds the book until disposed; the stand-in never closes a book, so holding it is all the scope does.
 	/// </summary>
 	public sealed class KeepAliveScope : IDisposable
 	{
 		public KeepAliveScope(Resource resource)
 		{
-			if (resource == null)
-				throw new ArgumentNullException(nameof(resource));
+			m_resource = resource ?? throw new ArgumentNullException(nameof(resource));
 		}
 
 		public void Dispose()
 		{
+			m_resource = null;
 		}
+
+		private Resource m_resource;
 	}
 }
