@@ -82,9 +82,8 @@ namespace Servers
 		// \'hh (Windows-1252) and \uN (skipping its one fallback character) stand for their characters.
 		static string ConvertRtfToRichText(string rtf)
 		{
-			Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
 			string text = Regex.Replace(rtf, @"\{\\(?:\*|fonttbl|colortbl)(?>[^{}]+|\{(?<d>)|\}(?<-d>))*\}|\\par(?![a-z]) ?|\\'([0-9a-fA-F]{2})|\\u(-?[0-9]+) ?(?:\\'..|[^\\{}])?|\\[a-z]+-?[0-9]* ?|[{}\r\n]", match =>
-				match.Groups[1].Success ? Encoding.GetEncoding(1252).GetString(new[] { Convert.ToByte(match.Groups[1].Value, 16) }) :
+				match.Groups[1].Success ? CodePagesEncodingProvider.Instance.GetEncoding(1252).GetString(new[] { Convert.ToByte(match.Groups[1].Value, 16) }) :
 				match.Groups[2].Success ? ((char) int.Parse(match.Groups[2].Value, CultureInfo.InvariantCulture)).ToString() :
 				match.Value.StartsWith("\\par", StringComparison.Ordinal) ? "\n" : "");
 			return "<RichText>" + string.Concat(text.Split('\n').Select(x => "<Paragraph><Run>" + SecurityElement.Escape(x) + "</Run></Paragraph>")) + "</RichText>";
