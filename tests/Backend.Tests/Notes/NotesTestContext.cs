@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
@@ -9,12 +10,17 @@ using System.Xml.Linq;
 using Facility.Core;
 using Microsoft.Data.Sqlite;
 using Backend.Tests.Sync;
+using Lorvinix.Sync.Client;
+using Servers;
+using Shared.Api;
 using Shared.Api.Resources;
 using Torbevex.Data;
+using Torbevex.FacilitySync.LorvinixSync;
 using Torbevex.NotesApi.ClientCore;
 using Torbevex.NotesApi.ClientData;
 using Torbevex.NotesApi.Core;
 using Torbevex.NotesApi.v1;
+using Torbevex.NotesApi.v1.Http;
 
 namespace Backend.Tests.Notes
 {
@@ -70,6 +76,17 @@ namespace Backend.Tests.Notes
 		{
 			var result = await CallAsync<CreateNotesResponseDto>("createNotes", new CreateNotesRequestDto { Notes = new[] { note } });
 			return result.Value.Results.Single().Value;
+		}
+
+		/// <summary>
+		/// The notes sync client of this database with the servers' notes service, as the servers' first user.
+		/// </summary>
+		public SyncV3Client CreateSyncClient(StandInServers servers)
+		{
+			var user = servers.Users[0];
+			var api = new HttpClientNotesApi(new ServiceSettingsFactory("tests", user.ConsumerToken, user.ConsumerSecret, user.AccessToken, user.AccessSecret, () => new HttpClientHandler())
+				.Create(servers.BaseUri.AbsoluteUri + StandInServers.NotesRoot.TrimStart('/')));
+			return FacilitySyncClient.Create(Repository, new NotesApiSyncClient(api), null);
 		}
 
 		public void Dispose()

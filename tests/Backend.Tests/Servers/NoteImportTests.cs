@@ -9,13 +9,9 @@ using Backend.Tests.Sync;
 using Libronix.Utility.OAuth;
 using Lorvinix.Sync.Client;
 using Servers;
-using Shared.Api;
-using Torbevex.FacilitySync.LorvinixSync;
-using Torbevex.NotesApi.ClientCore;
 using Torbevex.NotesApi.ClientCore.BibleWorks;
 using Torbevex.NotesApi.Core.BibleWorks;
 using Torbevex.NotesApi.v1;
-using Torbevex.NotesApi.v1.Http;
 using Xunit;
 
 namespace Backend.Tests.Servers
@@ -53,10 +49,8 @@ namespace Backend.Tests.Servers
 			Assert.Equal(new[] { "Genesis/gen2.rtf" }, result.Value.FailedFileNames);
 
 			// The imported notes sync down to a device and read back as rich text of their files' text.
-			var api = new HttpClientNotesApi(new ServiceSettingsFactory("tests", user.ConsumerToken, user.ConsumerSecret, user.AccessToken, user.AccessSecret, () => new HttpClientHandler())
-				.Create(servers.BaseUri.AbsoluteUri + StandInServers.NotesRoot.TrimStart('/')));
 			using var device = new NotesTestContext();
-			Assert.Equal(SyncResult.Success, await FacilitySyncClient.Create(device.Repository, new NotesApiSyncClient(api), null).SyncAsync(SyncPurpose.Normal));
+			Assert.Equal(SyncResult.Success, await device.CreateSyncClient(servers).SyncAsync(SyncPurpose.Normal));
 			var notes = (await device.CallAsync<FindNotesResponseDto>("findNotes", new FindNotesRequestDto())).Value.Notes;
 			Assert.Equal(new[]
 			{

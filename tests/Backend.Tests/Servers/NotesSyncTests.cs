@@ -1,14 +1,9 @@
-using System.Net.Http;
 using System.Threading.Tasks;
 using Backend.Tests.Notes;
 using Lorvinix.Sync.Client;
 using Servers;
-using Shared.Api;
 using Torbevex.Data;
-using Torbevex.FacilitySync.LorvinixSync;
-using Torbevex.NotesApi.ClientCore;
 using Torbevex.NotesApi.v1;
-using Torbevex.NotesApi.v1.Http;
 using Xunit;
 
 namespace Backend.Tests.Servers
@@ -20,11 +15,8 @@ namespace Backend.Tests.Servers
 		{
 			using var servers = new StandInServers();
 			servers.Start();
-			var user = servers.Users[0];
-			var api = new HttpClientNotesApi(new ServiceSettingsFactory("tests", user.ConsumerToken, user.ConsumerSecret, user.AccessToken, user.AccessSecret, () => new HttpClientHandler())
-				.Create(servers.BaseUri.AbsoluteUri + StandInServers.NotesRoot.TrimStart('/')));
 			using var context = new NotesTestContext();
-			var sync = FacilitySyncClient.Create(context.Repository, new NotesApiSyncClient(api), null);
+			var sync = context.CreateSyncClient(servers);
 			await context.CreateNotebookAsync("Keep");
 			var dropped = await context.CreateNotebookAsync("Drop");
 			Assert.Equal(SyncResult.Success, await sync.SyncAsync(SyncPurpose.Normal));
