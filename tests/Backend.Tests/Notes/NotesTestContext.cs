@@ -11,6 +11,7 @@ using Facility.Core;
 using Microsoft.Data.Sqlite;
 using Backend.Tests.Sync;
 using Lorvinix.Sync.Client;
+using Lorvinix.Sync.V3;
 using Servers;
 using Shared.Api;
 using Shared.Api.Resources;

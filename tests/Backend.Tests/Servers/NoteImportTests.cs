@@ -9,6 +9,7 @@ using Backend.Tests.Sync;
 using Libronix.Utility.OAuth;
 using Lorvinix.Sync.Client;
 using Servers;
+using Torbevex.FacilitySync.LorvinixSync;
 using Torbevex.NotesApi.ClientCore.BibleWorks;
 using Torbevex.NotesApi.Core.BibleWorks;
 using Torbevex.NotesApi.v1;

@@ -3,6 +3,7 @@ using Backend.Tests.Notes;
 using Lorvinix.Sync.Client;
 using Servers;
 using Torbevex.Data;
+using Torbevex.FacilitySync.LorvinixSync;
 using Torbevex.NotesApi.v1;
 using Xunit;
 
