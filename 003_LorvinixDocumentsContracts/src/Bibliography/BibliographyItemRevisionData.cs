@@ -183,8 +183,9 @@ namespace Lorvinix.Documents.Contracts.Bibliography
 			{
 				totalByteCount += 11 + Notes.Length;
 			}
-			// Fixed remainder added whether or not any optional field is set.
-			totalByteCount += 27;
+			// The hide-article-citation flag is written only when it is true.
+			if (HideArticleCitation)
+				totalByteCount += 27;
 
 			return totalByteCount;
 		}
