@@ -74,9 +74,9 @@ namespace Lorvinix.Documents.Contracts.MorphGrids
             : base(source)
         {
             Title = source.Title;
-            // Deep copy so edits to the clone's content do not affect the source; assumes Content
-            // is not null.
-            Content = (JObject)source.Content.DeepClone();
+            // Deep copy so edits to the clone's content do not affect the source; a null Content
+            // stays null.
+            Content = source.Content.IfNotNull(x => (JObject)x.DeepClone());
         }
     }
 }
