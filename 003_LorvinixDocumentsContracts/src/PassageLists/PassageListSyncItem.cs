@@ -171,11 +171,10 @@ namespace Lorvinix.Documents.Contracts.PassageLists
 		protected override bool IsEquivalentToCore(SyncItem other)
 		{
 			var x = other as PassageListSyncItem;
-			// ResourceList is dereferenced directly, so this requires a non-null resource list on
-			// this instance.
+			// A null resource list on this instance matches only a null resource list on the other.
 			return x != null
 					&& Title == x.Title
-					&& ResourceList.IsEquivalentTo(x.ResourceList)
+					&& (ResourceList == null ? x.ResourceList == null : ResourceList.IsEquivalentTo(x.ResourceList))
 					&& Equivalence.SequenceEquivalent(Items, x.Items);
 		}
 
@@ -208,8 +207,8 @@ namespace Lorvinix.Documents.Contracts.PassageLists
 			: base(source)
 		{
 			Title = source.Title;
-			// Requires the source to have a resource list; a null one throws here.
-			ResourceList = source.ResourceList.Clone();
+			// A null resource list on the source stays null.
+			ResourceList = source.ResourceList.IfNotNull(x => x.Clone());
 			// Wraps the source list in a new read-only view without copying the items themselves.
 			Items = new ReadOnlyCollection<PassageListItem>(source.Items);
 		}
