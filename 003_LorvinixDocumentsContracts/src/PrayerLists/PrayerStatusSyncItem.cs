@@ -90,9 +90,9 @@ namespace Lorvinix.Documents.Contracts.PrayerLists
 			// then overwritten.
 			var result = mergeTriple.Newer.Clone();
 
-			// lastPrayed: null unless both are set; otherwise the later of the two
-			result.LastPrayed = !mergeTriple.Older.LastPrayed.HasValue && mergeTriple.Newer.LastPrayed.HasValue ? mergeTriple.Older.LastPrayed :
-				mergeTriple.Older.LastPrayed.HasValue && !mergeTriple.Newer.LastPrayed.HasValue ? mergeTriple.Newer.LastPrayed :
+			// lastPrayed: null if neither is set; the one that is set; otherwise the later of the two
+			result.LastPrayed = !mergeTriple.Older.LastPrayed.HasValue && mergeTriple.Newer.LastPrayed.HasValue ? mergeTriple.Newer.LastPrayed :
+				mergeTriple.Older.LastPrayed.HasValue && !mergeTriple.Newer.LastPrayed.HasValue ? mergeTriple.Older.LastPrayed :
 				mergeTriple.Older.LastPrayed.HasValue && mergeTriple.Newer.LastPrayed.HasValue ? DateTime.Compare(mergeTriple.Older.LastPrayed.Value, mergeTriple.Newer.LastPrayed.Value) <= 0 ? mergeTriple.Newer.LastPrayed : mergeTriple.Older.LastPrayed :
 				(DateTime?)null;
 
