@@ -401,19 +401,25 @@ namespace Torbevex.DataTypesApi.Services
 
 				// Comparison happens in the first reference's data type. The second reference is
 				// converted to it when possible; a conversion can yield a single reference only.
+				DataTypeReference? comparedReference = secondReference;
 				if (firstReference.DataType != secondReference.DataType)
-					secondReference = DataTypeUtility.CanConvertTo(secondReference, firstReference.DataType) ? DataTypeUtility.ConvertToSingle(secondReference, firstReference.DataType) : null!;
+					comparedReference = DataTypeUtility.CanConvertTo(secondReference, firstReference.DataType) ? DataTypeUtility.ConvertToSingle(secondReference, firstReference.DataType) : null;
 
 				var result = new ReferenceComparisonDto();
+				if (comparedReference is null)
+				{
+					items.Add(result);
+					continue;
+				}
 				if (request.Settings.IntersectsField == true)
-					result.Intersects = firstReference.Intersects(secondReference);
+					result.Intersects = firstReference.Intersects(comparedReference);
 				if (request.Settings.NarrowField == true)
-					result.Narrow = DataTypeUtility.NarrowlyIntersects(firstReference, secondReference);
+					result.Narrow = DataTypeUtility.NarrowlyIntersects(firstReference, comparedReference);
 				// CompareToRange is computed once and shared by the equal, subset and superset
 				// flags.
 				if (request.Settings.IsEqualField == true || request.Settings.IsSubsetField == true || request.Settings.IsSupersetField == true)
 				{
-					var range = firstReference.CompareToRange(secondReference);
+					var range = firstReference.CompareToRange(comparedReference);
 					if (request.Settings.IsEqualField == true)
 						result.IsEqual = range.IsEqual;
 					if (request.Settings.IsSubsetField == true)
