@@ -61,8 +61,8 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Client
 				var tempId = documentToCreate.ExternalId.ToLowerNoDashString();
 				var result = await SyncServiceUtility.CreateDocumentAsync(m_syncService, serverId, clientId, documentToCreate.TemplateToken, documentToCreate.TemplateVersion, tempId);
 
-				// A failure that HandleResponseErrorsAsync maps to Success falls through to the
-				// lines below, which read result.Value.
+				// A failure that HandleResponseErrorsAsync maps to Success skips this document,
+				// which keeps no id and is sent again on a later pass.
 				if (result.IsFailure)
 				{
 					var ourResponse = MapErrorResponse<OurDocumentResponse>(result.Error);
@@ -70,6 +70,8 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Client
 
 					if (status != SyncStatus.Success)
 						return status;
+
+					continue;
 				}
 
 				// An existing document is accepted as well as a new one, so a retry with the same
