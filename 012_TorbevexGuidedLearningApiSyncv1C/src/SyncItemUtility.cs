@@ -106,8 +106,8 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Client
 		public static string RenderCompletedScreenIndexes(IEnumerable<int> completedScreenIndexes)
 		{
 			// Sorting first lets the loop detect runs by adjacency; duplicates are kept, and a
-			// repeated value falls into neither branch and is skipped. For example, 5, 1, 2, 3, 3,
-			// 7 renders as "1-3,5,7".
+			// repeated value is skipped unless it closes a range at the end of the list. For
+			// example, 5, 1, 2, 3, 3, 7 renders as "1-3,5,7", and 1, 2, 3, 3 as "1-3".
 			var sortedCompletedScreenIndexes = completedScreenIndexes.EmptyIfNull().Order().ToList();
 
 			if (sortedCompletedScreenIndexes.Count == 0)
@@ -157,6 +157,11 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Client
 					// end the range if this is the end of the list
 					if (ii + 1 == sortedCompletedScreenIndexes.Count)
 						renderedCompletedScreens.Append(value);
+				}
+				else if (isInRange && ii + 1 == sortedCompletedScreenIndexes.Count)
+				{
+					// a repeated final value still has to close the open range
+					renderedCompletedScreens.Append(value);
 				}
 
 				previousValue = value;
