@@ -125,7 +125,8 @@ namespace Torbevex.NotesApi.ClientData
 		{
 			lock (m_lockingContext)
 			{
-				// register work
+				// register work, dropping retired tasks that already finished without a failure
+				m_registeredWork.RemoveAll(t => t.IsCompleted && !t.IsFaulted);
 				m_registeredWork.AddRange(m_cache.Values);
 				// Replaces rather than clears the dictionary so in-flight tasks removing their key
 				// on failure cannot affect new entries.
