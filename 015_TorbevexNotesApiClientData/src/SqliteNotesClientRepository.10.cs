@@ -206,8 +206,8 @@ namespace Torbevex.NotesApi.ClientData
 				// token, because only the heading exists at this point. CreatedBy and ModifiedBy
 				// are stored as null when they equal the current user.
 				m_connector.Execute($@"
-					insert into Notes (ExternalId, RevisionToken, ImportId, CreatedDate, CreatedBy, ModifiedDate, IsTrashed, IsDeleted, Kind, NotebookExternalId, Role)
-					values (@ExternalId, @RevisionToken, @ImportId, @CreatedDate, @CreatedBy, @ModifiedDate, @IsTrashed, @IsDeleted, @Kind, @NotebookExternalId, @Role);",
+					insert into Notes (ExternalId, RevisionToken, ImportId, CreatedDate, CreatedBy, ModifiedDate, ModifiedBy, IsTrashed, IsDeleted, Kind, NotebookExternalId, Role)
+					values (@ExternalId, @RevisionToken, @ImportId, @CreatedDate, @CreatedBy, @ModifiedDate, @ModifiedBy, @IsTrashed, @IsDeleted, @Kind, @NotebookExternalId, @Role);",
 					("ExternalId", heading.ExternalId),("RevisionToken", NotesCoreUtility.CreateGuidString()), ("ImportId", heading.ImportId),
 					("CreatedDate", heading.Created), ("CreatedBy", heading.CreatedBy == userUUID ? null : heading.CreatedBy),
 					("ModifiedDate", heading.Created), ("ModifiedBy", heading.CreatedBy == userUUID ? null : heading.CreatedBy),
