@@ -52,7 +52,7 @@ namespace Torbevex.NotesApi.ClientData
 							from NoteAnchorTextRanges tr
 							inner join Notes n on tr.NoteId = n.NoteId
 							where tr.ResourceVersionId = @ResourceVersionId and tr.Offset < @IndexedPastEnd and (tr.Offset >= @IndexedOffset or tr.PastEnd > @IndexedOffset) and n.IsDeleted = 0 and n.IsTrashed = 0 and n.NotebookExternalId in (select '' union all select ExternalId from Notebooks where IsDeleted = 0 and IsTrashed = 0) and n.AnchorInputIdId is null;",
-							("ResourceVersionId", resourceVersionId), ("IndexedPastEnd", range.Offset + range.Length), ("IndexedOffset", range.Offset))
+							("ResourceVersionId", resourceVersionId), ("IndexedPastEnd", (long) range.Offset + range.Length), ("IndexedOffset", range.Offset))
 							.Select(r => (r.Item2, r.Item3 - r.Item2, r.Item1, false, false)));
 					}
 
