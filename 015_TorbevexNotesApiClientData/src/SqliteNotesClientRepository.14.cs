@@ -46,7 +46,7 @@ namespace Torbevex.NotesApi.ClientData
 						select tr.Offset, tr.PastEnd, {joinedColumns}
 						from NoteAnchorTextRanges tr
 						inner join Notes n on tr.NoteId = n.NoteId
-						where tr.ResourceVersionId = @ResourceVersionId and {(backward ? "tr.PastEnd < @StartOffset" : "tr.Offset >= @StartOffset")}
+						where tr.ResourceVersionId = @ResourceVersionId and {(backward ? "tr.PastEnd < @StartOffset" : "tr.PastEnd >= @StartOffset")}
 							and n.IsDeleted = 0 and n.IsTrashed = 0 and n.NotebookExternalId in (select '' union all select ExternalId from Notebooks where IsDeleted = 0 and IsTrashed = 0)
 						order by tr.Offset {(backward ? "desc" : "asc")}
 						limit @Limit offset @Offset;",

@@ -31,6 +31,14 @@ namespace Backend.Tests.Notes
 			var item = markup.Value.Markups.Single();
 			Assert.Equal((100, 20, note.Id), (item.Offset.Value, item.Length.Value, item.NoteId));
 			Assert.Equal(NoteKind.Highlight, markup.Value.Notes.Single().NoteKind);
+
+			// paging from a start offset inside the highlight still finds it
+			var following = await context.CallAsync<GetNotesMarkupResponseDto>("getNotesMarkup", new GetNotesMarkupRequestDto
+			{
+				Resource = new NotesResourceDto { Id = "LLS:ESV", Version = "2024-01-01" },
+				StartOffset = 110,
+			});
+			Assert.Equal(note.Id, following.Value.Markups.Single().NoteId);
 		}
 
 		[Fact]
