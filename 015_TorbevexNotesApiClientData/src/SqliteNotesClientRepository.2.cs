@@ -70,8 +70,10 @@ namespace Torbevex.NotesApi.ClientData
 					("Kind", kind));
 				tracker.NotebookId = notebookRecord.ExternalId;
 
-				if (syncItemRecord == null)
+				if (notebookRecord == null)
 					throw new InvalidOperationException($"Missing notebook heading for '{item.Id}'.");
+				if (syncItemRecord == null)
+					syncItemRecord = new SyncItemRecord { NotebookId = notebookId, Kind = kind };
 
 				// write sync properties to sync item; ignore failure if it's not a newer change
 				syncItemRecord.IsDeleted = item.Sync.IsDeleted ?? false;
