@@ -408,9 +408,9 @@ namespace Torbevex.NotesApi.ClientData
 			using (Scope.Create(() => m_bibleDataTypeNamesSemaphore.Release()))
 			{
 				// This is checked again after acquiring the semaphore, so concurrent callers that
-				// waited load the preferences only once. Only m_dataTypePreferences is checked
-				// here. m_bibleBookOrderSql is assigned later in the same block.
-				if (m_dataTypePreferences != null)
+				// waited load the preferences only once. Both fields are checked, as on the fast
+				// path, since m_bibleBookOrderSql is assigned later in the same block.
+				if (m_dataTypePreferences != null && m_bibleBookOrderSql != null)
 					return;
 
 				m_dataTypePreferences = await m_digitalLibraryService.GetDataTypePreferencesAsync(cancellationToken).ConfigureAwait(false);
