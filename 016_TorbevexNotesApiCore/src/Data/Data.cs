@@ -25,7 +25,7 @@ namespace Torbevex.NotesApi.Core.Data
 		/// Initializes a new instance of the <see cref="AsciiAttribute"/> class.
 		/// </summary>
 		public AsciiAttribute()
-			: base(@"^[\u0000-\u00FF]*$")
+			: base(@"^[\u0000-\u007F]*$")
 		{
 		}
 	}
