@@ -93,6 +93,9 @@ namespace Torbevex.NotesApi.v1
 			case SyncItemKind.NoteLabels:
 				item.NoteLabels = (NoteLabelsDto) content;
 				break;
+			case SyncItemKind.NoteClipping:
+				item.NoteClipping = (NoteClippingDto) content;
+				break;
 			case SyncItemKind.NotebookHeading:
 				item.NotebookHeading = (NotebookHeadingDto) content;
 				break;
