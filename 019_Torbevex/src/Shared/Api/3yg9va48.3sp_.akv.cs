@@ -76,20 +76,21 @@ namespace Shared.Api
 
                 for (var index = 0; index < mergeSource.Progress?.CompletedScreens?.Count; index++)
                 {
-                    if (mergeSource.Progress.CompletedScreens[index])
+                    if (mergeSource.Progress.CompletedScreens[index] && screenOffsets.TryGetValue(index, out var targetScreenIndex))
                     {
-                        // The index is looked up directly in the offset map, which holds only the
-                        // pairs where both sides have a screen index.
-                        mergedPlanCompletedScreenIndexes.Add(screenOffsets[index]);
+                        // Indexes absent from the offset map, which holds only the pairs where
+                        // both sides have a screen index, are skipped.
+                        mergedPlanCompletedScreenIndexes.Add(targetScreenIndex);
                     }
                 }
 
                 // The current screen only moves forward. A comparison with a null target index is
                 // false, so a target with no current screen never takes a source's.
                 if (mergeSource.Progress.CurrentScreenIndex != null &&
-                    screenOffsets[mergeSource.Progress.CurrentScreenIndex.Value] > mergedCurrentScreenIndex)
+                    screenOffsets.TryGetValue(mergeSource.Progress.CurrentScreenIndex.Value, out var currentTargetIndex) &&
+                    currentTargetIndex > mergedCurrentScreenIndex)
                 {
-                    mergedCurrentScreenIndex = screenOffsets[mergeSource.Progress.CurrentScreenIndex.Value];
+                    mergedCurrentScreenIndex = currentTargetIndex;
                 }
 
                 // Elapsed time is summed across the target and all merged sources rather than
