@@ -22,6 +22,17 @@ namespace Backend.Tests.Start
 		}
 
 		[Fact]
+		public async Task SigningOutUnregistersTheUsersApis()
+		{
+			await SignInAsync(1);
+
+			var signedOut = await m_host.CallAsync("CoursesAppApi", "initializeUser", "{}");
+			Assert.True(signedOut["error"] == null, signedOut.ToString());
+			var notes = await m_host.CallAsync("NotesApi", "getNotes", "{\"ids\":[\"0123456789abcdef0123456789abcdef\"]}");
+			Assert.Contains("unregistered api NotesApi", (string) notes["error"]["message"]);
+		}
+
+		[Fact]
 		public async Task AnotherUserSeesNoneOfTheFirstUsersNotes()
 		{
 			await SignInAsync(1);

@@ -171,8 +171,8 @@ namespace Shared.Api
 
 				var haveUser = request.UserId.HasValue;
 				// Everything per-user lives in this child scope. With no UserId none of the
-				// registrations below are added, so the later Resolve<NotesToolManager>() on the
-				// new scope cannot succeed.
+				// registrations below are added, so the new scope provides no
+				// NotesToolManager.
 				var newScope = m_container.BeginLifetimeScope(scope =>
 				{
 					// Captured once when the scope is built, so the first settings registration
@@ -407,7 +407,9 @@ namespace Shared.Api
 				m_scopedApis.Clear();
 				m_scopedApis.Add(Resources.CoursesAppApiCaller.ApiName);
 				m_scopedApis.AddRange(newScope.ResolveServiceNames());
-				m_scopedApis.AddRange(newScope.Resolve<NotesToolManager>().ClientNotesApi.ResolveServiceNames());
+				var notesToolManager = newScope.ResolveOptional<NotesToolManager>();
+				if (notesToolManager != null)
+					m_scopedApis.AddRange(notesToolManager.ClientNotesApi.ResolveServiceNames());
 				// The swap is atomic so property getters see either the old or the new scope,
 				// never null in between. The old scope is then disposed, which releases its
 				// managers through the OnRelease handlers.
