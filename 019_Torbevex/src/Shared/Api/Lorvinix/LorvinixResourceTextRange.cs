@@ -304,6 +304,10 @@ namespace Shared.Api.Lorvinix
 				if (pEndB.CompareTo(pEnd) < 0)
 					listRanges.Add(new LorvinixResourceTextRange(m_resource, pEndB, pEnd));
 			}
+			else
+			{
+				listRanges.Add(this);
+			}
 			return listRanges.AsReadOnly();
 		}
 
@@ -539,7 +543,7 @@ namespace Shared.Api.Lorvinix
 						if (!string.IsNullOrEmpty(endArticleLength) && !string.IsNullOrEmpty(endHintLength))
 						{
 							var endHintVal = InvariantConvert.TryParseInt32(endHintLength);
-							if (endHintVal != null)
+							if (endHintVal != null && endHint != null)
 							{
 								// A positive difference replaces the stored value. For example, an
 								// end hint of 30 characters with end-hint-length 12 gives 18.
