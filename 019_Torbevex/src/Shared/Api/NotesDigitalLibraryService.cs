@@ -290,7 +290,7 @@ namespace Shared.Api
 					IndexedLength = textRange.IndexedLength,
 					ResourceId = resource.ResourceId,
 				}, cancellationToken);
-				var responseMilestones = response?.Value?.Milestones;
+				var responseMilestones = response != null && response.IsSuccess ? response.Value?.Milestones : null;
 				// The first reference whose type is neither generic nor hidden is kept; the
 				// reference is null if the lookup returns nothing.
 				var reference = responseMilestones == null ? null : EnumerableUtility.EmptyIfNull(responseMilestones.SelectMany(x => x.References))
