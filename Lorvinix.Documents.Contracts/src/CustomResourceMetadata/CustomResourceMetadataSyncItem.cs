@@ -86,7 +86,7 @@ namespace Lorvinix.Documents.Contracts.CustomResourceMetadata
             var newTagSet = new HashSet<string>((mergeTriple.Newer.Tags.EmptyIfNull()));
             var oldTagSet = new HashSet<string>((mergeTriple.Older.Tags.EmptyIfNull()));
 
-            var duplicatedTags = new HashSet<string>();
+            var removedTags = new HashSet<string>();
             var newTags = new HashSet<string>();
 
             //
@@ -96,7 +96,7 @@ namespace Lorvinix.Documents.Contracts.CustomResourceMetadata
             {
                 // A tag removed on either side stays removed, even if the other side kept it.
                 if (!newTagSet.Contains(tag) || !oldTagSet.Contains(tag))
-                    duplicatedTags.Add(tag);
+                    removedTags.Add(tag);
             }
 
             //
@@ -121,7 +121,7 @@ namespace Lorvinix.Documents.Contracts.CustomResourceMetadata
             //
             // Merge all three sets together.
             //
-            origTagSet.ExceptWith(duplicatedTags);
+            origTagSet.ExceptWith(removedTags);
             // Removal is applied before additions, so a tag in the original that one side dropped
             // and the other re-added is treated as removed unless it is absent from origTagSet.
             origTagSet.UnionWith(newTags);

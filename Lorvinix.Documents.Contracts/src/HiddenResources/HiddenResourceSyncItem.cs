@@ -65,9 +65,9 @@ namespace Lorvinix.Documents.Contracts.HiddenResources
         {
             // Title is compared even when Hidden is false, so two unhidden items with different
             // titles are not equivalent.
-            return other is HiddenResourceSyncItem booItem &&
-                booItem.Hidden == Hidden &&
-                booItem.Title == Title;
+            return other is HiddenResourceSyncItem otherItem &&
+                otherItem.Hidden == Hidden &&
+                otherItem.Title == Title;
         }
 
         /// <summary>

@@ -78,11 +78,11 @@ namespace Lorvinix.Documents.Contracts.ReadingProgress
 		public IsRangesOptimalResult IsRangesOptimal()
 		{
 			var orderedRanges = Ranges.OrderBy(x => x.StartPosition);
-			var consolidatedRangeses = ConsolidateRanges(orderedRanges);
+			var consolidatedRanges = ConsolidateRanges(orderedRanges);
 			return new IsRangesOptimalResult()
 			{
-				IsOptimal = orderedRanges.AreEqual(consolidatedRangeses, Equivalence.GetEqualityComparer<ReadingProgressRange>()),
-				OptimalRanges = consolidatedRangeses.ToReadOnlyCollection()
+				IsOptimal = orderedRanges.AreEqual(consolidatedRanges, Equivalence.GetEqualityComparer<ReadingProgressRange>()),
+				OptimalRanges = consolidatedRanges.ToReadOnlyCollection()
 			};
 		}
 
