@@ -128,16 +128,11 @@ namespace Lorvinix.Documents.Contracts.PassageLists
 			public static IEnumerable<PassageListItemWithIndex> CreateIndexes(IEnumerable<PassageListItem> items)
 			{
 				int index = 0;
-				return EnumerableUtility.EmptyIfNull(items).Select(item =>
+				return EnumerableUtility.EmptyIfNull(items).Select(item => new PassageListItemWithIndex
 				{
-					var withIndex = new PassageListItemWithIndex
-					{
-						Head = item.Head,
-						Reference = item.Reference,
-						m_index = index++
-					};
-
-					return withIndex;
+					Head = item.Head,
+					Reference = item.Reference,
+					m_index = index++
 				}).ToReadOnlyCollection();
 			}
 		}

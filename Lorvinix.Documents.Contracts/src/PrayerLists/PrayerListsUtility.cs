@@ -260,7 +260,7 @@ namespace Lorvinix.Documents.Contracts.PrayerLists
 		/// </summary>
 		private static DateTime XmlStringToDate(string strDate)
 		{
-			return DateTime.ParseExact(strDate, "yyyy-MM-dd", CultureInfo.InvariantCulture);
+			return DateTime.ParseExact(strDate, c_strXmlDateFormat, CultureInfo.InvariantCulture);
 		}
 
 		private static Guid GenerateGuidFromPrayer(Prayer prayerItem, Guid prayerListId)

@@ -58,8 +58,7 @@ namespace Lorvinix.Documents.Contracts.WordFinds
                 var columns = sWordGrid.Length / rows;
                 foreach (int row in Enumerable.Range(0, rows))
                 {
-                    var rowData = sWordGrid.Substring(row * columns, columns);
-                    grid.Add(rowData);
+                    grid.Add(sWordGrid.Substring(row * columns, columns));
                 }
             }
 

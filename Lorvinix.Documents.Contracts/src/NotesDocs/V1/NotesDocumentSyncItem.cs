@@ -169,7 +169,7 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V1
             // null list stays null.
             Items = source.Items.IfNotNull(x => x.Select(r => r.Clone()).ToList().AsReadOnly());
             // Patch is cloned as well, while PatchCheck is a string and can be shared.
-            Patch = source.Patch.IfNotNull(x => (SyncItemPatch)x.Clone());
+            Patch = source.Patch.IfNotNull(x => x.Clone());
             PatchCheck = source.PatchCheck;
             HasV3Data = source.HasV3Data;
         }

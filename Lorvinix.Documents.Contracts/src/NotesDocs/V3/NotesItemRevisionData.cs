@@ -268,7 +268,7 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V3
             // length. For example, a Content of 100 characters adds 13 + 100 = 113. Fields left at
             // their JSON default, such as a Highlight markup kind, level 0 or a Box indicator, add
             // nothing because they are omitted. Labels are measured by actually serializing them.
-            int result = 159 +
+            return 159 +
                 (DocumentId == null ? 0 : (11 + DocumentId.Length)) +
                 (UserTitle == null ? 0 : (15 + UserTitle.Length)) +
                 (Content == null ? 0 : (13 + Content.Length)) +
@@ -281,8 +281,6 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V3
                 (Labels == null ? 0 : 12 + JsonUtility.ToJsonByteCount(Labels)) +
                 (Tags == null ? 0 : 11 + Tags.Sum(tag => 3 + tag.Length)) +
                 AttachmentPoints.EmptyIfNull().Sum(x => x.GetApproximateByteCount());
-
-            return result;
         }
 
         #endregion

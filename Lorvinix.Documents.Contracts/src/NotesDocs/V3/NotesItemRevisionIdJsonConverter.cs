@@ -97,7 +97,7 @@ namespace Lorvinix.Documents.Contracts.NotesDocs.V3
                         else throw new FormatException("Property 'rev' has wrong type.");
                         reader.Read();
                     }
-                    else throw new FormatException("Unexpected property name " + ((Object)reader.Value));
+                    else throw new FormatException("Unexpected property name " + reader.Value);
                 }
                 // Both fields are required, in line with Required.Always on the properties.
                 if (!idIsRead) throw new FormatException("Missing required 'id'.");
