@@ -14,7 +14,7 @@ namespace Host
 {
 	/// <summary>
 	/// Does the Android host's part: builds SharedXamarinApi and CoursesAppApi with the native stand-in, sends requests
-	/// and prints what comes back through 001's receivers, and answers each callback through
+	/// and prints what comes back through Android.Api's receivers, and answers each callback through
 	/// CoursesCallbacksResolution.resolveCallback (getPathForResource from the books folder, the others with success).
 	/// </summary>
 	public sealed class AppHost
@@ -38,7 +38,7 @@ namespace Host
 		public event Action<string, string, string> CallbackReceived;
 
 		/// <summary>
-		/// Holds a host object as the back end holds what Java hands it: through its 001 binding.
+		/// Holds a host object as the back end holds what Java hands it: through its Android.Api binding.
 		/// </summary>
 		public static T Bind<T>(T hostObject) where T : Java.Lang.Object => Java.Lang.Object.GetObject<T>(hostObject.Handle, JniHandleOwnership.DoNotTransfer);
 

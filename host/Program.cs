@@ -30,7 +30,7 @@ namespace Host
 				return 2;
 			}
 
-			// Every logger of the back end writes through 001's LoggerAndroid to the host's log callback.
+			// Every logger of the back end writes through Android.Api's LoggerAndroid to the host's log callback.
 			var log = AppHost.Bind<XamarinLogCallback>(new LogReceiver(Console.Error));
 			LoggingService.Default.SetLoggerImplFactory(name => new LoggerAndroid(name, logLevel, (level, message) => log.HandleCallback(level.ToString(), message)));
 

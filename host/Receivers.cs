@@ -6,7 +6,7 @@ using Java.Interop;
 namespace Host
 {
 	/// <summary>
-	/// The host's receiver of callbacks (the Java side of 001's XamarinApiCallback).
+	/// The host's receiver of callbacks (the Java side of Android.Api's XamarinApiCallback).
 	/// </summary>
 	public sealed class CallbackReceiver : XamarinApiCallback
 	{
@@ -22,7 +22,7 @@ namespace Host
 	}
 
 	/// <summary>
-	/// The host's receiver of one response (the Java side of 001's XamarinApiResponse).
+	/// The host's receiver of one response (the Java side of Android.Api's XamarinApiResponse).
 	/// </summary>
 	public sealed class ResponseReceiver : XamarinApiResponse
 	{
@@ -38,7 +38,7 @@ namespace Host
 	}
 
 	/// <summary>
-	/// The host's receiver of log lines (the Java side of 001's XamarinLogCallback).
+	/// The host's receiver of log lines (the Java side of Android.Api's XamarinLogCallback).
 	/// </summary>
 	public sealed class LogReceiver : XamarinLogCallback
 	{

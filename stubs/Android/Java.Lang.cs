@@ -1,6 +1,6 @@
 // Stand-in for the Android host's binding surface (Mono.Android: Java.Lang.Object and Java.Lang.String), which
 // can't be had off the phone. Each object gets a handle in an in-process table that stands in for the JVM's
-// references, so 001's generated bindings can look up and call their exported methods through JNIEnv.
+// references, so Android.Api's generated bindings can look up and call their exported methods through JNIEnv.
 using System;
 using System.Reflection;
 using Android.Runtime;

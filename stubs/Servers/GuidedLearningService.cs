@@ -1,6 +1,6 @@
-// Part of the stand-in servers (stubs/Servers), standing in for the guided learning web service: 013's
+// Part of the stand-in servers (stubs/Servers), standing in for the guided learning web service: Torbevex.GuidedLearningApi.v1's
 // IGuidedLearningApi (course templates from the TemplateLibrary, and the user's plans in memory), served through
-// 013's GuidedLearningApiHttpHandler.
+// Torbevex.GuidedLearningApi.v1's GuidedLearningApiHttpHandler.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,6 +1,6 @@
-// Part of the stand-in servers (stubs/Servers), standing in for the course sync web service: 011's
+// Part of the stand-in servers (stubs/Servers), standing in for the course sync web service: Torbevex.GuidedLearningApi.Sync.v1's
 // IGuidedLearningSyncApi over one user's course items in memory (a document's heading "{doc}", and its
-// "{doc}/schedule" and "{doc}/progress"), served through 011's GuidedLearningSyncApiHttpHandler.
+// "{doc}/schedule" and "{doc}/progress"), served through Torbevex.GuidedLearningApi.Sync.v1's GuidedLearningSyncApiHttpHandler.
 using System;
 using System.Linq;
 using System.Threading;

@@ -1,4 +1,4 @@
-// Part of the stand-in servers (stubs/Servers), standing in for the notes web service's BibleWorks import, where 014's
+// Part of the stand-in servers (stubs/Servers), standing in for the notes web service's BibleWorks import, where Torbevex.NotesApi.ClientCore's
 // HttpClientBibleWorksImporter posts its zip ({notes root}/import, application/zip): each BibleWorks note file
 // (a "folder/name.rtf" entry, not hidden) holding RTF becomes a note of the user, stored in the notes sync store (a
 // heading with the import's id and a content item holding the file's text as rich text), so the user's devices get it

@@ -1,5 +1,5 @@
 // Part of the stand-in servers (stubs/Servers), standing in for the notes sync web service: the five sync methods
-// of 017's INotesApi over one user's notes in memory, served through 017's NotesApiHttpHandler. The other notes
+// of Torbevex.NotesApi.v1's INotesApi over one user's notes in memory, served through Torbevex.NotesApi.v1's NotesApiHttpHandler. The other notes
 // methods (search, markup, styles) belong to the full notes server and are refused.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Part of the stand-in servers (stubs/Servers), standing in for the custom resource metadata web service that 002's
+// Part of the stand-in servers (stubs/Servers), standing in for the custom resource metadata web service that Lorvinix.Documents.CustomResourceMetadata.Client's
 // CustomResourceMetadataClient talks to: one user's rating, tags and custom title, abbreviation and series of
 // library resources, in memory. A resource id comes in the path with ':' sent as '$'.
 //   GET {root}/metadata?limit=&offset=  -> {"resources": [...], "total": n}

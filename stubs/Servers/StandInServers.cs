@@ -1,8 +1,8 @@
 // Part of the stand-in servers (stubs/Servers), standing in for the app's web services: one HTTP server on 127.0.0.1
 // serving all of them under one port, each under its own root path, with all data in memory:
-//   /notes             notes sync (017's NotesApiHttpHandler: GET /sync, POST /sync/create, /sync/get, /sync/up,
+//   /notes             notes sync (Torbevex.NotesApi.v1's NotesApiHttpHandler: GET /sync, POST /sync/create, /sync/get, /sync/up,
 //                      GET /sync/down) and the BibleWorks note import (POST /import)
-//   /guidedlearning    course templates and plans (013's handler: /templates, /plans, ...) and course sync (011's
+//   /guidedlearning    course templates and plans (Torbevex.GuidedLearningApi.v1's handler: /templates, /plans, ...) and course sync (Torbevex.GuidedLearningApi.Sync.v1's
 //                      handler: GET /sync, POST /sync/docs, /sync/up, GET /sync/down, /sync/docs/{doc}/{kind})
 //   /preferences       preferences sync (JsonSyncService's protocol: POST /upload, GET /download)
 //   /userevents        user events (GET /events, POST /raise)

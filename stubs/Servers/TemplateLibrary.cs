@@ -1,5 +1,5 @@
 // Part of the stand-in servers (stubs/Servers), standing in for the course template store of the guided learning
-// web service: the templates (013's GuidedLearningTemplateDto as JSON, one *.json file each) read from a folder when
+// web service: the templates (Torbevex.GuidedLearningApi.v1's GuidedLearningTemplateDto as JSON, one *.json file each) read from a folder when
 // the servers start, plus those created while they run; shared by all users.
 using System;
 using System.Collections.Generic;

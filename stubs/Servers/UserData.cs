@@ -33,12 +33,12 @@ namespace Servers
 		public UserEvents Events { get; }
 
 		/// <summary>
-		/// Notes sync (017's SyncItemDto, ids "note/{doc}/{field}" and "notebook/{doc}/heading").
+		/// Notes sync (Torbevex.NotesApi.v1's SyncItemDto, ids "note/{doc}/{field}" and "notebook/{doc}/heading").
 		/// </summary>
 		public ItemSyncStore<NotesSync.SyncItemDto> Notes { get; }
 
 		/// <summary>
-		/// Course sync (011's SyncItemDto, ids "{doc}", "{doc}/schedule", "{doc}/progress").
+		/// Course sync (Torbevex.GuidedLearningApi.Sync.v1's SyncItemDto, ids "{doc}", "{doc}/schedule", "{doc}/progress").
 		/// </summary>
 		public ItemSyncStore<CourseSync.SyncItemDto> Courses { get; }
 
@@ -48,12 +48,12 @@ namespace Servers
 		public ItemSyncStore<JObject> Preferences { get; }
 
 		/// <summary>
-		/// The user's plans (013), by id.
+		/// The user's plans (Torbevex.GuidedLearningApi.v1), by id.
 		/// </summary>
 		public Dictionary<string, GuidedLearningPlanDto> Plans { get; } = new Dictionary<string, GuidedLearningPlanDto>();
 
 		/// <summary>
-		/// Custom resource metadata (002's JSON), by resource id.
+		/// Custom resource metadata (Lorvinix.Documents.CustomResourceMetadata.Client's JSON), by resource id.
 		/// </summary>
 		public Dictionary<string, JObject> ResourceMetadata { get; } = new Dictionary<string, JObject>();
 

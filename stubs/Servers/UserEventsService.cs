@@ -1,4 +1,4 @@
-// Part of the stand-in servers (stubs/Servers), standing in for the user events web service that 005's
+// Part of the stand-in servers (stubs/Servers), standing in for the user events web service that Lorvinix.UserEvents.Client's
 // UserEventServiceClient talks to (the servers refuse a request without valid credentials with 401 before it gets here):
 //   GET  {root}/events  -> 200 {"events": {"<name>": {"revision": "<guid, no dashes>"}}} with an ETag;
 //                          304 when If-None-Match is that ETag

@@ -1,4 +1,4 @@
-// Stands in for Torbevex.FacilitySync's DTO interfaces (outside library): the views of sync items and sync responses that 017's generated DTOs implement.
+// Stands in for Torbevex.FacilitySync's DTO interfaces (outside library): the views of sync items and sync responses that Torbevex.NotesApi.v1's generated DTOs implement.
 using System.Collections.Generic;
 using Facility.Core;
 using Newtonsoft.Json.Linq;

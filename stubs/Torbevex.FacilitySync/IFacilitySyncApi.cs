@@ -1,4 +1,4 @@
-// Stands in for Torbevex.FacilitySync's IFacilitySyncApi (outside library): the item-sync protocol a sync client talks to (014's NotesApiSyncClient serves it, 010 calls it).
+// Stands in for Torbevex.FacilitySync's IFacilitySyncApi (outside library): the item-sync protocol a sync client talks to (Torbevex.NotesApi.ClientCore's NotesApiSyncClient serves it, Torbevex.FacilitySync.LorvinixSync calls it).
 using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;

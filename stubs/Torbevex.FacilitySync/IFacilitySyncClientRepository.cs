@@ -1,4 +1,4 @@
-// Stands in for Torbevex.FacilitySync's client repository interfaces (outside library): the local store a sync client reads and writes (015 implements them, 010 calls them).
+// Stands in for Torbevex.FacilitySync's client repository interfaces (outside library): the local store a sync client reads and writes (Torbevex.NotesApi.ClientData implements them, Torbevex.FacilitySync.LorvinixSync calls them).
 using System;
 using System.Collections.Generic;
 using System.Threading;

@@ -1,4 +1,4 @@
-// Stands in for Wintellect.PowerCollections (outside collections library): 003's PassageListsMigrationUtility
+// Stands in for Wintellect.PowerCollections (outside collections library): Lorvinix.Documents.Contracts's PassageListsMigrationUtility
 // imports the namespace but uses none of its types, so it holds only an internal marker that lets the using
 // line compile.
 namespace Wintellect.PowerCollections

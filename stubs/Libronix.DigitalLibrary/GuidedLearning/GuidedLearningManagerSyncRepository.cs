@@ -1,5 +1,5 @@
 // Stand-in for the guided-learning engine's sync repository (Libronix.DigitalLibrary.GuidedLearning):
-// the concrete GuidedLearningSyncClientRepository of 012 over the engine's own store. Each plan is a
+// the concrete GuidedLearningSyncClientRepository of Torbevex.GuidedLearningApi.Sync.v1.Client over the engine's own store. Each plan is a
 // sync document: its heading (title) and its progress are the items, and a deleted plan's document
 // goes up as a tombstone.
 using System;

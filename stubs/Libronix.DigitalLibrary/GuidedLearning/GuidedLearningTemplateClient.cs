@@ -1,5 +1,5 @@
 // Stand-in for the guided-learning engine's template client (Libronix.DigitalLibrary.GuidedLearning):
-// fetches course templates from the Guided Learning API through 013's HTTP client.
+// fetches course templates from the Guided Learning API through Torbevex.GuidedLearningApi.v1's HTTP client.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

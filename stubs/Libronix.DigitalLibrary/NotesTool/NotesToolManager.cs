@@ -1,7 +1,7 @@
 // Stands in for Libronix.DigitalLibrary.NotesTool.NotesToolManager (outside digital library): joins the notes parts
 // for one signed-in user. It opens the user's notes database "NotesTool.db" in the folder of the connector factory
-// (created with 015's schema, or brought up to date with 015's upgrade steps), builds 015's repository and 014's
-// client notes API over it, makes the notes sync client (017's HTTP client, 014's sync adapter, 010's sync client)
+// (created with Torbevex.NotesApi.ClientData's schema, or brought up to date with Torbevex.NotesApi.ClientData's upgrade steps), builds Torbevex.NotesApi.ClientData's repository and Torbevex.NotesApi.ClientCore's
+// client notes API over it, makes the notes sync client (Torbevex.NotesApi.v1's HTTP client, Torbevex.NotesApi.ClientCore's sync adapter, Torbevex.FacilitySync.LorvinixSync's sync client)
 // and runs anchor updates in the background.
 using System;
 using System.Collections.Generic;

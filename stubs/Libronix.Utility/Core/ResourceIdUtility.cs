@@ -7,7 +7,7 @@ namespace Libronix.Utility
 	{
 		/// <summary>
 		/// A legal id has 1 to 50 characters, each an ASCII letter or digit or one of _ : . - { } @
-		/// (the rule 002's CustomResourceMetadataClient keeps a copy of).
+		/// (the rule Lorvinix.Documents.CustomResourceMetadata.Client's CustomResourceMetadataClient keeps a copy of).
 		/// </summary>
 		public static bool IsLegalId(string id) => !string.IsNullOrEmpty(id) && id.Length <= c_maximumIdLength && id.All(IsLegalIdChar);
 

@@ -138,7 +138,7 @@ namespace Lorvinix.Sync.V3
 		protected abstract void DeleteUploadCore(string uploadId);
 
 		/// <summary>
-		/// The ids of the stored uploads, only those older than the given time if it is not null (010's repository
+		/// The ids of the stored uploads, only those older than the given time if it is not null (Torbevex.FacilitySync.LorvinixSync's repository
 		/// overrides it; this engine does not ask).
 		/// </summary>
 		protected abstract ReadOnlyCollection<string> GetUploadsCore(DateTimeOffset? olderThan);

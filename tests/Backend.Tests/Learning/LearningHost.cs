@@ -18,7 +18,7 @@ using Xunit;
 namespace Backend.Tests.Learning
 {
 	/// <summary>
-	/// Plays the host around LearningApiCaller: templates come from 013's handler over a test
+	/// Plays the host around LearningApiCaller: templates come from Torbevex.GuidedLearningApi.v1's handler over a test
 	/// double, and each overviewPlanInfosChanged callback is answered through resolveCallback.
 	/// </summary>
 	internal sealed class LearningHost : IDisposable
