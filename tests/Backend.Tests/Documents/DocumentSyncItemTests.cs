@@ -10,7 +10,7 @@ using V2 = Lorvinix.Documents.Contracts.MobileResources.V2;
 
 namespace Backend.Tests.Documents
 {
-	public class SyncItemSlipTests
+	public class DocumentSyncItemTests
 	{
 		[Fact]
 		public void HiddenResourceWithoutTitleReadsNullTitleAndFailsValidation()
