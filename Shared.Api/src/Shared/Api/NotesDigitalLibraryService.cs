@@ -26,17 +26,17 @@ namespace Shared.Api
 		{
 			var milestones = new MilestonesDataBuilder();
 
-			var minimalResponse = await m_resourcesApi.GetMilestonesInRangeAsync(new GetMilestonesInRangeRequestDto
+			var milestonesResponse = await m_resourcesApi.GetMilestonesInRangeAsync(new GetMilestonesInRangeRequestDto
 			{
 				ResourceId = resourceId,
 				IndexedLength = indexedLength,
 				IndexedOffset = indexedOffset,
 			}, cancellationToken);
 			// A failed or empty response gives an empty set rather than an error.
-			if (!minimalResponse.IsSuccess || minimalResponse?.Value?.Milestones == null)
+			if (!milestonesResponse.IsSuccess || milestonesResponse?.Value?.Milestones == null)
 				return milestones.Build();
 
-			foreach (var milestone in minimalResponse.Value.Milestones)
+			foreach (var milestone in milestonesResponse.Value.Milestones)
 			{
 				foreach (var milestoneReference in milestone.References)
 				{

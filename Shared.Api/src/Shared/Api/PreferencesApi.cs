@@ -23,11 +23,11 @@ namespace Shared.Api
 			var toggleIds = EnumerableUtility.EmptyIfNull(request.ToggleIds).ToList();
 			// Missing toggle ids give an empty list, and each id's state is read from the
 			// preferences stored under this resource.
-			var nativeSet = new ResourcePreferences(new Libronix.Utility.Preferences.PreferencesSource(m_preferencesManager), request.ResourceId);
+			var resourcePreferences = new ResourcePreferences(new Libronix.Utility.Preferences.PreferencesSource(m_preferencesManager), request.ResourceId);
 			var stateList = new List<ResourceToggleStateDto>();
 			foreach (var toggleId in toggleIds)
 			{
-				var expanded = nativeSet.IsToggleExpanded(toggleId).GetValue();
+				var expanded = resourcePreferences.IsToggleExpanded(toggleId).GetValue();
 				stateList.Add(new ResourceToggleStateDto
 				{
 					ToggleId = toggleId,
@@ -52,12 +52,12 @@ namespace Shared.Api
 				return ServiceResult.Failure<SetResourceToggleStatesResponseDto>(ServiceErrors.CreateRequestFieldRequired(nameof(SetResourceToggleStatesRequestDto.States)));
 			}
 
-			var nativeSet = new ResourcePreferences(new Libronix.Utility.Preferences.PreferencesSource(m_preferencesManager), request.ResourceId);
+			var resourcePreferences = new ResourcePreferences(new Libronix.Utility.Preferences.PreferencesSource(m_preferencesManager), request.ResourceId);
 
 			// Entries without a toggle id are skipped without error.
 			foreach (var state in request.States.Where(x => !StringUtility.IsNullOrEmpty(x.ToggleId)))
 			{
-				var pref = nativeSet.IsToggleExpanded(state.ToggleId);
+				var pref = resourcePreferences.IsToggleExpanded(state.ToggleId);
 
 				// Only expanded is stored; collapsed or unset deletes the value, so the default
 				// state is collapsed.

@@ -41,7 +41,7 @@ namespace Shared.Api
 		{
 			// A single-offset query is a range query of length 1, so it returns the segment
 			// containing that offset in each index.
-			var requestInRange = await GetMilestonesInRangeAsync(new GetMilestonesInRangeRequestDto
+			var milestonesInRangeResult = await GetMilestonesInRangeAsync(new GetMilestonesInRangeRequestDto
 			{
 				ResourceId = request.ResourceId,
 				IndexedOffset = request.IndexedOffset,
@@ -49,11 +49,11 @@ namespace Shared.Api
 			}, cancellationToken);
 
 			// The inner call fails when a required field is missing; that failure is handed back.
-			if (requestInRange.IsFailure)
-				return ServiceResult.Failure(requestInRange.Error);
+			if (milestonesInRangeResult.IsFailure)
+				return ServiceResult.Failure(milestonesInRangeResult.Error);
 			return ServiceResult.Success(new GetMilestonesAtOffsetResponseDto
 			{
-				Milestones = requestInRange.Value.Milestones,
+				Milestones = milestonesInRangeResult.Value.Milestones,
 			});
 		}
 

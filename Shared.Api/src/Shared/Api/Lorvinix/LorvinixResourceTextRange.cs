@@ -388,9 +388,9 @@ namespace Shared.Api.Lorvinix
 									if (absoluteStart <= absoluteEnd)
 									{
 										if (resource.UpgradeVersionedAbsoluteOffsetLength(persistedVersion, absoluteStart, absoluteEnd - absoluteStart, out var newStart, out var newLength)
-											&& resource.GetArticleOffsetFromAbsoluteCharacter(newStart, out var actualArticlet, out var actualOffset))
+											&& resource.GetArticleOffsetFromAbsoluteCharacter(newStart, out var actualArticle, out var actualOffset))
 										{
-											var range = new LorvinixResourcePosition(resource, actualArticlet, actualOffset, newStart).TextRange;
+											var range = new LorvinixResourcePosition(resource, actualArticle, actualOffset, newStart).TextRange;
 											// A zero upgraded length yields the empty range at the
 											// new start.
 											if (newLength == 0)

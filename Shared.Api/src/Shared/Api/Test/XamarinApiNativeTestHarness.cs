@@ -73,7 +73,7 @@ namespace Shared.Api.Test
 			// The request is dispatched through the test executor rather than awaited here, so
 			// this method returns before the native side has registered or answered; callers wait
 			// on the returned tasks instead.
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getMilestoneIndexConnectionString", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getMilestoneIndexConnectionString", requestJson, onRegistered, onSuccess, onCancelled));
 
 			// The response task is the first argument and the registration task the second;
 			// swapping them would make callers wait on the wrong event.
@@ -102,7 +102,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetResourceDriverVersionResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getResourceDriverVersion", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getResourceDriverVersion", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetResourceDriverVersionResponseDto>>(response.Task, registered.Task);
 		}
@@ -129,7 +129,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetResourceVersionResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getResourceVersion", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getResourceVersion", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetResourceVersionResponseDto>>(response.Task, registered.Task);
 		}
@@ -156,7 +156,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetResourceIdResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getResourceId", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getResourceId", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetResourceIdResponseDto>>(response.Task, registered.Task);
 		}
@@ -183,7 +183,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetRichTextForTextRangeResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getRichTextForTextRange", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getRichTextForTextRange", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetRichTextForTextRangeResponseDto>>(response.Task, registered.Task);
 		}
@@ -210,7 +210,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetPlainTextForTextRangeResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getPlainTextForTextRange", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getPlainTextForTextRange", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetPlainTextForTextRangeResponseDto>>(response.Task, registered.Task);
 		}
@@ -237,7 +237,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<HasBaggageFileResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "hasBaggageFile", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "hasBaggageFile", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<HasBaggageFileResponseDto>>(response.Task, registered.Task);
 		}
@@ -264,7 +264,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<CheckLicensesResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "checkLicenses", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "checkLicenses", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<CheckLicensesResponseDto>>(response.Task, registered.Task);
 		}
@@ -291,7 +291,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetOffsetFromDurablePositionContextResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getOffsetFromDurablePositionContext", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getOffsetFromDurablePositionContext", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetOffsetFromDurablePositionContextResponseDto>>(response.Task, registered.Task);
 		}
@@ -318,7 +318,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetAbsoluteOffsetFromArticleAndOffsetResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getAbsoluteOffsetFromArticleAndOffset", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getAbsoluteOffsetFromArticleAndOffset", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetAbsoluteOffsetFromArticleAndOffsetResponseDto>>(response.Task, registered.Task);
 		}
@@ -345,7 +345,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetArticleOffsetFromAbsoluteCharacterResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getArticleOffsetFromAbsoluteCharacter", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getArticleOffsetFromAbsoluteCharacter", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetArticleOffsetFromAbsoluteCharacterResponseDto>>(response.Task, registered.Task);
 		}
@@ -372,7 +372,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<ArticleIdToArticleNumberResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "articleIdToArticleNumber", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "articleIdToArticleNumber", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<ArticleIdToArticleNumberResponseDto>>(response.Task, registered.Task);
 		}
@@ -399,7 +399,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<ArticleNumberToArticleIdResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "articleNumberToArticleId", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "articleNumberToArticleId", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<ArticleNumberToArticleIdResponseDto>>(response.Task, registered.Task);
 		}
@@ -426,7 +426,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<ExtractArticleAndOffsetResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "extractArticleAndOffset", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "extractArticleAndOffset", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<ExtractArticleAndOffsetResponseDto>>(response.Task, registered.Task);
 		}
@@ -453,7 +453,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetAbsoluteRangeFromArticleResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getAbsoluteRangeFromArticle", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getAbsoluteRangeFromArticle", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetAbsoluteRangeFromArticleResponseDto>>(response.Task, registered.Task);
 		}
@@ -480,7 +480,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<TryExpandToUnitResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "tryExpandToUnit", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "tryExpandToUnit", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<TryExpandToUnitResponseDto>>(response.Task, registered.Task);
 		}
@@ -507,7 +507,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<TryMoveToUnitResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "tryMoveToUnit", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "tryMoveToUnit", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<TryMoveToUnitResponseDto>>(response.Task, registered.Task);
 		}
@@ -534,7 +534,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetExactTextResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getExactText", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getExactText", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetExactTextResponseDto>>(response.Task, registered.Task);
 		}
@@ -561,7 +561,7 @@ namespace Shared.Api.Test
 				response.SetResult(JsonUtility.FromJson<ServiceResult<GetDurablePositionContextResponseDto>>(json));
 			};
 
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "getDurablePositionContext", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "getDurablePositionContext", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<GetDurablePositionContextResponseDto>>(response.Task, registered.Task);
 		}
@@ -596,7 +596,7 @@ namespace Shared.Api.Test
 
 			// The operation name is the camel-cased form of the method name, the same convention
 			// every other method in this class uses.
-			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(s_serviceName, "crashNative", requestJson, onRegistered, onSuccess, onCancelled));
+			m_testExecutor.Run(() => m_sharedXamarinApi.HandleRequestAsync(c_serviceName, "crashNative", requestJson, onRegistered, onSuccess, onCancelled));
 
 			return new PendingRequest<ServiceResult<CrashNativeResponseDto>>(response.Task, registered.Task);
 		}
@@ -606,7 +606,7 @@ namespace Shared.Api.Test
 		/// name passed alongside it selects the specific call, so both strings must match what the
 		/// native service registers.
 		/// </summary>
-		const string s_serviceName = "XamarinApiNative";
+		const string c_serviceName = "XamarinApiNative";
 
 		readonly SharedXamarinApi m_sharedXamarinApi;
 		readonly ITestExecutor m_testExecutor;
