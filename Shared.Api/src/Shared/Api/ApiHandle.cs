@@ -47,8 +47,7 @@ namespace Shared.Api
                 m_waiting = true;
                 if (!TryFinish())
                 {
-                    var cancellationTokenRegistration = cancellationToken.Register(() => m_taskCompletionSource.TrySetCanceled());
-                    m_registrations.Add(cancellationTokenRegistration);
+                    m_registrations.Add(cancellationToken.Register(() => m_taskCompletionSource.TrySetCanceled()));
                 }
                 return m_taskCompletionSource.Task;
             }

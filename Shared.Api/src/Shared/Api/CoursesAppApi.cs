@@ -311,8 +311,7 @@ namespace Shared.Api
 							var preferencesSyncClient = new SyncV2Client(new SyncClient(preferencesClientRepository, preferencesService));
 							var syncClients = ListUtility.CreateReadOnlyCollection(guidedLearningSyncClient, notesSyncClient, preferencesSyncClient);
 
-							var callbackSubscriptions = context.Resolve<CallbackSubscriptions>();
-							callbackSubscriptions.Subscribe(syncClients);
+							context.Resolve<CallbackSubscriptions>().Subscribe(syncClients);
 
 							return syncClients;
 						}).InstancePerLifetimeScope();
@@ -323,8 +322,7 @@ namespace Shared.Api
 								var connectorProviderFactory = ConnectorProviderFactory.CreateLocalFileDatabaseFactory(Path.Combine(request.DatabasePath, "UserEventManager"));
 								var serviceUri = new Uri(request.UserEventApiUri);
 								var userEventManager = new UserEventManager(connectorProviderFactory, new UserEventServiceClient(serviceUri, new UserEventServiceClientSettings { RequestSettings = context.Resolve<WebServiceRequestSettings>() }));
-								var callbackSubscriptions = context.Resolve<CallbackSubscriptions>();
-								callbackSubscriptions.Subscribe(userEventManager);
+								context.Resolve<CallbackSubscriptions>().Subscribe(userEventManager);
 
 								return userEventManager;
 							}
@@ -377,8 +375,7 @@ namespace Shared.Api
 									GetResourceLabels = GetResourceLabels,
 									NotesDigitalLibraryService = new NotesDigitalLibraryService(resourcesApi, resourceManager)
 								});
-								var callbackSubscriptions = context.Resolve<CallbackSubscriptions>();
-								callbackSubscriptions.Subscribe(notesToolManager);
+								context.Resolve<CallbackSubscriptions>().Subscribe(notesToolManager);
 
 								return notesToolManager;
 							}
@@ -465,7 +462,7 @@ namespace Shared.Api
 		/// </summary>
 		public void Dispose()
 		{
-			((IDisposable) m_scope)?.Dispose();
+			m_scope?.Dispose();
 		}
 
 		private sealed partial class AuthenticatedWebRequestFactory : IHttpWebRequestFactory

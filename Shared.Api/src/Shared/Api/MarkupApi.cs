@@ -103,8 +103,7 @@ namespace Shared.Api
 					break;
 				}
 
-				var desiredMarkups = GetDesiredMarkups(result.Value, noteKinds);
-				markups.AddRange(desiredMarkups);
+				markups.AddRange(GetDesiredMarkups(result.Value, noteKinds));
 
 				response = result.Value;
 			}
