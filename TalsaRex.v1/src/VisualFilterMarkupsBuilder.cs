@@ -111,8 +111,7 @@ namespace TalsaRex.v1
 					{
 						Markups = new List<int>() { markupIndex }.AsReadOnly(),
 					});
-					int markupForMarkupIndexIndex = AddMarkup(markupForMarkupIndex);
-					groupMarkups.Add(markupForMarkupIndexIndex);
+					groupMarkups.Add(AddMarkup(markupForMarkupIndex));
 				}
 
 				VisualFilterMarkupDto groupMarkup = MarkupUtility.GetVisualFilterMarkupDto(new MarkupGroupMarkupDto()

@@ -110,8 +110,7 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Client
 		/// <inheritdoc />
 		protected override bool IsValidSyncId(string syncId)
 		{
-			var id = SyncId.TryParse(syncId);
-			return (id != null);
+			return SyncId.TryParse(syncId) != null;
 		}
 
 		/// <inheritdoc />

@@ -31,8 +31,7 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Client
 		/// </summary>
 		protected sealed override SyncItemState SetItemAsSyncedCore(string syncId, long version, int epoch, string uploadId)
 		{
-			var parsedId = SyncId.Parse(syncId);
-			return SetItemAsSyncedCore(parsedId, version, epoch, uploadId);
+			return SetItemAsSyncedCore(SyncId.Parse(syncId), version, epoch, uploadId);
 		}
 
 		protected sealed override void SetItemsAsSubmitErrorCore(IEnumerable<string> syncIds, string uploadId)

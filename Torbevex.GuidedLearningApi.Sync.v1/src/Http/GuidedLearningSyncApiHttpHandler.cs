@@ -84,8 +84,7 @@ namespace Torbevex.GuidedLearningApi.Sync.v1.Http
 		/// </summary>
 		protected override HttpStatusCode? TryGetCustomHttpStatusCode(string errorCode)
 		{
-			var statusCode = HttpSyncErrors.TryGetHttpStatusCode(errorCode);
-			return statusCode;
+			return HttpSyncErrors.TryGetHttpStatusCode(errorCode);
 		}
 
 		private readonly IGuidedLearningSyncApi m_service;
