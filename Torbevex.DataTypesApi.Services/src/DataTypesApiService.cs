@@ -325,7 +325,7 @@ namespace Torbevex.DataTypesApi.Services
 
 		private ServiceResult<GetReferenceResponseDto> GetReference(GetReferenceRequestDto request)
 		{
-			var idResult = new ReferenceIdDto
+			var referenceId = new ReferenceIdDto
 			{
 				Raw = request.Raw,
 				Uri = request.Uri,
@@ -336,7 +336,7 @@ namespace Torbevex.DataTypesApi.Services
 
 			// This single lookup always includes the data type name, the rendered text and range
 			// ends, each with default settings.
-			var getResult = GetReference(idResult, new ReferenceSettingsDto
+			var getResult = GetReference(referenceId, new ReferenceSettingsDto
 			{
 				DataTypeSettings = new DataTypeSettingsDto(),
 				RenderedSettings = new RenderedReferenceSettingsDto
@@ -603,10 +603,10 @@ namespace Torbevex.DataTypesApi.Services
 			}
 			else if (request.DataType != null)
 			{
-				var dataType = OpenDataType(request.DataType);
-				if (dataType.IsFailure)
-					return ServiceResult.Failure(dataType.Error);
-				currentDataType = dataType.Value as BibleDataType;
+				var dataTypeResult = OpenDataType(request.DataType);
+				if (dataTypeResult.IsFailure)
+					return ServiceResult.Failure(dataTypeResult.Error);
+				currentDataType = dataTypeResult.Value as BibleDataType;
 				if (currentDataType is null)
 					return ServiceResult.Failure(DataTypesApiServiceErrors.CreateInvalidRequestNotBibleDataType());
 			}

@@ -148,16 +148,16 @@ namespace Torbevex.FacilitySync.LorvinixSync
 				{
 					Log.Warn($"Downloading {parentChildSyncIdsToDownload.Count} missing parent items: {parentChildSyncIdsToDownload.Select(x => x.Item1).Take(10).Join(", ")}");
 
-					var downloadHeadingResults = await TryBatchDownloadAsync(repository, parentChildSyncIdsToDownload.Select(x => x.Item1)).ConfigureAwait(false);
+					var downloadParentResults = await TryBatchDownloadAsync(repository, parentChildSyncIdsToDownload.Select(x => x.Item1)).ConfigureAwait(false);
 					// Only successful downloads are integrated; failures are examined one by one
 					// below.
-					repository.IntegrateItems(downloadHeadingResults.Where(x => x.Status == SyncStatus.Success).Select(x => x.SyncItem));
+					repository.IntegrateItems(downloadParentResults.Where(x => x.Status == SyncStatus.Success).Select(x => x.SyncItem));
 
 					// This indexing assumes the batch results line up with the download list, one
 					// result per parent.
-					for (int i = 0; i < downloadHeadingResults.Count; i++)
+					for (int i = 0; i < downloadParentResults.Count; i++)
 					{
-						if (downloadHeadingResults[i].Status != SyncStatus.Success)
+						if (downloadParentResults[i].Status != SyncStatus.Success)
 						{
 							var childSyncId = parentChildSyncIdsToDownload[i].Item2;
 
