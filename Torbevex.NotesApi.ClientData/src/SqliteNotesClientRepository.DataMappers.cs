@@ -276,11 +276,11 @@ namespace Torbevex.NotesApi.ClientData
 				// Begin a transaction only when none is active, so the lookup and the insert that
 				// follows run as one unit. When the caller already holds a transaction, the row
 				// joins it and is committed or rolled back with the caller's work.
-				var outerTransaction = m_connector.Transaction == null;
+				var beginTransaction = m_connector.Transaction == null;
 				// When this method began no transaction, the using statement gets null and has
 				// nothing to dispose. When it did begin one and returns early on an existing row,
 				// the transaction is disposed without a commit, and nothing had been written.
-				using (outerTransaction ? m_connector.BeginTransaction() : null)
+				using (beginTransaction ? m_connector.BeginTransaction() : null)
 				{
 					var id = (int?) m_connector.QueryFirstOrDefault<long?>(@"select NoteIndicatorId from NoteIndicators where Name = @Name;", ("Name", name));
 					if (id != null)
@@ -291,7 +291,7 @@ namespace Torbevex.NotesApi.ClientData
 					id = (int) m_connector.QueryFirst<long>(@"insert into NoteIndicators (Name) values (@Name); select last_insert_rowid();", ("Name", name));
 					// Commit only the transaction this method began. A caller's transaction is
 					// left open for the caller to finish.
-					if (outerTransaction)
+					if (beginTransaction)
 						m_connector.CommitTransaction();
 					return id.Value;
 				}
@@ -307,14 +307,14 @@ namespace Torbevex.NotesApi.ClientData
 				if (name.Length == 0)
 					throw new ArgumentException("Name must not be empty.", nameof(name));
 
-				var outerTransaction = m_connector.Transaction == null;
-				using (outerTransaction ? m_connector.BeginTransaction() : null)
+				var beginTransaction = m_connector.Transaction == null;
+				using (beginTransaction ? m_connector.BeginTransaction() : null)
 				{
 					var id = (int?) m_connector.QueryFirstOrDefault<long?>(@"select NoteColorId from NoteColors where Name = @Name;", ("Name", name));
 					if (id != null)
 						return id.Value;
 					id = (int) m_connector.QueryFirst<long>(@"insert into NoteColors (Name) values (@Name); select last_insert_rowid();", ("Name", name));
-					if (outerTransaction)
+					if (beginTransaction)
 						m_connector.CommitTransaction();
 					return id.Value;
 				}
@@ -330,14 +330,14 @@ namespace Torbevex.NotesApi.ClientData
 				if (name.Length == 0)
 					throw new ArgumentException("Name must not be empty.", nameof(name));
 
-				var outerTransaction = m_connector.Transaction == null;
-				using (outerTransaction ? m_connector.BeginTransaction() : null)
+				var beginTransaction = m_connector.Transaction == null;
+				using (beginTransaction ? m_connector.BeginTransaction() : null)
 				{
 					var id = (int?) m_connector.QueryFirstOrDefault<long?>(@"select NoteStyleId from NoteStyles where Name = @Name;", ("Name", name));
 					if (id != null)
 						return id.Value;
 					id = (int) m_connector.QueryFirst<long>(@"insert into NoteStyles (Name) values (@Name); select last_insert_rowid();", ("Name", name));
-					if (outerTransaction)
+					if (beginTransaction)
 						m_connector.CommitTransaction();
 					return id.Value;
 				}
@@ -357,15 +357,15 @@ namespace Torbevex.NotesApi.ClientData
 			{
 				// A read-only lookup (createIfMissing false) never opens a transaction, because it
 				// writes nothing.
-				var outerTransaction = createIfMissing && connector.Transaction == null;
-				using (outerTransaction ? connector.BeginTransaction() : null)
+				var beginTransaction = createIfMissing && connector.Transaction == null;
+				using (beginTransaction ? connector.BeginTransaction() : null)
 				{
 					var id = connector.QueryFirstOrDefault<long?>(@"select ResourceVersionId from ResourceVersions where ResourceId = @ResourceId and Version = @Version;", ("ResourceId", resourceId), ("Version", resourceVersion));
 					// When createIfMissing is false and no row matches, the method returns null
 					// and the table is left unchanged.
 					if (createIfMissing && id == null)
 						id = connector.QueryFirst<long>(@"insert into ResourceVersions (ResourceId, Version) values (@ResourceId, @Version); select last_insert_rowid();", ("ResourceId", resourceId), ("Version", resourceVersion));
-					if (outerTransaction)
+					if (beginTransaction)
 						connector.CommitTransaction();
 					return id;
 				}
@@ -373,13 +373,13 @@ namespace Torbevex.NotesApi.ClientData
 
 			public int? TryGetDataTypeId(string dataTypeName, bool createIfMissing)
 			{
-				var outerTransaction = createIfMissing && m_connector.Transaction == null;
-				using (outerTransaction ? m_connector.BeginTransaction() : null)
+				var beginTransaction = createIfMissing && m_connector.Transaction == null;
+				using (beginTransaction ? m_connector.BeginTransaction() : null)
 				{
 					var id = m_connector.QueryFirstOrDefault<long?>(@"select DataTypeId from DataTypes where Name = @Name;", ("Name", dataTypeName));
 					if (createIfMissing && id == null)
 						id = m_connector.QueryFirst<long>(@"insert into DataTypes (Name) values (@Name); select last_insert_rowid();", ("Name", dataTypeName));
-					if (outerTransaction)
+					if (beginTransaction)
 						m_connector.CommitTransaction();
 					// The rowid is read as long and narrowed to int?. Null stays null, so a
 					// missing row comes back as null.
@@ -389,13 +389,13 @@ namespace Torbevex.NotesApi.ClientData
 
 			public int? TryGetLanguageId(string languageName, bool createIfMissing)
 			{
-				var outerTransaction = createIfMissing && m_connector.Transaction == null;
-				using (outerTransaction ? m_connector.BeginTransaction() : null)
+				var beginTransaction = createIfMissing && m_connector.Transaction == null;
+				using (beginTransaction ? m_connector.BeginTransaction() : null)
 				{
 					var id = m_connector.QueryFirstOrDefault<long?>(@"select LanguageId from Languages where Name = @Name;", ("Name", languageName));
 					if (createIfMissing && id == null)
 						id = m_connector.QueryFirst<long>(@"insert into Languages (Name) values (@Name); select last_insert_rowid();", ("Name", languageName));
-					if (outerTransaction)
+					if (beginTransaction)
 						m_connector.CommitTransaction();
 					return (int?) id;
 				}
@@ -403,13 +403,13 @@ namespace Torbevex.NotesApi.ClientData
 
 			public int? TryGetResourceIdId(string resourceId, bool createIfMissing)
 			{
-				var outerTransaction = createIfMissing && m_connector.Transaction == null;
-				using (outerTransaction ? m_connector.BeginTransaction() : null)
+				var beginTransaction = createIfMissing && m_connector.Transaction == null;
+				using (beginTransaction ? m_connector.BeginTransaction() : null)
 				{
 					var id = m_connector.QueryFirstOrDefault<long?>(@"select ResourceIdId from ResourceIds where ResourceId = @ResourceId;", ("ResourceId", resourceId));
 					if (createIfMissing && id == null)
 						id = m_connector.QueryFirst<long>(@"insert into ResourceIds (ResourceId) values (@ResourceId); select last_insert_rowid();", ("ResourceId", resourceId));
-					if (outerTransaction)
+					if (beginTransaction)
 						m_connector.CommitTransaction();
 					return (int?) id;
 				}
@@ -422,13 +422,13 @@ namespace Torbevex.NotesApi.ClientData
 
 			public static int? TryGetWorkflowTemplateIdId(string templateId, bool createIfMissing, DbConnector connector)
 			{
-				var outerTransaction = createIfMissing && connector.Transaction == null;
-				using (outerTransaction ? connector.BeginTransaction() : null)
+				var beginTransaction = createIfMissing && connector.Transaction == null;
+				using (beginTransaction ? connector.BeginTransaction() : null)
 				{
 					var id = connector.QueryFirstOrDefault<long?>(@"select WorkflowTemplateIdId from WorkflowTemplateIds where WorkflowTemplateId = @WorkflowTemplateId;", ("WorkflowTemplateId", templateId));
 					if (createIfMissing && id == null)
 						id = connector.QueryFirst<long>(@"insert into WorkflowTemplateIds (WorkflowTemplateId) values (@WorkflowTemplateId); select last_insert_rowid();", ("WorkflowTemplateId", templateId));
-					if (outerTransaction)
+					if (beginTransaction)
 						connector.CommitTransaction();
 					return (int?) id;
 				}
@@ -441,13 +441,13 @@ namespace Torbevex.NotesApi.ClientData
 
 			public static int? TryGetWorkflowKeyId(string key, bool createIfMissing, DbConnector connector)
 			{
-				var outerTransaction = createIfMissing && connector.Transaction == null;
-				using (outerTransaction ? connector.BeginTransaction() : null)
+				var beginTransaction = createIfMissing && connector.Transaction == null;
+				using (beginTransaction ? connector.BeginTransaction() : null)
 				{
 					var id = connector.QueryFirstOrDefault<long?>(@"select WorkflowKeyId from WorkflowKeys where WorkflowKey = @WorkflowKey;", ("WorkflowKey", key));
 					if (createIfMissing && id == null)
 						id = connector.QueryFirst<long>(@"insert into WorkflowKeys (WorkflowKey) values (@WorkflowKey); select last_insert_rowid();", ("WorkflowKey", key));
-					if (outerTransaction)
+					if (beginTransaction)
 						connector.CommitTransaction();
 					return (int?) id;
 				}
@@ -460,13 +460,13 @@ namespace Torbevex.NotesApi.ClientData
 
 			public static int? TryGetGuideSectionId(string key, bool createIfMissing, DbConnector connector)
 			{
-				var outerTransaction = createIfMissing && connector.Transaction == null;
-				using (outerTransaction ? connector.BeginTransaction() : null)
+				var beginTransaction = createIfMissing && connector.Transaction == null;
+				using (beginTransaction ? connector.BeginTransaction() : null)
 				{
 					var id = connector.QueryFirstOrDefault<long?>(@"select GuideSectionId from GuideSections where GuideSection = @GuideSection;", ("GuideSection", key));
 					if (createIfMissing && id == null)
 						id = connector.QueryFirst<long>(@"insert into GuideSections (GuideSection) values (@GuideSection); select last_insert_rowid();", ("GuideSection", key));
-					if (outerTransaction)
+					if (beginTransaction)
 						connector.CommitTransaction();
 					return (int?) id;
 				}
@@ -479,13 +479,13 @@ namespace Torbevex.NotesApi.ClientData
 
 			public static int? TryGetInputIdId(string key, bool createIfMissing, DbConnector connector)
 			{
-				var outerTransaction = createIfMissing && connector.Transaction == null;
-				using (outerTransaction ? connector.BeginTransaction() : null)
+				var beginTransaction = createIfMissing && connector.Transaction == null;
+				using (beginTransaction ? connector.BeginTransaction() : null)
 				{
 					var id = connector.QueryFirstOrDefault<long?>(@"select InputIdId from InputIds where InputId = @InputId;", ("InputId", key));
 					if (createIfMissing && id == null)
 						id = connector.QueryFirst<long>(@"insert into InputIds (InputId) values (@InputId); select last_insert_rowid();", ("InputId", key));
-					if (outerTransaction)
+					if (beginTransaction)
 						connector.CommitTransaction();
 					return (int?) id;
 				}

@@ -33,8 +33,8 @@ namespace Torbevex.NotesApi.ClientData
 			{
 				var markups = new List<(int Offset, int Length, NoteRecord NoteRecord, bool StartsBefore, bool EndsAfter)>();
 
-				var dataTypeIdToName = CreateNotesDataMapper(connection);
-				long? resourceVersionId = NotesDataUtility.TryGetResourceVersionId(dataTypeIdToName, resourceId, resourceVersion);
+				var mapper = CreateNotesDataMapper(connection);
+				long? resourceVersionId = NotesDataUtility.TryGetResourceVersionId(mapper, resourceId, resourceVersion);
 
 				// NoteId and ExternalId are always selected, because the notes are de-duplicated
 				// by NoteId and the markups are reported by ExternalId.
@@ -85,7 +85,7 @@ namespace Torbevex.NotesApi.ClientData
 							var dataTypeNames = new Dictionary<int, string>();
 							foreach (string dataTypeName in milestones.ReferenceDataTypes)
 							{
-								int? dataTypeId = NotesDataUtility.TryGetDataTypeId(dataTypeIdToName, dataTypeName);
+								int? dataTypeId = NotesDataUtility.TryGetDataTypeId(mapper, dataTypeName);
 								// Data types not yet known to the local database are dropped,
 								// because no stored reference anchor can use them.
 								if (dataTypeId is object)
@@ -114,7 +114,7 @@ namespace Torbevex.NotesApi.ClientData
 							var languageNames = new Dictionary<int, string>();
 							foreach (string language in milestones.HeadwordLanguages)
 							{
-								int? languageId = NotesDataUtility.TryGetLanguageId(dataTypeIdToName, language);
+								int? languageId = NotesDataUtility.TryGetLanguageId(mapper, language);
 								if (languageId is object)
 									languageNames[languageId.Value] = language;
 							}
@@ -143,7 +143,7 @@ namespace Torbevex.NotesApi.ClientData
 						if (wordNumberCorpora.TryGetValue(resourceId, out var currentCorpora))
 						{
 							var sw = Stopwatch.StartNew();
-							var versionToResourceVersionIdDictionary = connection.Enumerate<ResourceVersionRecord>(@"
+							var resourceVersionIdsByResourceId = connection.Enumerate<ResourceVersionRecord>(@"
 								select rv.ResourceId, rv.ResourceVersionId
 								from Notes n
 								inner join NoteAnchorTextRanges tr ON tr.NoteId = n.NoteId
@@ -153,24 +153,24 @@ namespace Torbevex.NotesApi.ClientData
 								.Where(x => !m_versionsWithoutAnchors.Contains(x.ResourceId))
 								.DistinctBy(x => x.ResourceId)
 								.ToDictionary(x => x.ResourceId, x => x.ResourceVersionId);
-							Log.Info("Found {0} text range anchor resources. ({1}ms)", versionToResourceVersionIdDictionary.Count, sw.ElapsedMilliseconds);
+							Log.Info("Found {0} text range anchor resources. ({1}ms)", resourceVersionIdsByResourceId.Count, sw.ElapsedMilliseconds);
 							sw = Stopwatch.StartNew();
 							// These are the corpora of every current resource that holds text
 							// range anchors. Only those sharing a corpus with the current resource
 							// are searched.
-							wordNumberCorpora = await m_digitalLibraryService.GetWordNumberCorporaAsync(versionToResourceVersionIdDictionary.Select(x => x.Key).ToList(), cancellationToken).ConfigureAwait(false);
-							Log.Info("Found {0} corpora sets for {1} resources. ({2}ms)", wordNumberCorpora.Count, versionToResourceVersionIdDictionary.Count, sw.ElapsedMilliseconds);
-							m_versionsWithoutAnchors.UnionWith(versionToResourceVersionIdDictionary.Keys.Where(x => !wordNumberCorpora.ContainsKey(x)));
-							var intersectingResourceIds = new List<long>();
+							wordNumberCorpora = await m_digitalLibraryService.GetWordNumberCorporaAsync(resourceVersionIdsByResourceId.Select(x => x.Key).ToList(), cancellationToken).ConfigureAwait(false);
+							Log.Info("Found {0} corpora sets for {1} resources. ({2}ms)", wordNumberCorpora.Count, resourceVersionIdsByResourceId.Count, sw.ElapsedMilliseconds);
+							m_versionsWithoutAnchors.UnionWith(resourceVersionIdsByResourceId.Keys.Where(x => !wordNumberCorpora.ContainsKey(x)));
+							var intersectingResourceVersionIds = new List<long>();
 							foreach (var corpus in wordNumberCorpora)
 							{
 								if (corpus.Value.Intersect(currentCorpora).Any())
-									intersectingResourceIds.Add(versionToResourceVersionIdDictionary[corpus.Key]);
+									intersectingResourceVersionIds.Add(resourceVersionIdsByResourceId[corpus.Key]);
 							}
 
 							// Same empty "in ()" guard: with no matching resource, no
 							// corresponding markup is added.
-							if (intersectingResourceIds.Count != 0)
+							if (intersectingResourceVersionIds.Count != 0)
 							{
 								sw = Stopwatch.StartNew();
 								var textRangeAnchors = connection.QueryNoCache<(string ResourceId, string ResourceVersion, long ResourceVersionId, int Offset, int PastEnd, int WordNumberCount, byte[] WordNumbers, NoteRecord NoteRecord)>(@$"
@@ -179,10 +179,10 @@ namespace Torbevex.NotesApi.ClientData
 									inner join NoteAnchorTextRanges tr on tr.NoteId = n.NoteId
 									inner join ResourceVersions rv on rv.ResourceVersionId = tr.ResourceVersionId
 									where n.IsDeleted = 0 and n.IsTrashed = 0 and n.NotebookExternalId in (select '' union all select ExternalId from Notebooks where IsDeleted = 0 and IsTrashed = 0) and
-										rv.ResourceVersionId in ({StringUtility.Join(intersectingResourceIds.Select(x => InvariantConvert.ToInvariantString(x)), ",")}) and tr.WordNumberCount != 0;");
-								Log.Info("Found {0} text range anchors in {1} matching resources. ({2}ms)", textRangeAnchors.Count, intersectingResourceIds.Count, sw.ElapsedMilliseconds);
+										rv.ResourceVersionId in ({StringUtility.Join(intersectingResourceVersionIds.Select(x => InvariantConvert.ToInvariantString(x)), ",")}) and tr.WordNumberCount != 0;");
+								Log.Info("Found {0} text range anchors in {1} matching resources. ({2}ms)", textRangeAnchors.Count, intersectingResourceVersionIds.Count, sw.ElapsedMilliseconds);
 								var wordNumberSets = new WordNumberSet[textRangeAnchors.Count];
-								bool hasCachedWordNumberSets = false;
+								bool hasMissingWordNumberSets = false;
 								for (int i = 0; i < textRangeAnchors.Count; i++)
 								{
 									var textRangeAnchor = textRangeAnchors[i];
@@ -191,10 +191,10 @@ namespace Torbevex.NotesApi.ClientData
 									// A null entry means no stored word numbers, or a failed load.
 									// It must come from the in-memory cache or the service.
 									if (wordNumberSets[i] is null)
-										hasCachedWordNumberSets = true;
+										hasMissingWordNumberSets = true;
 								}
 
-								if (hasCachedWordNumberSets)
+								if (hasMissingWordNumberSets)
 								{
 									var unresolvedResourceIndexes = new List<(int Index, string ResourceId, string ResourceVersion, int Offset, int PastEnd, int WordNumberCount)>();
 									// The cache is shared across concurrent calls. The lock is
@@ -263,14 +263,14 @@ namespace Torbevex.NotesApi.ClientData
 								// Index i ties each returned set of text ranges back to the anchor
 								// whose word numbers produced it. One anchor may map to several
 								// ranges.
-								var textRangeAnchorIndexes = textRangeSetsFromWordNumbers.SelectMany((r, i) => r.Select(x => (TextRange: x, textRangeAnchors[i].NoteRecord)));
+								var textRangeMatches = textRangeSetsFromWordNumbers.SelectMany((r, i) => r.Select(x => (TextRange: x, textRangeAnchors[i].NoteRecord)));
 								// Filtering is skipped only for a whole-resource request (Offset
 								// 0, Length near int.MaxValue). Sums are widened to long because
 								// Offset + Length can exceed int.MaxValue.
 								if (range.Offset > 0 || range.Length < int.MaxValue - 1)
-									textRangeAnchorIndexes = textRangeAnchorIndexes.Where(r => r.TextRange.Item1 < (long) range.Offset + range.Length && (long) r.TextRange.Item1 + r.TextRange.Item2 > range.Offset);
+									textRangeMatches = textRangeMatches.Where(r => r.TextRange.Item1 < (long) range.Offset + range.Length && (long) r.TextRange.Item1 + r.TextRange.Item2 > range.Offset);
 								markups.AddRange(
-									from match in textRangeAnchorIndexes
+									from match in textRangeMatches
 									let startsBefore = match.TextRange.Item1 < range.Offset
 									let offset = startsBefore ? range.Offset : match.TextRange.Item1
 									let endsAfter = (long) match.TextRange.Item1 + match.TextRange.Item2 > (long) range.Offset + range.Length
@@ -294,7 +294,7 @@ namespace Torbevex.NotesApi.ClientData
 				{
 					// add note only once
 					if (notes is object && !notes.ContainsKey(r.NoteRecord.NoteId))
-						notes.Add(r.NoteRecord.NoteId, await NotesDataUtility.GetNoteFromRecordAsync(r.NoteRecord, m_userId, noteFields, dataTypeIdToName, cancellationToken).ConfigureAwait(false));
+						notes.Add(r.NoteRecord.NoteId, await NotesDataUtility.GetNoteFromRecordAsync(r.NoteRecord, m_userId, noteFields, mapper, cancellationToken).ConfigureAwait(false));
 					markupsDto.Add((r.Offset, r.Length, r.NoteRecord.ExternalId, r.StartsBefore, r.EndsAfter));
 				}
 

@@ -31,16 +31,16 @@ namespace Torbevex.NotesApi.ClientData
 				// c_maxCachedWordNumberCount pairs of parameters.
 				foreach (var batch in syncIds.EnumerateBatches(c_maxCachedWordNumberCount))
 				{
-					var syncIdStrings = batch.Select(SyncId.Parse).ToList();
+					var parsedSyncIds = batch.Select(SyncId.Parse).ToList();
 					// Each parsed id adds one "(SyncDocId = @SyncDocIdN and Kind = @KindN)" term.
 					// With three ids the where clause holds three terms joined by "or".
 					var sql = @"
 							select s.SyncDocId, s.Kind
 							from SyncItems s
-							where " + string.Join(" or ", syncIdStrings.Select((_, index) => StringUtility.FormatInvariant("(s.SyncDocId = @SyncDocId{0} and s.Kind = @Kind{0})", index))) + ";";
+							where " + string.Join(" or ", parsedSyncIds.Select((_, index) => StringUtility.FormatInvariant("(s.SyncDocId = @SyncDocId{0} and s.Kind = @Kind{0})", index))) + ";";
 					// Parameter names use the same index as the SQL terms, so the two projections
 					// must keep the same order.
-					requestedItems.AddRange(cn.EnumerateNoCache<(string SyncDocId, SyncItemKind Kind)>(sql, syncIdStrings.SelectMany((x, index) => new (string, object)[] { ($"SyncDocId{index}", x.DocId), ($"Kind{index}", x.Kind) })).Select(x => new SyncId(x.SyncDocId, x.Kind).ToString()));
+					requestedItems.AddRange(cn.EnumerateNoCache<(string SyncDocId, SyncItemKind Kind)>(sql, parsedSyncIds.SelectMany((x, index) => new (string, object)[] { ($"SyncDocId{index}", x.DocId), ($"Kind{index}", x.Kind) })).Select(x => new SyncId(x.SyncDocId, x.Kind).ToString()));
 				}
 
 				return requestedItems;
@@ -49,9 +49,9 @@ namespace Torbevex.NotesApi.ClientData
 
 		public async Task MarkItemsAsSubmitErrorAsync(IEnumerable<string> syncIds, string uploadId, CancellationToken cancellationToken)
 		{
-			var syncIdStrings = syncIds.Select(SyncId.Parse).ToList();
+			var parsedSyncIds = syncIds.Select(SyncId.Parse).ToList();
 			// An empty input returns before any connection or transaction is opened.
-			if (syncIdStrings.Count == 0)
+			if (parsedSyncIds.Count == 0)
 				return;
 
 			using (var cn = OpenConnector())
@@ -59,7 +59,7 @@ namespace Torbevex.NotesApi.ClientData
 			{
 				// All updates run in one transaction, so a cancellation before the commit applies
 				// none of them.
-				foreach (var syncId in syncIdStrings)
+				foreach (var syncId in parsedSyncIds)
 				{
 					cancellationToken.ThrowIfCancellationRequested();
 					// Only rows still submitting or submitted under this upload id are flagged.

@@ -179,18 +179,18 @@ namespace Torbevex.NotesApi.ClientData
 				foreach (var syncId in syncIds.Select(SyncId.Parse))
 				{
 					cancellationToken.ThrowIfCancellationRequested();
-					string syncDocKindColumnName;
+					string syncDocKindCondition;
 					if (syncId.DocKind == SyncDocKind.Note)
-						syncDocKindColumnName = "NoteId is not null";
+						syncDocKindCondition = "NoteId is not null";
 					else if (syncId.DocKind == SyncDocKind.Notebook)
-						syncDocKindColumnName = "NotebookId is not null";
+						syncDocKindCondition = "NotebookId is not null";
 					else
 						throw new InvalidOperationException("Unexpected DocKind.");
 
 					connector.Execute(@"
 						update SyncItems
 						set LastUploadId = @UploadId, SyncState = @SyncStateSubmitted
-						where SyncState = @SyncStateSubmitting and " + syncDocKindColumnName + @" and SyncDocId = @SyncDocId;",
+						where SyncState = @SyncStateSubmitting and " + syncDocKindCondition + @" and SyncDocId = @SyncDocId;",
 						("UploadId", uploadId),
 						("UtcDateTime", NotesApiUtility.RenderDateTime(utcDateTime)),
 						("SyncDocId", syncId.DocId),

@@ -201,7 +201,7 @@ namespace Torbevex.NotesApi.ClientData
 
 			public async Task<SyncItemDto> CreateNoteSyncItemAsync(NoteHeadingDto heading, CancellationToken cancellationToken)
 			{
-				var userUUID = m_repository.m_userIdAsString;
+				var userIdAsString = m_repository.m_userIdAsString;
 				// The note is created as deleted, with an empty notebook and a fresh revision
 				// token, because only the heading exists at this point. CreatedBy and ModifiedBy
 				// are stored as null when they equal the current user.
@@ -209,8 +209,8 @@ namespace Torbevex.NotesApi.ClientData
 					insert into Notes (ExternalId, RevisionToken, ImportId, CreatedDate, CreatedBy, ModifiedDate, ModifiedBy, IsTrashed, IsDeleted, Kind, NotebookExternalId, Role)
 					values (@ExternalId, @RevisionToken, @ImportId, @CreatedDate, @CreatedBy, @ModifiedDate, @ModifiedBy, @IsTrashed, @IsDeleted, @Kind, @NotebookExternalId, @Role);",
 					("ExternalId", heading.ExternalId),("RevisionToken", NotesCoreUtility.CreateGuidString()), ("ImportId", heading.ImportId),
-					("CreatedDate", heading.Created), ("CreatedBy", heading.CreatedBy == userUUID ? null : heading.CreatedBy),
-					("ModifiedDate", heading.Created), ("ModifiedBy", heading.CreatedBy == userUUID ? null : heading.CreatedBy),
+					("CreatedDate", heading.Created), ("CreatedBy", heading.CreatedBy == userIdAsString ? null : heading.CreatedBy),
+					("ModifiedDate", heading.Created), ("ModifiedBy", heading.CreatedBy == userIdAsString ? null : heading.CreatedBy),
 					("IsTrashed", false), ("IsDeleted", true), ("Kind", NoteKindIdMapper.Map(heading.NoteKind.GetValueOrDefault().MapNoteKind())),
 					("NotebookExternalId", ""), ("Role", RoleId.Owner));
 				var ct = GetLocalChangeTrackerForNote(heading.ExternalId);

@@ -135,7 +135,7 @@ namespace Torbevex.NotesApi.v1
 		/// <summary>
 		/// Returns true if the specified server identifier is valid.
 		/// </summary>
-		public static bool IsValidServerId(string? clientId) => clientId != null && s_serverIdRegex.IsMatch(clientId);
+		public static bool IsValidServerId(string? serverId) => serverId != null && s_serverIdRegex.IsMatch(serverId);
 
 		/// <summary>
 		/// Returns true if the specified client identifier is valid.

@@ -254,20 +254,20 @@ namespace Torbevex.NotesApi.ClientCore.Data
 			// The stored style name may hold a highlight and a markup style separated by the first
 			// colon. Example: "underline:dotted" yields highlight "underline" and markup style
 			// "dotted". A name without a colon is the highlight alone, with a null markup style.
-			var colon = mapper.GetNoteStyleName(noteRecord.NoteStyleId.Value);
+			var styleName = mapper.GetNoteStyleName(noteRecord.NoteStyleId.Value);
 			string markupStyle = null;
-			var colonIndex = colon.IndexOf(':');
+			var colonIndex = styleName.IndexOf(':');
 			if (colonIndex != -1)
 			{
-				markupStyle = colon.Substring(colonIndex + 1);
-				colon = colon.Substring(0, colonIndex);
+				markupStyle = styleName.Substring(colonIndex + 1);
+				styleName = styleName.Substring(0, colonIndex);
 			}
 
 			return new NoteStyleDto
 			{
 				Indicator = new NoteIndicator(mapper.GetNoteIndicatorName(noteRecord.NoteIndicatorId.Value)),
 				Color = new NoteColor(mapper.GetNoteColorName(noteRecord.NoteColorId.Value)),
-				Highlight = new NoteHighlight(colon),
+				Highlight = new NoteHighlight(styleName),
 				MarkupStyle = markupStyle,
 			};
 		}
