@@ -67,9 +67,9 @@ namespace Torbevex.NotesApi.ClientData
 					cn.Execute(@"
 							update SyncItems set SyncState = @SyncStateSubmitError
 							where LastUploadId = @UploadId and SyncState in (@SyncStateSubmitting, @SyncStateSubmitted) and SyncDocId = @SyncDocId and Kind = @Kind;",
-						("SyncStateSubmitError", (int) SyncItemState.SubmitError),
-						("SyncStateSubmitting", (int) SyncItemState.Submitting),
-						("SyncStateSubmitted", (int) SyncItemState.Submitted),
+						("SyncStateSubmitError", SyncItemState.SubmitError),
+						("SyncStateSubmitting", SyncItemState.Submitting),
+						("SyncStateSubmitted", SyncItemState.Submitted),
 						("UploadId", uploadId), ("SyncDocId", syncId.DocId), (nameof(SyncId.Kind), syncId.Kind));
 				}
 
@@ -88,7 +88,7 @@ namespace Torbevex.NotesApi.ClientData
 
 					update SyncItems set SyncState = @SyncStateModified
 					where {(epoch == null ? "" : "Epoch > @Epoch and")} (SyncState = @SyncStateSubmitted or SyncState = @SyncStateSynced);",
-					("Epoch", epoch), ("SyncStateModified", (int) SyncItemState.Modified), ("SyncStateSubmitted", (int) SyncItemState.Submitted), ("SyncStateSynced", (int) SyncItemState.Synced));
+					("Epoch", epoch), ("SyncStateModified", SyncItemState.Modified), ("SyncStateSubmitted", SyncItemState.Submitted), ("SyncStateSynced", SyncItemState.Synced));
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace Torbevex.NotesApi.ClientData
 					select count(1)
 					from SyncItems
 					where SyncState = @SyncState;",
-					("SyncState", (int) SyncItemState.SubmitError)) > 0;
+					("SyncState", SyncItemState.SubmitError)) > 0;
 			}
 		}
 
@@ -114,7 +114,7 @@ namespace Torbevex.NotesApi.ClientData
 					select count(1)
 					from SyncItems
 					where SyncState = @SyncState;",
-					("SyncState", (int) SyncItemState.DownloadError)) > 0;
+					("SyncState", SyncItemState.DownloadError)) > 0;
 			}
 		}
 
