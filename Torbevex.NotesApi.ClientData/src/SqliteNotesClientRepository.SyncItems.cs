@@ -112,7 +112,7 @@ namespace Torbevex.NotesApi.ClientData
 					("Kind", SyncItemKindMapper.Map(SyncItemKind.NotebookHeading)),
 					("NotebookId", notebookRecord.NotebookId),
 					("ModifiedUtc", heading.Created),
-					("SyncState", 1),
+					("SyncState", SyncItemState.Modified),
 					("IsDeleted", true)
 				);
 
@@ -311,9 +311,9 @@ namespace Torbevex.NotesApi.ClientData
 				// State 2 is the state this method sets below, so items gathered earlier but never
 				// finished are gathered again on the next call. State 5 items are added only when
 				// the caller asks for error items.
-				var itemSyncStates = new List<int>() { 1, 2 };
+				var itemSyncStates = new List<int>() { SyncItemState.Modified, SyncItemState.Submitting };
 				if (includeErrorItems)
-					itemSyncStates.Add(5);
+					itemSyncStates.Add(SyncItemState.SubmitError);
 				var itemSyncStateStrings = itemSyncStates.Select(x => x.ToInvariantString());
 				var itemSyncStateInPart = itemSyncStateStrings.Join(", ");
 
@@ -333,13 +333,13 @@ namespace Torbevex.NotesApi.ClientData
 					var syncRecord = item.Item2;
 					syncItems.Add(NotesDataUtility.CreateNoteSyncItem(syncRecord, noteRecord, m_userId, SyncItemPurpose.Upload, notesDataMapper));
 
-					// Each row is marked as state 2 in the same transaction that reads it. If the
+					// Each row is marked as submitting in the same transaction that reads it. If the
 					// method throws before the commit, the rows keep their earlier state.
 					connector.Execute(@"
 						update SyncItems
 						set SyncState = @SyncState
 						where SyncItemId = @SyncItemId;",
-						("SyncState", 2),
+						("SyncState", SyncItemState.Submitting),
 						("SyncItemId", syncRecord.SyncItemId));
 				}
 
@@ -363,7 +363,7 @@ namespace Torbevex.NotesApi.ClientData
 						update SyncItems
 						set SyncState = @SyncState
 						where SyncItemId = @SyncItemId;",
-						("SyncState", 2),
+						("SyncState", SyncItemState.Submitting),
 						("SyncItemId", syncRecord.SyncItemId));
 				}
 
@@ -383,7 +383,7 @@ namespace Torbevex.NotesApi.ClientData
 					select {s_syncItemColumnsSql}
 					from SyncItems s
 					where SyncDocId is not null and SyncState = @SyncState;",
-					("SyncState", 6))
+					("SyncState", SyncItemState.DownloadError))
 					.Select(syncItemRecord => new SyncId(syncItemRecord.SyncDocId, syncItemRecord.Kind).ToString())
 					.ToList();
 

@@ -226,7 +226,7 @@ namespace Torbevex.NotesApi.ClientData
 					insert into SyncItems (Kind, NoteId, ModifiedUtc, SyncState, IsDeleted)
 					values (@Kind, @NoteId, @ModifiedUtc, @SyncState, @IsDeleted);",
 					("Kind", SyncItemKindMapper.Map(SyncItemKind.NoteHeading)),  ("NoteId", noteRecord.NoteId), ("ModifiedUtc", heading.Created),
-					("SyncState", 1), ("IsDeleted", true));
+					("SyncState", SyncItemState.Modified), ("IsDeleted", true));
 				// This read is also by last_insert_rowid(), so it has to come directly after the
 				// SyncItems insert.
 				var syncItemRecord = m_connector.QueryFirstOrDefault<SyncItemRecord>($@"
@@ -278,7 +278,7 @@ namespace Torbevex.NotesApi.ClientData
 				// LastEditorId is cleared.
 				Verify.IsTrue(item.Sync.User == m_repository.m_userIdAsString);
 				syncItemRecord.LastEditorId = null;
-				syncItemRecord.SyncState = 1;
+				syncItemRecord.SyncState = SyncItemState.Modified;
 
 				// A SyncItemId above zero means the row was loaded from the database, so it is
 				// updated; a record built just above has no ID yet and is inserted.

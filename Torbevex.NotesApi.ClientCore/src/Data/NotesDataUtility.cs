@@ -399,7 +399,7 @@ namespace Torbevex.NotesApi.ClientCore.Data
 				NoteId = noteId,
 				IsDeleted = true,
 				ModifiedUtc = modified,
-				SyncState = 1,
+				SyncState = SyncItemState.Modified,
 			};
 		}
 
@@ -416,7 +416,7 @@ namespace Torbevex.NotesApi.ClientCore.Data
 				NotebookId = notebookId,
 				IsDeleted = true,
 				ModifiedUtc = modified,
-				SyncState = 1,
+				SyncState = SyncItemState.Modified,
 			};
 		}
 
