@@ -50,9 +50,8 @@ namespace Torbevex.NotesApi.ClientCore
 
 			// The mapping only upcasts the generated DTO to the sync interface, and a failed
 			// result passes through unchanged.
-			var response = (await m_api.GetSyncServerInfoAsync(request, cancellationToken).ConfigureAwait(false))
+			return (await m_api.GetSyncServerInfoAsync(request, cancellationToken).ConfigureAwait(false))
 				.Map<IFacilityGetSyncServerInfoResponseDto>(x => x);
-			return response;
 		}
 
 		/// <summary>

@@ -44,12 +44,11 @@ namespace Torbevex.NotesApi.ClientData
 				// user delegate from executing while the lock is held.
 				cachedResultTask = cache.GetOrAddValue(key, k =>
 				{
-					var task = Task.Run(async () =>
+					return Task.Run(async () =>
 					{
 						try
 						{
-							var result = await createValue(cacheCancellationToken).ConfigureAwait(false);
-							return result;
+							return await createValue(cacheCancellationToken).ConfigureAwait(false);
 						}
 						catch (Exception)
 						{
@@ -63,8 +62,6 @@ namespace Torbevex.NotesApi.ClientData
 							throw;
 						}
 					}, cacheCancellationToken);
-
-					return task;
 				});
 			}
 			// Waits without observing the result, so a caller's own cancellation returns early

@@ -13,9 +13,7 @@ namespace Torbevex.NotesApi.ClientData
 		{
 			// Cache is applied to the command before it runs; use this only when the SQL string
 			// repeats, or each distinct text adds a new cached entry.
-			var command = connector.Command(sql, parameters);
-			command = command.Cache();
-			return command.Execute();
+			return connector.Command(sql, parameters).Cache().Execute();
 		}
 
 		public static int ExecuteNoCache(this DbConnector connector, string sql, IEnumerable<(string Name, object Value)> parameters)
@@ -32,9 +30,7 @@ namespace Torbevex.NotesApi.ClientData
 
 		public static IReadOnlyList<T> Query<T>(this DbConnector connector, string sql, params (string Name, object Value)[] parameters)
 		{
-			var command = connector.Command(sql, parameters);
-			command = command.Cache();
-			return command.Query<T>();
+			return connector.Command(sql, parameters).Cache().Query<T>();
 		}
 
 		public static IReadOnlyList<T> QueryNoCache<T>(this DbConnector connector, string sql, IEnumerable<(string Name, object Value)> parameters)
@@ -49,9 +45,7 @@ namespace Torbevex.NotesApi.ClientData
 
 		public static T QueryFirst<T>(this DbConnector connector, string sql, params (string Name, object Value)[] parameters)
 		{
-			var command = connector.Command(sql, parameters);
-			command = command.Cache();
-			return command.QueryFirst<T>();
+			return connector.Command(sql, parameters).Cache().QueryFirst<T>();
 		}
 
 		public static T QueryFirstNoCache<T>(this DbConnector connector, string sql, params (string Name, object Value)[] parameters)
@@ -61,9 +55,7 @@ namespace Torbevex.NotesApi.ClientData
 
 		public static T QueryFirstOrDefault<T>(this DbConnector connector, string sql, params (string Name, object Value)[] parameters)
 		{
-			var command = connector.Command(sql, parameters);
-			command = command.Cache();
-			return command.QueryFirstOrDefault<T>();
+			return connector.Command(sql, parameters).Cache().QueryFirstOrDefault<T>();
 		}
 
 		public static T QueryFirstOrDefaultNoCache<T>(this DbConnector connector, string sql, IEnumerable<(string Name, object Value)> parameters)
@@ -77,9 +69,7 @@ namespace Torbevex.NotesApi.ClientData
 		/// </summary>
 		public static IEnumerable<T> Enumerate<T>(this DbConnector connector, string sql, params (string Name, object Value)[] parameters)
 		{
-			var command = connector.Command(sql, parameters);
-			command = command.Cache();
-			return command.Enumerate<T>();
+			return connector.Command(sql, parameters).Cache().Enumerate<T>();
 		}
 
 		public static IEnumerable<T> EnumerateNoCache<T>(this DbConnector connector, string sql, IEnumerable<(string Name, object Value)> parameters)

@@ -230,8 +230,7 @@ namespace Torbevex.NotesApi.ClientData
 										for (int i = 0; i < retrievedWordNumberSets.Count; i++)
 										{
 											int index = unresolvedResourceIndexes[i].Index;
-											var retrievedWordNumberSet = retrievedWordNumberSets[i];
-											wordNumberSets[index] = retrievedWordNumberSet;
+											wordNumberSets[index] = retrievedWordNumberSets[i];
 										}
 
 										// Only cache if retrieved from the API, otherwise the LRU will just be made
@@ -248,8 +247,7 @@ namespace Torbevex.NotesApi.ClientData
 												if (textRangeAnchor.WordNumberCount <= c_maxCachedWordNumberCount)
 												{
 													var key = (textRangeAnchor.ResourceVersionId, textRangeAnchor.Offset, textRangeAnchor.PastEnd);
-													var retrievedWordNumberSet = retrievedWordNumberSets[i];
-													m_wordNumberSetsToCache[key] = retrievedWordNumberSet;
+													m_wordNumberSetsToCache[key] = retrievedWordNumberSets[i];
 													needsCacheSave = true;
 												}
 											}

@@ -314,8 +314,7 @@ namespace Torbevex.NotesApi.ClientData
 				var itemSyncStates = new List<int>() { SyncItemState.Modified, SyncItemState.Submitting };
 				if (includeErrorItems)
 					itemSyncStates.Add(SyncItemState.SubmitError);
-				var itemSyncStateStrings = itemSyncStates.Select(x => x.ToInvariantString());
-				var itemSyncStateInPart = itemSyncStateStrings.Join(", ");
+				var itemSyncStateInPart = itemSyncStates.Select(x => x.ToInvariantString()).Join(", ");
 
 				// notes
 				var noteRecordItems = connector.Query<(NoteRecord, SyncItemRecord)>($@"

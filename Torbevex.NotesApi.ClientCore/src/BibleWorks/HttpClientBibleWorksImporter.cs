@@ -23,8 +23,7 @@ namespace Torbevex.NotesApi.ClientCore.BibleWorks
 			if (settings == null)
 				throw new ArgumentNullException(nameof(settings));
 			// A trailing slash is trimmed so that appending "/import" never yields a double slash.
-			var baseUrl = settings.BaseUrl?.TrimEnd('/') ?? throw new ArgumentException("BaseUrl is required.", nameof(settings));
-			m_baseUrl = baseUrl;
+			m_baseUrl = settings.BaseUrl?.TrimEnd('/') ?? throw new ArgumentException("BaseUrl is required.", nameof(settings));
 			m_authorizationHeaderCreator = settings.AuthorizationHeaderCreator;
 			m_userAgentHeader = settings.UserAgentHeader;
 			// Falls back to one shared client so that instances do not each open their own
