@@ -60,7 +60,7 @@ namespace Torbevex.NotesApi.ClientData
 		public string ShortName => "NotesApi";
 
 		/// <inheritdoc />
-		public int ApiSchema => 6;
+		public int ApiSchema => NotesApiUtility.ApiSchema;
 
 		/// <inheritdoc />
 		public int UserId => m_userId;
