@@ -177,7 +177,7 @@ namespace Torbevex.NotesApi.ClientData
 			cancellationToken.ThrowIfCancellationRequested();
 			var mapper = CreateNotesDataMapper(connector);
 			var page = records.Take(limit).ToList();
-			var textRangeLookupsByNoteId = NotesCoreUtility.ShouldGetTextRangeLookupsForNotes(fields, request.AnchorSettings) ? new Dictionary<long, List<(int Id, NoteAnchorTextRangeLookupDto Item)>>() : null;
+			var textRangeLookupsByNoteId = NotesCoreUtility.ShouldGetTextRangeLookupsForNotes(fields, request.AnchorSettings) ? new Dictionary<long, List<(int AnchorIndex, NoteAnchorTextRangeLookupDto Lookup)>>() : null;
 			GetTextRangeLookupsForNotes(connector, page.Select(x => x.Record.NoteId).Distinct().ToList(), textRangeLookupsByNoteId, request.AnchorSettings);
 			var notes = new List<NoteDto>();
 			foreach (var (record, info) in page)

@@ -299,7 +299,7 @@ namespace Torbevex.NotesApi.ClientData
 				// if specifically requested, add text range lookups for anchored notes
 				if (notes is object && Core.NotesCoreUtility.ShouldGetTextRangeLookupsForNotes(noteFields, anchorSettings))
 				{
-					var textRangeLookupsByNoteId = new Dictionary<long, List<(int Offset, NoteAnchorTextRangeLookupDto TextRangeLookup)>>();
+					var textRangeLookupsByNoteId = new Dictionary<long, List<(int AnchorIndex, NoteAnchorTextRangeLookupDto Lookup)>>();
 					GetTextRangeLookupsForNotes(connection, notes.Keys.ToSet(), textRangeLookupsByNoteId, anchorSettings);
 					foreach (var kvp in notes)
 						Core.NotesCoreUtility.ApplyTextRangeLookupsForNotes(textRangeLookupsByNoteId, kvp.Key, kvp.Value);

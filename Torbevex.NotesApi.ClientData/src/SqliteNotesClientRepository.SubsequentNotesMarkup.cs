@@ -64,7 +64,7 @@ namespace Torbevex.NotesApi.ClientData
 				// Note details are gathered only when fields are asked for; with null fields,
 				// Notes in the response is null.
 				var notes = noteFields == null ? null : new Dictionary<long, NoteDto>();
-				var resultMarkups = new List<(int Offset, int Length, string ExternalId, bool Truncated, bool Partial)>();
+				var resultMarkups = new List<(int Offset, int Length, string ExternalId, bool StartsBefore, bool EndsAfter)>();
 
 				// Several ranges can belong to one note, so each note is loaded once and reused.
 				foreach (var markup in markups.Take(limit))
@@ -77,7 +77,7 @@ namespace Torbevex.NotesApi.ClientData
 
 				if (notes != null && NotesCoreUtility.ShouldGetTextRangeLookupsForNotes(noteFields, anchorSettings))
 				{
-					var textRangeLookupsByNoteId = new Dictionary<long, List<(int EndOffset, NoteAnchorTextRangeLookupDto Lookup)>>();
+					var textRangeLookupsByNoteId = new Dictionary<long, List<(int AnchorIndex, NoteAnchorTextRangeLookupDto Lookup)>>();
 					GetTextRangeLookupsForNotes(connector, notes.Keys.ToSet(), textRangeLookupsByNoteId, anchorSettings);
 					foreach (var linkPair in notes)
 						NotesCoreUtility.ApplyTextRangeLookupsForNotes(textRangeLookupsByNoteId, linkPair.Key, linkPair.Value);

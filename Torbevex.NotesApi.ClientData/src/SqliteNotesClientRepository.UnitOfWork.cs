@@ -42,7 +42,7 @@ namespace Torbevex.NotesApi.ClientData
 		private INotesDataMapper CreateNotesDataMapper(DbConnector connector) => new CachedNotesDataMapper(new SqliteNotesDataMapper(connector), m_cache);
 
 		private static void GetTextRangeLookupsForNotes(DbConnector connector, ICollection<long> noteIds,
-			Dictionary<long, List<(int Id, NoteAnchorTextRangeLookupDto Item)>> textRangeLookupsByNoteId, NoteAnchorSettings anchorSettings)
+			Dictionary<long, List<(int AnchorIndex, NoteAnchorTextRangeLookupDto Lookup)>> textRangeLookupsByNoteId, NoteAnchorSettings anchorSettings)
 		{
 			// A null dictionary means the requested fields and settings need no text-range
 			// lookups.
@@ -128,8 +128,8 @@ namespace Torbevex.NotesApi.ClientData
 				NotesDataUtility.AddNoteRecordColumnsForFields(noteRecordColumnSet, fields);
 				string noteColumnsSqlForQuery = noteRecordColumnSet.Select(x => "n." + x).Join(", ");
 
-				Dictionary<long, List<(int Id, NoteAnchorTextRangeLookupDto Item)>> textRangeLookupsByNoteId =
-					NotesCoreUtility.ShouldGetTextRangeLookupsForNotes(fields, anchorSettings) ? new Dictionary<long, List<(int Id, NoteAnchorTextRangeLookupDto Item)>>() : null;
+				Dictionary<long, List<(int AnchorIndex, NoteAnchorTextRangeLookupDto Lookup)>> textRangeLookupsByNoteId =
+					NotesCoreUtility.ShouldGetTextRangeLookupsForNotes(fields, anchorSettings) ? new Dictionary<long, List<(int AnchorIndex, NoteAnchorTextRangeLookupDto Lookup)>>() : null;
 
 				var records = new Dictionary<string, NoteRecord>();
 				// Later batches overwrite earlier entries for a repeated ExternalId, so duplicate
