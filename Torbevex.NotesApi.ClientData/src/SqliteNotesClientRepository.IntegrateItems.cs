@@ -199,12 +199,12 @@ namespace Torbevex.NotesApi.ClientData
 								
 									if (note != null)
 									{
-										var changed = GetNoteTracker(note.ExternalId, trackers);
+										var tracker = GetNoteTracker(note.ExternalId, trackers);
 										// A newly inserted note reports all its creation columns
 										// as changed, not just the fields this item touched.
 										if (insertedNote)
-											changed.AddColumnNames("ExternalId", "RevisionToken", "CreatedDate", "CreatedBy", "ModifiedDate", "ModifiedBy", "Kind");
-										await UpdateNoteAsync(connector, note, syncId.Kind, syncItem, changed, true, cancellationToken).ConfigureAwait(false);
+											tracker.AddColumnNames("ExternalId", "RevisionToken", "CreatedDate", "CreatedBy", "ModifiedDate", "ModifiedBy", "Kind");
+										await UpdateNoteAsync(connector, note, syncId.Kind, syncItem, tracker, true, cancellationToken).ConfigureAwait(false);
 										// Only NoteAnchors items can move anchors. They are refreshed
 										// after the commit because UpdateAnchorsAsync opens its
 										// own work outside this transaction.
@@ -277,9 +277,9 @@ namespace Torbevex.NotesApi.ClientData
 								
 									if (notebook != null)
 									{
-										var changed = GetNotebookTracker(notebook.ExternalId, trackers);
+										var tracker = GetNotebookTracker(notebook.ExternalId, trackers);
 										if (insertedNotebook)
-											changed.AddColumnNames("ExternalId", "RevisionToken", "CreatedDate", "CreatedBy", "ModifiedDate", "ModifiedBy");
+											tracker.AddColumnNames("ExternalId", "RevisionToken", "CreatedDate", "CreatedBy", "ModifiedDate", "ModifiedBy");
 										// Notebooks sync only as heading items, so any other kind
 										// for a notebook document aborts the batch.
 										if (syncId.Kind == SyncItemKind.NotebookHeading)
@@ -287,25 +287,25 @@ namespace Torbevex.NotesApi.ClientData
 											if (notebook.IsDeleted != isDeleted)
 											{
 												notebook.IsDeleted = isDeleted;
-												changed.AddColumnName("IsDeleted");
+												tracker.AddColumnName("IsDeleted");
 											}
 											// A missing IsTrashed on the server is treated as
 											// false, so a null never counts as a change.
 											if (notebook.IsTrashed != (syncItem.NotebookHeading.IsTrashed ?? false))
 											{
 												notebook.IsTrashed = syncItem.NotebookHeading.IsTrashed ?? false;
-												changed.AddColumnName("IsTrashed");
+												tracker.AddColumnName("IsTrashed");
 											}
 											if (notebook.Title != syncItem.NotebookHeading.Title)
 											{
 												notebook.Title = syncItem.NotebookHeading.Title;
-												changed.AddColumnName("Title");
+												tracker.AddColumnName("Title");
 											}
 											var role = NotesCoreUtility.MapRole(syncItem.NotebookHeading.Role);
 											if (notebook.Role != role)
 											{
 												notebook.Role = role;
-												changed.AddColumnName("Role");
+												tracker.AddColumnName("Role");
 											}
 										}
 										else
@@ -319,7 +319,7 @@ namespace Torbevex.NotesApi.ClientData
 										if (string.CompareOrdinal(notebook.ModifiedDate, syncItem.Sync.Modified) < 0)
 										{
 											notebook.ModifiedDate = syncItem.Sync.Modified;
-											changed.AddColumnName("ModifiedDate");
+											tracker.AddColumnName("ModifiedDate");
 											// ModifiedBy is updated only together with a newer
 											// ModifiedDate, and the current user is stored as
 											// null.
@@ -327,7 +327,7 @@ namespace Torbevex.NotesApi.ClientData
 											if (notebook.ModifiedBy != user)
 											{
 												notebook.ModifiedBy = user;
-												changed.AddColumnName("ModifiedBy");
+												tracker.AddColumnName("ModifiedBy");
 											}
 										}
 
