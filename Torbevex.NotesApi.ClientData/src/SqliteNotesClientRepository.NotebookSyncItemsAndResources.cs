@@ -70,8 +70,6 @@ namespace Torbevex.NotesApi.ClientData
 					("Kind", kind));
 				tracker.NotebookId = notebookRecord.ExternalId;
 
-				if (notebookRecord == null)
-					throw new InvalidOperationException($"Missing notebook heading for '{item.Id}'.");
 				if (syncItemRecord == null)
 					syncItemRecord = new SyncItemRecord { NotebookId = notebookId, Kind = kind };
 
