@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using Facility.Core;
@@ -138,12 +139,12 @@ namespace Shared.Api
 							writer.Write((byte) (176 + i));
 							if (i == targetDataTypeNames.Count)
 							{
-								// Past the final target, the bytes decoded from the native type
-								// name after its first six characters and a zero terminator sit
+								// Past the final target, the UTF-8 bytes of the native type name
+								// after its first six characters and a zero terminator sit
 								// between the prefix and the sort key, so unlisted versions sort
 								// apart from each other.
 								if (nativeTypeName.Length > 6)
-									writer.Write(Convert.FromBase64String(nativeTypeName.Substring(6)));
+									writer.Write(Encoding.UTF8.GetBytes(nativeTypeName.Substring(6)));
 								writer.Write((byte) 0);
 							}
 							writer.Write(reference.GetSortKey());
