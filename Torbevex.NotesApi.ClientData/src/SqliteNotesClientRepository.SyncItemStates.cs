@@ -81,11 +81,9 @@ namespace Torbevex.NotesApi.ClientData
 		{
 			using (var cn = OpenConnector())
 			{
-				// A null epoch drops the where filter, so every row is affected. The first
-				// statement clears SyncDocId before the state is set back to modified.
+				// A null epoch drops the where filter, so every row is affected. Rows keep their
+				// SyncDocId, so they are submitted again under the same ids.
 				cn.Execute($@"
-					update SyncItems set SyncDocId = null {(epoch == null ? "" : "where Epoch > @Epoch")};
-
 					update SyncItems set SyncState = @SyncStateModified
 					where {(epoch == null ? "" : "Epoch > @Epoch and")} (SyncState = @SyncStateSubmitted or SyncState = @SyncStateSynced);",
 					("Epoch", epoch), ("SyncStateModified", SyncItemState.Modified), ("SyncStateSubmitted", SyncItemState.Submitted), ("SyncStateSynced", SyncItemState.Synced));

@@ -41,10 +41,7 @@ namespace Torbevex.NotesApi.ClientData
 			tracker.AddColumnName("RevisionToken");
 
 			var columnValues = new List<(string ColumnName, object Value)>();
-			// When integrating a synced change, the new token is recorded in the record and
-			// tracker but not written to the Notes row; a local edit writes it.
-			if (!integrate)
-				columnValues.Add(("RevisionToken", noteRecord.RevisionToken));
+			columnValues.Add(("RevisionToken", noteRecord.RevisionToken));
 			if (modifiedColumnNames.Contains("ModifiedDate"))
 				columnValues.Add(("ModifiedDate", noteRecord.ModifiedDate));
 			if (modifiedColumnNames.Contains("ModifiedBy"))
@@ -100,8 +97,8 @@ namespace Torbevex.NotesApi.ClientData
 			if (modifiedColumnNames.Contains("Role"))
 				columnValues.Add(("Role", noteRecord.Role));
 
-			// The update statement is built only from columns reported as modified, so an
-			// integrate with no modified columns issues no update at all.
+			// The update statement writes the new revision token and the columns reported as
+			// modified.
 			if (columnValues.Any())
 			{
 				// Column names come only from the fixed literals above, never from input, and each
