@@ -98,16 +98,12 @@ namespace Torbevex.NotesApi.ClientData
 				columnValues.Add(("Role", noteRecord.Role));
 
 			// The update statement writes the new revision token and the columns reported as
-			// modified.
-			if (columnValues.Any())
-			{
-				// Column names come only from the fixed literals above, never from input, and each
-				// value is bound as a parameter of the same name; NoteId is appended last for the
-				// where clause.
-				connector.ExecuteNoCache($@"
-					update Notes set {StringUtility.Join(columnValues.Select(x => x.ColumnName + " = @" + x.ColumnName), ", ")}
-					where NoteId = @NoteId;", columnValues.Append(("NoteId", noteId)));
-			}
+			// modified. Column names come only from the fixed literals above, never from input, and
+			// each value is bound as a parameter of the same name; NoteId is appended last for the
+			// where clause.
+			connector.ExecuteNoCache($@"
+				update Notes set {StringUtility.Join(columnValues.Select(x => x.ColumnName + " = @" + x.ColumnName), ", ")}
+				where NoteId = @NoteId;", columnValues.Append(("NoteId", noteId)));
 
 			// Ensure the note gets anchors re-generated if appropriate.
 			if (modifiedColumnNames.Contains("AnchorsJson"))
